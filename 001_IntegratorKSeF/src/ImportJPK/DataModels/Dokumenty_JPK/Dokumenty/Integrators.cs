@@ -1,0 +1,14 @@
+using IntegratorKSeF.DataModels.KSeF2._0;
+
+namespace ImportJPK.DataModels.Dokumenty_JPK.Dokumenty
+{
+    /// <summary>
+    /// Direction of the KSeF integration: sales or purchases.
+    /// </summary>
+    public enum Integrators
+    {
+        KSeFSell,
+        KSeFBuy
+
+    }
+}

@@ -1,0 +1,219 @@
+using ImportJPK.DataModels.XMLDataModels;
+using ImportJPK.Windows;
+using IntegratorKSeF.DataModels.KSeF2._0.Cryptography;
+using IntegratorKSeF.DataModels.KSeF2._0.Invoices;
+using IntegratorKSeF.DataModels.KSeF2._0;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.IO.Compression;
+using System.Net.Http;
+using System.Threading.Tasks;
+using System.IO;
+using System.Security.Cryptography;
+
+namespace ImportJPK.DataModels.KSeF
+{
+    //bulk download and getting status of batch files
+    internal class FactureInitalizer
+    {
+        private DateTime? StartDate { get; set; }
+        private DateTime? EndDate { get; set; }
+        private string SessionToken { get; set; }
+
+        public FactureInitalizer(string sessionToken, DateTime? startDate, DateTime? endDate)
+        {
+            StartDate = startDate;
+            EndDate = endDate;
+            SessionToken = sessionToken;
+        }
+
+/// <summary>
+/// get element reference number for downloading facture
+/// </summary>
+/// <param name="operation"></param>
+/// <returns>element reference number of batch element</returns>
+public async Task<string> GetQueryElementRefNum(AccSchemas.Operation operation)
+        {
+            // Index 1 (subject2) asks for buyer-side invoices and index 0 (subject1) for
+            // seller-side ones; entries 2 and 3 are never picked.
+            var subjectTable = new string[4] { "subject1", "subject2", "subject3", "subjectAuthorized" };
+            var request = HttpRequest.Create(Endpoints.FactureGetAsyncEndpoint, "application/json", SessionToken, "", "");
+            var now = DateTime.Now;
+            // Copies the current local time to whole seconds, dropping milliseconds; the offset
+            // comes from the local zone.
+            DateTimeOffset dateTimeTo = new DateTime(now.Year, now.Month, now.Day, now.Hour, now.Minute, now.Second);
+            // The range starts at StartDate, which throws when it has no value, and runs to now;
+            // EndDate is not used here.
+            var body = new FactureRequestClass()
+            {
+
+                queryCriteria = new QueryCriteria() { 
+                    subjectType = operation == AccSchemas.Operation.Buy ? subjectTable[1] : subjectTable[0], 
+                    type = "incremental", 
+                    acquisitionTimestampThresholdFrom = StartDate.Value,
+                    acquisitionTimestampThresholdTo = dateTimeTo
+                }
+            };
+            var jsonBody = Converter.ConvertObjectToJson(body);
+            (bool success, var response) = await HttpRequest.SendAsync(HttpMethod.Post, jsonBody);
+            // On failure the server's text is shown to the user and null is returned, so callers
+            // must check for null.
+            if (!success)
+            {
+                MessageWindow.Show(response);
+                return null;
+                
+            }
+            var result = Newtonsoft.Json.JsonConvert.DeserializeObject<FactureAsyncRequest>(response);
+
+
+            return result.elementReferenceNumber;
+        }
+
+       
+        /// <summary>
+        /// Only builds the v2 export query; nothing is sent. Sell queries use Subject1 and any
+        /// other operation uses Subject2. Both dates must have values or this throws.
+        /// </summary>
+        public ExportInvoiceQuery GetQueryElementRefNum2(AccSchemas.Operation operation, EncryptionData encryptionData)
+        {
+            var result = new ExportInvoiceQuery()
+            {
+                EncryptionData = encryptionData,
+                Filters = new InvoiceQueryFilters()
+                {
+                    SubjectType = operation == AccSchemas.Operation.Sell ? SubjectType.Subject1 : SubjectType.Subject2,
+                    DateRange = new DateRange()
+                    {
+                        From = StartDate.Value,
+                        To = EndDate.Value,
+                        DateType = DateType.Issue
+                    }
+                }
+            };
+            var s = Newtonsoft.Json.JsonConvert.SerializeObject(result);
+
+            return result;
+        }
+
+
+        /// <summary>
+        /// arg1 is the query reference number; it goes into the path without escaping.
+        /// </summary>
+        public async Task<FactureAsyncRequest> GetPartElementReferenceNumber(string arg1)
+        {
+            var request = HttpRequest.Create(Endpoints.FactureAsyncStatusEndpoint + "/" + arg1, "application/json", SessionToken, "", "");
+            (bool success, var response) = await HttpRequest.SendAsync(HttpMethod.Get, null);
+            if (!success)
+            {
+                MessageWindow.Show(response);
+                return null;
+
+            }
+            var result = Newtonsoft.Json.JsonConvert.DeserializeObject<FactureAsyncRequest>(response);
+            return result;
+        }
+
+
+        /// <summary>
+        /// Unlike the older calls, the session token goes in the last argument of Create, and the
+        /// reference number is escaped for the URL.
+        /// </summary>
+        public async Task<InvoiceExportStatusResponse> GetInvoiceExportStatusAsync(string operationReferenceNumber)
+        {
+            //https://api-test.ksef.mf.gov.pl/api/v2/invoices/exports/{referenceNumber}
+
+            string url = Endpointsv2.GetInvoiceExport + "/" + Uri.EscapeDataString(operationReferenceNumber); 
+
+            var request = HttpRequest.Create(url, "application/json", "", "", SessionToken);
+            (bool success, var response) = await HttpRequest.SendAsync(HttpMethod.Get, null);
+            if (!success)
+            {
+                MessageWindow.Show(response);
+                return null;
+            }
+
+            var result = Newtonsoft.Json.JsonConvert.DeserializeObject<InvoiceExportStatusResponse>(response);
+
+           
+            return result;
+        }
+
+
+        /// <summary>
+        /// Starts a v2 export; the returned reference is then polled through
+        /// GetInvoiceExportStatusAsync.
+        /// </summary>
+        public async Task<ExportInvoicesResponse> ExportInvoiceAsync(InvoiceExportRequest exportInvoiceQuery)
+        {
+            var request = HttpRequest.Create(Endpointsv2.GetInvoiceExport, "application/json", "", "", SessionToken);
+
+
+            var jsonBody = Converter.ConvertObjectToJson(exportInvoiceQuery);
+            (bool success, var response) = await HttpRequest.SendAsync(HttpMethod.Post, jsonBody);
+            if (!success)
+            {
+                MessageWindow.Show(response);
+                return null;
+
+            }
+            var result = Newtonsoft.Json.JsonConvert.DeserializeObject<ExportInvoicesResponse>(response);
+
+
+            return result;
+        }
+
+
+
+
+        /// <summary>
+        /// Fetches the async facture.
+        /// </summary>
+        /// <param name="elementReferenceNumber">The element reference number.</param>
+        /// <param name="partReferenceNumber">The part reference number.</param>
+        /// <returns> stream with facture file (*.bin) </returns>
+        public async Task<Stream> FetchAsyncFacture(string elementReferenceNumber, string partReferenceNumber)
+        {
+            // The reference numbers are joined into the path without escaping.
+            var address = Endpoints.FactureAsyncFetch + "/" + elementReferenceNumber + "/" + partReferenceNumber;
+            var request = HttpRequest.Create(address, "application/octet-stream", SessionToken, "", "");
+            // Asks for a binary body; the caller rewinds the returned stream before reading it.
+            var response = await HttpRequest.SendAsyncWithFileResponse(HttpMethod.Get, null, "application/json");
+
+            return response;
+        }
+
+        /// <summary>
+        /// Each part is written to the same zipPath with FileMode.Create, so every part overwrites
+        /// the one before and only the last part is left on disk. Write errors are swallowed.
+        /// </summary>
+        public async Task DownloadZip(string zipPath, string elementReferenceNumber, List<PartList> partList)
+        {
+            using (SHA256 sha256 = SHA256.Create())
+            {
+                int partNo = 0;
+                foreach (var itm in partList)
+                {
+                    partNo++;
+                    var resp = await FetchAsyncFacture(elementReferenceNumber, itm.partReferenceNumber);
+                    // The stream has to be rewound to the start, or CopyTo writes nothing.
+                    resp.Position = 0;
+
+                    try
+                    {
+                        using (FileStream fileStream = new FileStream(zipPath, FileMode.Create, FileAccess.Write, FileShare.Read))
+                        {
+                            resp.CopyTo(fileStream);
+                            fileStream.Close();
+                        }
+                    }
+                    catch(Exception ex)
+                    {
+                      
+                    }
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace ImportJPK.DataModels.XMLDataModels
+{
+    /// <summary>
+    /// Which invoice date picks the exchange rate.
+    /// </summary>
+    public enum NBPDateFrom
+    {
+        DataWyst,
+        DataSprz,
+        terminPlat
+    }
+}

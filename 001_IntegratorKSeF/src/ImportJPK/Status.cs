@@ -1,0 +1,11 @@
+namespace ImportJPK
+{
+    /// <summary>
+    /// Whether the user is logged in.
+    /// </summary>
+    public enum Status
+    {
+        LogIn,
+        LogOut
+    }
+}

@@ -1,0 +1,44 @@
+using System.IO.Compression;
+using System.IO.MemoryMappedFiles;
+using ImportJPK.Controler;
+using ImportJPK.DataModels;
+using Microsoft.WindowsAPICodePack.Shell;
+using ImportJPK.DataModels.Dokumenty_JPK;
+using System.Windows;
+
+namespace ImportJPK.Tools
+{
+    public partial class JPKExporter
+    {
+        /// <summary>
+        /// Looks up a partner by position; any nonzero result from Syncro.GetRecByPoz yields an
+        /// empty Kontrahent instead of an exception.
+        /// </summary>
+        public Kontrahent GetKontrahentByPozycja(string Pozycja)
+        {
+            int wynik = Syncro.GetRecByPoz(Pozycja);
+            // Only zero counts as a hit.
+            if (wynik == 0)
+            {
+                // The position is read back as text and parsed; int.Parse throws if it is not a
+                // whole number.
+                string pozycja = Syncro.Value["pozycja"].ToString();
+                Kontrahent kontrahent = new Kontrahent()
+                {
+                    Pozycja = int.Parse(pozycja),
+                    Kod = Syncro.Value["skrot"],
+                    Nazwa = Syncro.Value["nazwa"],
+                    Miejscowosc = Syncro.Value["miejscowosc"],
+                    Adres = Syncro.Value["ulica"],
+                    KodPocztowy = Syncro.Value["kodPocztowy"],
+                    NIP = Syncro.Value["nip"],
+                    Kraj = Syncro.Value["kodKraju"]
+
+                };
+                return kontrahent;
+            }
+            else
+                return new Kontrahent();
+        }
+    }
+}

@@ -1,0 +1,701 @@
+using FontAwesome.WPF;
+using ImportJPK.DataModels.Dokumenty_JPK;
+using ImportJPK.DataModels.Dokumenty_JPK.Dokumenty;
+using ImportJPK.DataModels.Dokumenty_JPK.Faktury;
+using ImportJPK.DataModels.Fakturownia;
+using ImportJPK.DataModels.KSeF;
+using ImportJPK.DataModels.KSeF._2._0;
+using ImportJPK.DataModels.Others;
+using ImportJPK.DataModels.User;
+using ImportJPK.DataModels.XMLDataModels;
+using ImportJPK.Tools;
+using ImportJPK.Views;
+using ImportJPK.Views.JPKFileViews;
+using ImportJPK.Windows;
+using MBAPI;
+using MBAPI.Tools.SerializeHelper;
+using MonitorLicencji.Models;
+using Newtonsoft.Json;
+using IntegratorKSeF.DataModels.KSeF2._0.FA2._2;
+using IntegratorKSeF.DataModels.KSeF2._0.FA3;
+using IntegratorKSeF.DataModels.KSeF2._0.Invoices;
+using IntegratorKSeF.DataModels.KSeF2._0.SessionOpen.SessionOpenXMLData;
+using IntegratorKSeF.DataModels.KSeF2._0.SessionOpenEncrypted.SessionOpenEncryptedXMLData;
+using IntegratorKSeF.DataModels.Others;
+using IntegratorKSeF.DataModels.Garberex;
+using IntegratorKSeF.DataModels.XMLDataModels;
+using IntegratorKSeF.DataModels.XMLDataModels.KSeF;
+using IntegratorKSeF.DataModels.XMLDataModels.KSeF.Session;
+using IntegratorKSeF.Json;
+using IntegratorKSeF.Json.Others;
+using IntegratorKSeF.Json.Sessions;
+using IntegratorKSeF.Json.Signatures;
+using IntegratorKSeF.Properties;
+using IntegratorKSeF.Tools;
+using IntegratorKSeF.Tools.HashCalculator;
+using IntegratorKSeF.Tools.KSeFApiConnector;
+using IntegratorKSeF.Tools.KSeFApiConnector.KSeFConnector;
+using IntegratorKSeF.Tools.KSeFApiConnector.KSeFConnector.Modules.StructuredClasses.Invoices;
+using IntegratorKSeF.Tools.KSeFApiConnector.KSeFConnector.Modules.StructuredClasses.Permissions;
+using IntegratorKSeF.Tools.SyncService;
+using IntegratorKSeF.Views;
+using Microsoft.Web.WebView2.Core;
+using Microsoft.Win32;
+using Garberex;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Net.Http;
+using System.Security;
+using System.Security.Principal;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Threading;
+
+namespace ImportJPK.Views
+{
+    /// <summary>
+    /// Interaction logic for FKUserView.xaml
+    /// </summary>
+    public partial class FKUserView : UserControl
+    {
+        public FKUser User { get; set; }
+        private MonitorLicencji.Models.LicenseDatabase Database { get; set; }
+        public Licence Licence { get; set; }
+        public XMLReader Reader { get; set; }
+        public Year CurrentYear { get; set; }
+        private Window Owner { get; set; }
+        private JPKExporter Exporter { get; set; }
+        private List<Kontrahent> UzgodnieniaKontrahentow { get; set; }
+        private bool isActualVersion;
+        private DispatcherTimer refreshConnectionTimer;
+        private bool Cancel { get; set; } = false;
+        private bool CancelKontrahenciChecking { get; set; } = false;
+        private bool isOffline = false;
+        public ObservableCollection<Kontrahent> Kontrahents { get; set; } = null;
+        public FKUserView(Window owner, FKUser user)
+        {
+            InitializeComponent();
+            Owner = owner;
+
+            // The view is only built for a user whose connection check passes. Otherwise the
+            // constructor throws and no tab or licence state exists.
+            if (user.ConnectionCheck())
+            {
+                isActualVersion = XMLFilesHandler.CompatibilityCheck(user.NIP);
+                User = user;
+                Reader = new XMLReader(User.NIP);
+                LoadInfoWindow();
+
+                var exportSettingsFAS = Reader.GetExportSettings(FType.FAS);
+                var exportSettingsV7 = Reader.GetExportSettings(FType.V7S);
+                // Both the FAS and the V7 export settings need a document shortcut and a VAT
+                // register ID. If either is empty or zero, the stored configuration is treated as
+                // outdated.
+                if (!(exportSettingsFAS.DocDefShortcut != "" && exportSettingsFAS.RejVatID != 0 && exportSettingsV7.DocDefShortcut != "" && exportSettingsV7.RejVatID != 0))
+                    isActualVersion = false;
+            }
+            else
+            {
+                throw new Exception("FKUserView: nie można wyświetlić widoku dla niezalogowanego użytkownika.");
+            }
+
+            // A licence read from the database is saved to the local file, so a later start
+            // without a connection can fall back to it. The timer is stopped on both paths.
+            if (LoadLicenceFromDatabase())
+            {
+                refreshConnectionTimer.Stop();
+                SaveLicToFile();
+            }
+            else
+            {
+                refreshConnectionTimer.Stop();
+                // Wczytujemy dane dostępu z przechowywacza
+                if (LoadLicenceFromFile())
+                {
+                    // Uruchamiamy aplikację bez dostępu do Internetu na bazie licencji z przechowywacza
+                    isOffline = true;
+                }
+                else
+                {
+                    return;
+                }
+            }
+
+            // This runs only after a licence object was loaded by one of the two paths above.
+            Licence.Valided = true;
+            ContentInit();
+            SidePanelToggle(true);
+            // The exporter is built last, since it needs the export settings and the company data
+            // that are ready only after the licence path succeeded.
+            Exporter = new JPKExporter(User.GetDBSYM(), GetExportSettings(), Reader.GetKontrahentBezNipSettings(), User.Company.ITG);
+        }
+
+        public void LoadInfoWindow()
+        {
+            TabItem info = new TabItem
+            {
+                Header = "INFORMACJE",
+                IsSelected = true,
+                Content = new FileLoadingView()
+            };
+
+            XMLFileTC.Items.Add(info);
+
+            info.Content = new IntegratorKSeF.Views.InfoView();
+        }
+
+        public void LogOut()
+        {
+            try
+            {
+                User.LogOut();
+            }
+            catch (Exception ex)
+            {
+                Windows.MessageWindow.Show("Wystąpił nieoczekiwany błąd podczas próby wylogowania: " + ex.Message);
+            }
+        }
+
+        public void ExportMIClicked()
+        {
+            // The first click only reopens a hidden side panel. Export runs only when the panel is
+            // already shown and a tab exists.
+            if (HideButton.Tag.ToString() == "Show")
+            {
+                HideButton.Tag = "Hide";
+                SidePanelToggle(true);
+            }
+            else if (XMLFileTC.HasItems)
+            {
+                Export();
+            }
+            else
+            {
+                Windows.MessageWindow.Show("Wczytaj plik JPK, aby wysłać dokumenty do Symfonii.");
+            }
+        }
+
+        private void LoadLicence()
+        {
+            OpenFileDialog licFillDialog = new OpenFileDialog
+            {
+                Filter = "Pliki licencji (*.lic)|*.lic|Wszystkie pliki (*.*)|*.*"
+            };
+
+            if ((bool)licFillDialog.ShowDialog())
+            {
+                string loadingText;
+                var result = Encoder.LoadLicenceFile(licFillDialog.FileName);
+                if (result)
+                {
+                    if (GeneralLicenceCheck())
+                    {
+                        loadingText = "Pomyślnie załadowano plik licencji.";
+                    }
+                    else
+                    {
+                        loadingText = "Wskazana licencja jest niezgodna z danymi Symfonii lub straciła ważność.\n";
+                    }
+                }
+                else
+                {
+                    loadingText = "Nie udało się załadować pliku licencji.";
+                }
+                // This runs even when loading failed, so the UI shows whatever Licence held
+                // before.
+                UpdateLicenceUI(Licence.DataLicEnd, Licence.FunLimitDok, Licence.Aktywny);
+                Windows.MessageWindow.Show(loadingText);
+            }
+        }
+
+        private Licence GetEncryptedData()
+        {
+            if (GeneralLicenceCheck())
+            {
+                return Encoder.GetEncryptedData();
+            }
+            return null;
+        }
+
+        private bool LicenceCompatibilityCheck(string licenceNr)
+        {
+            // A licence counts as compatible only when its number equals the one the user's
+            // Symfonia data reports.
+            if (licenceNr != User.GetLicence().Nr)
+            {
+                return false;
+            }
+            return true;
+        }
+
+        public bool GeneralLicenceCheck()
+        {
+            // This replaces the Licence property even when the check then fails, so a mismatching
+            // licence stays loaded.
+            Licence = Encoder.GetEncryptedData();
+
+            if (!LicenceCompatibilityCheck(Licence.LicSymf))
+            {
+                return false;
+            }
+
+            UpdateLicenceUI(Licence.DataLicEnd, Licence.FunLimitDok, Licence.Aktywny);
+            return true;
+        }
+
+        public async void FileLoad(string fileType)
+        {
+            OpenFileDialog openFileDialog = new OpenFileDialog
+            {
+                Filter = "Pliki jpk (*.xml)|*.xml|Wszystkie pliki (*.*)|*.*"
+            };
+
+            if ((bool)openFileDialog.ShowDialog())
+            {
+                var filePath = openFileDialog.FileName;
+                // This starts as true, so a header read that throws still lets the file open below
+                // after the error message.
+                bool nipCheck = true;
+
+                try
+                {
+                    JPKLoader loadingTool = new JPKLoader(filePath);
+                    var header = loadingTool.GetHeader();
+                    // A NIP that differs from the company's can still go ahead, but only when the
+                    // user confirms it.
+                    nipCheck = header.JPKNIP == User.NIP;
+
+                    if (!nipCheck)
+                    {
+                        var result = MessageWindow.Show("Ostrzeżenie", "NIP zawarty w dokumencie JPK różni się od NIPu bieżącej firmy.\nCzy kontynuować?", MessageBoxButton.YesNo);
+                        if (result == MessageBoxResult.Yes)
+                        {
+                            nipCheck = true;
+                        }
+                    }
+                }
+                catch (Exception ex)
+                {
+                    MessageWindow.Show("Wystąpił błąd podczas otwierania pliku:\n" + ex.Message);
+                }
+
+                if (nipCheck)
+                {
+                    string title = openFileDialog.SafeFileName;
+                    // The tab title is the file name without its last extension. A name with no
+                    // dot gives index -1, and Remove then throws.
+                    int index = title.LastIndexOf('.');
+                    TabItem xmlfile = new TabItem
+                    {
+                        Header = title.Remove(index),
+                        IsSelected = true,
+                        Content = new FileLoadingView()
+                    };
+
+                    XMLFileTC.Items.Add(xmlfile);
+                    try
+                    {
+                        JPKLoader loadingTool = new JPKLoader(filePath);
+
+                        switch (fileType)
+                        {
+                            case "LoadXMLV7_MI":
+                                var v7 = await LoadJPK(loadingTool);
+                                // The full list is taken from the filtered one before the date
+                                // window runs, so the window works on the whole loaded set.
+                                v7.FakturyPelne = v7.FakturyPrzefiltrowane;
+
+                                DateSelectionWindow dateSelectionWindowV7 = new DateSelectionWindow(filePath, v7);
+                                dateSelectionWindowV7.Owner = Owner;
+                                dateSelectionWindowV7.ShowDialog();
+
+                                var view = new JPKV7View(v7, Reader, User, CurrentYear, Owner);
+                                await Task.Factory.StartNew(() =>
+                                {
+                                    ApplySettings(view);
+                                    ApplySchemas(view);
+                                });
+                                xmlfile.Content = view;
+                                break;
+                            case "LoadXML_MI":
+                                JPK_FA fas = await LoadJPK(loadingTool, AccSchemas.Operation.Sell);
+                                fas.FakturyPelne = fas.FakturyPrzefiltrowane;
+
+                                DateSelectionWindow dateSelectionWindowFAS = new DateSelectionWindow(filePath, fas);
+                                dateSelectionWindowFAS.Owner = Owner;
+                                dateSelectionWindowFAS.ShowDialog();
+
+                                var viewF = new JPKFAView(fas, Licence, AccSchemas.Operation.Sell, Reader, User, CurrentYear, Owner);
+
+                                var exportRej = Reader.GetGeneralExportSettings().ExportRej;
+
+                                // The ledger status is marked on the UI thread before contractor
+                                // matching runs in the background.
+                                ApplyFKStatus(fas.FakturyPelne);
+
+                                await Task.Factory.StartNew(() =>
+                                {
+                                    ApplyContractors(fas.FakturyPelne);
+                                    ApplySettings(viewF);
+                                    ApplySchemas(viewF);
+                                });
+                                xmlfile.Content = viewF;
+                                break;
+                            case "LoadXMLFAZ_MI":
+                                JPK_FA faz = await LoadJPK(loadingTool, AccSchemas.Operation.Buy);
+                                faz.FakturyPelne = faz.FakturyPrzefiltrowane;
+
+                                DateSelectionWindow dateSelectionWindowFAZ = new DateSelectionWindow(filePath, faz);
+                                dateSelectionWindowFAZ.Owner = Owner;
+                                dateSelectionWindowFAZ.ShowDialog();
+
+                                // The header is also set again after the switch, so every file
+                                // type ends with its own header shown.
+                                DocumentInfoGrid.DataContext = loadingTool.GetHeader();
+                                var faView = new JPKFAView(faz, Licence, AccSchemas.Operation.Buy, Reader, User, CurrentYear, Owner);
+
+                                await Task.Factory.StartNew(() =>
+                                {
+                                    ApplyContractors(faz.FakturyPelne);
+                                    ApplySettings(faView);
+                                    ApplySchemas(faView);
+                                });
+                                xmlfile.Content = faView;
+                                break;
+                            case "LoadXMLMAG_MI":
+                                JPK_MAG mg = await LoadJPKMAG(loadingTool);
+                                JPKMAGView magView = new JPKMAGView(mg);
+                                DocumentInfoGrid.DataContext = loadingTool.GetHeader();
+
+                                await Task.Factory.StartNew(() =>
+                                {
+                                    ApplySettings(magView);
+                                    ApplySchemas(magView);
+                                });
+                                xmlfile.Content = magView;
+                                break;
+                        }
+
+                        DocumentInfoGrid.DataContext = loadingTool.GetHeader();
+
+                        // The return skips the tab removal below, which runs only when loading
+                        // threw.
+                        return;
+                    }
+                    catch (Exception ex)
+                    {
+                        MessageWindow.Show("Wystąpił błąd podczas otwierania pliku:\n" + ex.Message);
+                    }
+
+                    XMLFileTC.Items.Remove(xmlfile);
+                }
+            }
+        }
+
+        private async Task<JPK_FA> LoadJPK(JPKLoader loader, AccSchemas.Operation operation)
+        {
+            JPK_FA doc = null;
+            await Task.Factory.StartNew(() =>
+            {
+                // The document count is capped by the licence limit while the file is parsed, and
+                // the parse runs off the UI thread.
+                doc = loader.LoadJPKFA(operation, Licence.FunLimitDok, Reader.GetFieldSettings(), Reader.GetGeneralExportSettings().ExportRej);
+            });
+            return doc;
+        }
+
+        private async Task<JPK_V7M> LoadJPK(JPKLoader loader)
+        {
+            JPK_V7M doc = null;
+            await Task.Factory.StartNew(() =>
+            {
+                int limit = Licence.FunLimitDok;
+                FieldSettings fs = Reader.GetFieldSettings();
+                doc = loader.LoadJPKV7(limit, fs);
+            });
+            return doc;
+        }
+
+        private async Task<JPK_MAG> LoadJPKMAG(JPKLoader loader)
+        {
+            JPK_MAG doc = null;
+            await Task.Factory.StartNew(() =>
+            {
+                doc = loader.LoadJPKMAG(Licence.FunLimitDok, Reader.GetFieldSettings());
+            });
+            return doc;
+        }
+
+        public void KSeFApiGetFaktury(DateTime? startDate, DateTime? endDate, List<ImportJPK.DataModels.KSeF.Faktura> factureList, AccSchemas.Operation operation)
+        {
+            // Convert.ToString of a null date gives an empty string. A value is cut to its first
+            // 10 characters, which is the date part only in cultures that write the date in 10
+            // characters.
+            string frakdate = Convert.ToString(startDate);
+            if (startDate.HasValue)
+            {
+                frakdate = "od " + frakdate.Substring(0, 10);
+            }
+
+            string tdakdate = Convert.ToString(endDate);
+            if (endDate.HasValue)
+            {
+                tdakdate = "do " + tdakdate.Substring(0, 10);
+            }
+
+            TabItem xmlfile = new TabItem
+            {
+                Header = "KSeF " + frakdate + " " + tdakdate,
+                IsSelected = true,
+                Content = new FileLoadingView()
+            };
+
+            try
+            {
+                XMLFileTC.Items.Add(xmlfile);
+
+                FakturyKSeFView viewFa = new FakturyKSeFView(factureList, Owner, User.NIP, Licence, operation);
+                // The casts throw when a date is null. The tab is already added at that point and
+                // is left with empty content.
+                viewFa.Document.Header.DateFrom = (DateTime)startDate;
+                viewFa.Document.Header.DateTo = (DateTime)endDate;
+
+                viewFa.FactureList.SelectedIndex = 0;
+                ApplySchemas(viewFa);
+                ApplySettings(viewFa);
+
+                xmlfile.Content = viewFa;
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Błąd danych konfiguracyjnych lub połączenia z internetem. " + ex.Message);
+                xmlfile.Content = null;
+                return;
+            }
+        }
+        public void ApplyFKStatus(List<Faktura_FA> faktury)
+        {
+            try
+            {
+                var db = new DatabaseServiceSQL(User, CurrentYear.ID);
+                var fakdupshortcut = db.GetFakDupShortcuts();
+
+                foreach (var item in faktury)
+                {
+                    // An invoice is marked as already in the ledger when it matches one of the
+                    // duplicate shortcuts read from the current year's database. Any failure only
+                    // shows a message and leaves the flags as they were.
+                    if (item.IsDuplicate(fakdupshortcut)) item.InFK = true;
+                }
+            }
+            catch (Exception ex)
+            {
+                Windows.MessageWindow.Show(ex.Message);
+            }
+        }
+        public async void KSeFApiGetFaktury2(DateTime? startDate, DateTime? endDate, List<Faktura_KSeF> factureList, AccSchemas.Operation operation)
+        {
+            string frakdate = Convert.ToString(startDate);
+            if (startDate.HasValue)
+            {
+                frakdate = "od " + frakdate.Substring(0, 10);
+            }
+
+            string tdakdate = Convert.ToString(endDate);
+            if (endDate.HasValue)
+            {
+                tdakdate = "do " + tdakdate.Substring(0, 10);
+            }
+
+            TabItem xmlfile = new TabItem
+            {
+                Header = "KSeF 2.0 " + frakdate + " " + tdakdate,
+                IsSelected = true,
+                Content = new FileLoadingView()
+            };
+
+            try
+            {
+                XMLFileTC.Items.Add(xmlfile);
+
+                KSeFFa2 doc = null;
+
+                doc = new KSeFFa2(new JPKHeader(), factureList);
+                var exportRej = Reader.GetAkceptujfakturySettings();
+
+                FakturyKSeFView2 viewFa = new FakturyKSeFView2(doc, Licence, operation, Reader, User, CurrentYear, Owner);
+                viewFa.Document.Header.DateFrom = (DateTime)startDate;
+                viewFa.Document.Header.DateTo = (DateTime)endDate;
+                // The cast assumes every KSeF invoice is a Faktura_FA, and the same objects are
+                // flagged in place.
+                ApplyFKStatus(doc.Faktury.Cast<Faktura_FA>().ToList());
+
+                await Task.Factory.StartNew(() =>
+                {
+                    ApplySettings(viewFa);
+                    ApplySchemas(viewFa);
+                });
+                xmlfile.Content = viewFa;
+
+                // The sync question is asked only for purchase invoices, and only when the licence
+                // has the accept feature and the accept settings allow a connection.
+                if (operation == AccSchemas.Operation.Buy && Licence.FunAkceptuj && exportRej.ConnectionIsPossible()) await viewFa.InitSyncQuestion();
+
+                viewFa.ApplyDefDocSettings();
+                // The default document settings and the unique-invoice filter state are applied
+                // only after the view is placed in the tab.
+                viewFa.ShowUniqesButton_Unchecked(null, null);
+            }
+            catch (Exception err)
+            {
+                MessageBox.Show("Błąd danych konfiguracyjnych lub połączenia z internetem. " + err.Message);
+                xmlfile.Content = null;
+                return;
+            }
+        }
+
+        public async void FakturowniaApiGetFaktury(string _apiKey, string _businessName, DateTime? _startDate, DateTime? _endDate)
+        {
+            string url = $"https://" + _businessName + ".fakturownia.pl/invoices.json?include_positions=true&api_token=" + _apiKey;
+            if (_startDate != null && _endDate != null)
+            {
+                // The dates go in through their default string form, so the format the service
+                // receives follows the machine's culture.
+                url += $"&period=more&date_to={_endDate}&date_from={_startDate}";
+            }
+            else if (_startDate != null)
+            {
+                url += $"&period=more&date_from={_startDate}";
+            }
+            else if (_endDate != null)
+            {
+                url += $"&period=more&date_to={_endDate}";
+            }
+            else
+            {
+                url += "&period=all";
+            }
+
+            string frakdate = Convert.ToString(_startDate);
+            if (_startDate != null)
+            {
+                frakdate = "od " + frakdate.Substring(0, 10);
+            }
+
+            string tdakdate = Convert.ToString(_endDate);
+            if (_endDate != null)
+            {
+                tdakdate = "do " + tdakdate.Substring(0, 10);
+            }
+
+            TabItem xmlfile = new TabItem
+            {
+                Header = "fakturownia.pl " + frakdate + " " + tdakdate + " ",
+                IsSelected = true,
+                Content = new FileLoadingView()
+            };
+
+            try
+            {
+                XMLFileTC.Items.Add(xmlfile);
+
+                HttpClient client = new HttpClient();
+
+                List<FakturowniaFaktura> listaFaktur = new List<FakturowniaFaktura>();
+
+                string responseString = "";
+
+                int i = 1;
+
+                // This returns null when the licence does not match the company, so reading
+                // FunLimitDok then throws and ends in the catch below.
+                var encryptedData = GetEncryptedData();
+                var limit = encryptedData.FunLimitDok;
+
+                // The server signals the end of the pages by answering with an empty JSON array,
+                // so pages are requested from 1 upward until that string comes back. A response
+                // that is never exactly "[]" keeps the loop going.
+                while (responseString != "[]")
+                {
+                    responseString = await client.GetStringAsync(url + "&page=" + i.ToString());
+                    listaFaktur.AddRange(JsonConvert.DeserializeObject<List<FakturowniaFaktura>>(responseString));
+                    // A limit of 0 means no cap. Otherwise the list is cut to the licence limit,
+                    // e.g. limit 50 with pages of 25, 25 and 25 stops after page 2 at 50, or trims
+                    // 75 down to 50.
+                    if (listaFaktur.Count() >= limit && limit != 0)
+                    {
+                        listaFaktur = listaFaktur.GetRange(0, limit);
+                        break;
+                    }
+                    i++;
+                }
+
+                // The order is by issue date, then by invoice number as a string, so "10" sorts
+                // before "9" on the same day.
+                listaFaktur.Sort(delegate (FakturowniaFaktura f1, FakturowniaFaktura f2)
+                {
+                    int compareDate = f1.issue_date_datetime.CompareTo(f2.issue_date_datetime);
+                    if (compareDate == 0)
+                    {
+                        return f1.number.CompareTo(f2.number);
+                    }
+                    return compareDate;
+                });
+
+                foreach (var faktura in listaFaktur)
+                {
+                    foreach (var pozycja in faktura.positions)
+                    {
+                        if (pozycja.tax == "")
+                        {
+                            // A missing rate is derived from the amounts, e.g. tax 23 on net 100
+                            // gives "23". A zero net yields a non-numeric string, which then
+                            // groups as its own rate.
+                            pozycja.tax = ((pozycja.total_price_tax_double / pozycja.total_price_net_double) * 100).ToString();
+                        }
+
+                        bool utworzNowyZapis = true;
+
+                        // Positions are summed per VAT rate string, so "23" and "23.0" count as
+                        // different rates. The foreign-currency VAT is turned into PLN with the
+                        // invoice's exchange rate.
+                        foreach (var zapis in faktura.Zapisy)
+                        {
+                            if (zapis.StawkaVAT == pozycja.tax)
+                            {
+                                zapis.Netto += pozycja.total_price_net_double;
+                                zapis.Vat += pozycja.total_price_tax_double;
+                                zapis.VatPLN += pozycja.total_price_tax_double * faktura.exchange_rate_den_double;
+                                utworzNowyZapis = false;
+                            }
+                        }
+
+                        if (utworzNowyZapis)
+                        {
+                            var nowyZapis = new Zapis(pozycja.total_price_net_double, pozycja.total_price_tax_double, pozycja.total_price_tax_double * faktura.exchange_rate_den_double, pozycja.tax, "");
+                            faktura.Zapisy.Add(nowyZapis);
+                        }
+                    }
+                }
+
+                FakturowniaFAView viewFakt = new FakturowniaFAView(listaFaktur, Owner, User.NIP);
+
+                ApplySchemas(viewFakt);
+                ApplySettings(viewFakt);
+
+                xmlfile.Content = viewFakt;
+
+                return;
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Błąd danych konfiguracyjnych lub połączenia z internetem. " + ex.Message);
+                xmlfile.Content = null;
+                return;
+            }
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using ImportJPK.DataModels.XMLDataModels.AccSchemas;
+using System.Windows.Controls;
+using ImportJPK.Models;
+
+namespace ImportJPK.Views.Schemas
+{
+    /// <summary>
+    /// Logika interakcji dla klasy BuySchemasGB.xaml
+    /// </summary>
+    public partial class BuySchemasGB : UserControl
+    {
+        public BuySchemasGB()
+        {
+            InitializeComponent();
+        }
+
+        public BuySchemasGB(AccSchema schema) : this()
+        {
+            SetContent(schema);
+        }
+
+        public AccSchema GetSchema()
+        {
+            // Returns the object given to SetContent, or null when the DataContext is not an
+            // AccSchema.
+            AccSchema schema = SchemaGrid.DataContext as AccSchema;
+            return schema;
+        }
+
+        public void SetContent(AccSchema schema)
+        {
+            // No parallel posting is read here.
+            SchemaGrid.DataContext = schema;
+        }
+    }
+}

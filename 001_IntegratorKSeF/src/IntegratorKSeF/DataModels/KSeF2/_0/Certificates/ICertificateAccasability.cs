@@ -1,0 +1,13 @@
+using ImportJPK.DataModels;
+
+namespace IntegratorKSeF.DataModels.KSeF2._0.Certificates
+{
+    /// <summary>
+    /// Reports certificate save state and supplies the server chosen by the user.
+    /// </summary>
+    internal interface ICertificateAccasability
+    {
+        void HandleAccasability(bool isSaved);
+        SerwerKsefType GetSelectedServer();
+    }
+}
