@@ -37,6 +37,8 @@ namespace DraneRo
             InitializeComponent();
             Doc = XDocument.Load("./GalbeLor.xml");
             webClient = new WebClient();
+            webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(WebClient_DownloadFileCompleted);
+            webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(WebClient_DownloadProgressChanged);
             appName = Doc.Root.Element("appName").Value;
             filePath = Doc.Root.Element("filePath").Value;
 
@@ -55,8 +57,7 @@ namespace DraneRo
             
 
 
-                webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(WebClient_DownloadFileCompleted);
-                webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(WebClient_DownloadProgressChanged);
+                cancelled = false;
                 webClient.DownloadFileAsync(new Uri(filePath), appName + ".zip");
             
 
@@ -135,10 +136,11 @@ namespace DraneRo
         private void CancellButton_Click(object sender, RoutedEventArgs e)
         {
 
-            if (ProggressBar.Value == 0)
+            if (ProggressBar.Value == 0 || isFinished)
                 Close();
             
             cancelled = true;
+            webClient.CancelAsync();
 
             CancellButton.IsEnabled = false;
 
