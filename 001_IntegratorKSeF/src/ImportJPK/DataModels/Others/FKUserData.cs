@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using static ImportJPK.DataModels.Dokumenty_JPK.Dokumenty;
 
 namespace ImportJPK.DataModels.Others
 {

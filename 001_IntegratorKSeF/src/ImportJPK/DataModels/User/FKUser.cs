@@ -1,0 +1,105 @@
+using ImportJPK.DataModels.Others;
+using ImportJPK.DataModels.XMLDataModels;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlClient;
+using System.Linq;
+
+namespace ImportJPK.DataModels.User
+{
+    /// <summary>
+    /// Użytkownik zalogowany do firmy z companies.xml. NIP, licencja Symfonii, lata obrotowe,
+    /// rejestry VAT i definicje dokumentów są czytane z bazy SQL firmy.
+    /// </summary>
+    public class FKUser
+    {
+        public Company Company { get; set; }
+        public string NIP { get; private set; }
+        public FKUserData Data { get; private set; }
+        private Licence licence;
+
+        public FKUser(Company company)
+        {
+            Company = company;
+        }
+
+        private string GetConnectionString()
+        {
+            SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder();
+            builder.DataSource = Company.Server ?? "";
+            builder.InitialCatalog = Company.Database ?? "";
+            if (!Company.SQLAutho.SQLAuth)
+            {
+                builder.IntegratedSecurity = true;
+            }
+            else
+            {
+                builder.UserID = Company.SQLAutho.UserName ?? "";
+                builder.Password = Company.SQLAutho.Pass ?? "";
+            }
+            return builder.ConnectionString;
+        }
+
+        /// <summary>
+        /// Sprawdza połączenie z bazą firmy. Przy pierwszym udanym połączeniu wczytuje dane firmy;
+        /// każdy błąd (serwer, logowanie, brak tabel) daje false.
+        /// </summary>
+        public bool ConnectionCheck()
+        {
+            try
+            {
+                using (SqlConnection conn = new SqlConnection(GetConnectionString()))
+                {
+                    conn.Open();
+                    if (NIP == null) Load(conn);
+                }
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        private void Load(SqlConnection conn)
+        {
+            DataTable company = Query(conn, "SELECT NIP, LicenceNumber FROM SSCommon.STCompanyData");
+            var years = Query(conn, "SELECT id, rok FROM FK.lata").Rows.Cast<DataRow>()
+                .Select(r => new Year { ID = Convert.ToInt32(r[0]), Value = r[1].ToString() }).ToList();
+            var rejestry = Query(conn, "SELECT id, nazwa, stawka FROM FK.rejestry").Rows.Cast<DataRow>()
+                .Select(r => new Rejestr(Convert.ToInt32(r[0]), r[1].ToString(), Convert.ToInt32(r[2]))).ToList();
+            DataTable defs = Query(conn, "SELECT id, skrot, nazwa, rokId FROM FK.dokdef");
+            var definicje = years.Select(y => new DocDefinitions
+            {
+                Year = y,
+                Definitions = defs.Rows.Cast<DataRow>().Where(r => Convert.ToInt32(r[3]) == y.ID)
+                    .Select(r => new DefinicjaDokumentu { ID = Convert.ToInt32(r[0]), Shortcut = r[1].ToString(), Name = r[2].ToString() }).ToList()
+            }).ToList();
+
+            Data = new FKUserData(years, rejestry, definicje);
+            licence = new Licence { Nr = company.Rows[0][1].ToString() };
+            // NIP na końcu: dopiero komplet danych oznacza zalogowanie.
+            NIP = company.Rows[0][0].ToString().Replace("-", "");
+        }
+
+        private static DataTable Query(SqlConnection conn, string sql)
+        {
+            DataTable data = new DataTable();
+            new SqlDataAdapter(sql, conn).Fill(data);
+            return data;
+        }
+
+        public Licence GetLicence()
+        {
+            return licence;
+        }
+
+        public void LogOut()
+        {
+            NIP = null;
+            Data = null;
+            licence = null;
+        }
+    }
+}
