@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Sql;
 using System.Data.SqlClient;
-using System.Linq;
 using ImportJPK.DataModels;
 using ImportJPK.DataModels.User;
 
@@ -23,9 +22,9 @@ namespace ImportJPK.Tools
             {
                 foreach (DataRow row in SqlDataSourceEnumerator.Instance.GetDataSources().Rows)
                 {
-                    // The "\" separator is always added, so a default instance with an empty
-                    // InstanceName comes out as "ServerName\".
-                    TempData.Servers.Add(row["ServerName"].ToString() + "\\" + row["InstanceName"].ToString());
+                    // A default instance has an empty InstanceName and is listed as "ServerName" alone.
+                    string instance = row["InstanceName"].ToString();
+                    TempData.Servers.Add(row["ServerName"].ToString() + (instance != "" ? "\\" + instance : ""));
                 }
             }
             catch

@@ -1,5 +1,4 @@
 using System;
-using static ImportJPK.DataModels.XMLDataModels.JPKFields;
 
 namespace ImportJPK.DataModels.Others
 {

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
-using static ImportJPK.DataModels.Dokumenty_JPK.Dokumenty;
-using static ImportJPK.DataModels.XMLDataModels.AccSchemas;
+using ImportJPK.DataModels.Dokumenty_JPK.Dokumenty;
+using ImportJPK.DataModels.XMLDataModels.AccSchemas;
 
 namespace ImportJPK.DataModels.Others
 {

@@ -1,4 +1,4 @@
-using ImportJPK.DataModels.Dokumenty_JPK;
+using Dokumenty = ImportJPK.DataModels.Dokumenty_JPK.Dokumenty;
 using ImportJPK.DataModels.XMLDataModels.AccSchemas;
 using System.Collections.Generic;
 using System.Linq;
@@ -41,9 +41,8 @@ namespace ImportJPK.DataModels.Others
                 // empty.
                 var match = fields.Find(f => f.Equals(field));
                 // Only Value is taken from the loaded entry; DefaultValue and Suggestions still
-                // come from code. When nothing matches, Value becomes null rather than keeping its
-                // default.
-                field.Value = match?.Value;
+                // come from code. When nothing matches, Value keeps its default.
+                field.Value = match?.Value ?? field.DefaultValue;
             }
         }
 
@@ -2197,7 +2196,7 @@ namespace ImportJPK.DataModels.Others
                 fields.Add(FieldDef.FromXElement(holder));
             }
             // Merging onto the defaults means a file saved before a field existed still loads; the
-            // new field just gets a null Value.
+            // new field just keeps its default Value.
             return new FieldSettings(fields);
         }
 

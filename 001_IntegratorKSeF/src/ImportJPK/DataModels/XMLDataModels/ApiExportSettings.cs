@@ -18,7 +18,7 @@ namespace ImportJPK.DataModels.XMLDataModels
         public string DefVatZk { get; set; } = "";
         public int DefRejSp { get; set; }
         public int DefRejZk { get; set; }
-        public OkresVatWg OkresVatSp { get; set; }
+        public OkresVatWg OkresVatSp { get; set; } = OkresVatWg.DatyWystawienia;
         public OkresVatWg OkresVatZk { get; set; }
 
         public XElement ToXElement()

@@ -127,26 +127,5 @@ namespace ImportJPK.DataModels.XMLDataModels.AccSchemas
             }
             return false;
         }
-
-        /// <summary>
-        /// Priority 0 marks the default template. Brutto maps to WN, BruttoZagr to WNZagr and Netto
-        /// to MA. The result is always Sell, unsplit, with no parallel posting.
-        /// </summary>
-        public static FASchema FromFormula(Formula formula)
-        {
-            return new FASchema(
-                formula.Priority == 0,
-                formula.Name,
-                formula.Phrase1,
-                formula.Phrase2,
-                formula.Brutto,
-                formula.BruttoZagr,
-                formula.Netto,
-                formula.Vat,
-                Operation.Sell,
-                false,
-                null
-            );
-        }
     }
 }
