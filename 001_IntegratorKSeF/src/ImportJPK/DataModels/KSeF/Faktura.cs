@@ -288,6 +288,14 @@ namespace ImportJPK.DataModels.KSeF {
         }
         #region Uniwersalizacja klas
         /// <summary>
+        /// Netto wynika z P_15 i VAT, więc sprawdzany jest tylko kurs faktury w walucie obcej.
+        /// </summary>
+        public FakturaError SelfCheck()
+        {
+            return !string.IsNullOrEmpty(Waluta) && Waluta != "PLN" && Rate.Value == 0 ? FakturaError.InvalidRate : FakturaError.None;
+        }
+
+        /// <summary>
         /// New invoices start as NotExported.
         /// </summary>
         private FakturaStatus status = ImportJPK.DataModels.Dokumenty_JPK.Faktury.FakturaStatus.NotExported;

@@ -1,5 +1,3 @@
-using IntegratorKSeF.DataModels.KSeF2._0;
-
 namespace ImportJPK.DataModels.Dokumenty_JPK.Dokumenty
 {
     /// <summary>

@@ -279,7 +279,7 @@ namespace ImportJPK.DataModels.Dokumenty_JPK.Dokumenty
                             }
                             else
                             {
-                                zapis.VatPLN *= Calculation.TwoDecimal(faktura.Rate.Value);
+                                zapis.VatPLN = Calculation.TwoDecimal(zapis.VatPLN * faktura.Rate.Value);
                             }
                         }
                     }

@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.Windows.Media.TextFormatting;
 using ImportJPK.DataModels.Others;
 using ImportJPK.DataModels.XMLDataModels;
 using ImportJPK.DataModels.Dokumenty_JPK.Faktury;
@@ -25,8 +23,7 @@ namespace ImportJPK.DataModels.Dokumenty_JPK.Dokumenty
 
         /// <summary>
         /// Each record takes its description, VAT period and definition from the settings for its
-        /// own type. PZ records keep their NegVals, and records of types outside the switch keep
-        /// all their values.
+        /// own type. Records of types outside the switch keep all their values.
         /// </summary>
         public void ApplySettings(ExportSettings pz, ExportSettings wz, ExportSettings rw, ExportSettings mmp, ExportSettings mmr,
             DocDefinitions defs, List<DocTypeSchema> schemas)
@@ -38,6 +35,7 @@ namespace ImportJPK.DataModels.Dokumenty_JPK.Dokumenty
                     case MAG.PZ:
                         mag.Description = pz.Description;
                         mag.OkresVatWg = pz.OkresVatWg;
+                        mag.NegVals = pz.NegativeVals;
                         mag.Definition = defs.GetDefByName(pz.DocDefShortcut);
                         break;
                     case MAG.RW:
@@ -117,7 +115,7 @@ namespace ImportJPK.DataModels.Dokumenty_JPK.Dokumenty
         }
         public List<Magazyn> GetErrors()
         {
-            return Zapisy.FindAll(m => m.Error != ErrorType.None);
+            return Zapisy.FindAll(m => m.Error != FakturaError.None);
         }
         /// <summary>
         /// Unlike JPK_V7M, searching here leaves the stored list unchanged.

@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.RegularExpressions;
-using System.Windows;
 using ImportJPK.DataModels.Dokumenty_JPK.Faktury;
 using ImportJPK.DataModels.Others;
 using ImportJPK.DataModels.XMLDataModels;
-using Newtonsoft.Json.Linq;
 
 namespace ImportJPK.DataModels.Dokumenty_JPK.Dokumenty
 {
@@ -72,7 +69,7 @@ namespace ImportJPK.DataModels.Dokumenty_JPK.Dokumenty
 
         public List<Faktura_V7M> GetErrors()
         {
-            return FakturyPrzefiltrowane.FindAll(f => f.Error != ErrorType.None);
+            return FakturyPrzefiltrowane.FindAll(f => f.Error != FakturaError.None);
         }
 
         public List<Faktura_V7M> GetChecked()
@@ -264,7 +261,7 @@ namespace ImportJPK.DataModels.Dokumenty_JPK.Dokumenty
         /// <summary>
         /// The first matching schema wins; with none, Dekretacja stays as it was. Default schemas
         /// are picked only by the fixed marker in schemaName, never by their own Name. Other
-        /// schemas match when their Name contains schemaName.
+        /// schemas match when their Name equals schemaName.
         /// </summary>
         private void SetSchemaBaseOnDocType(List<XMLDataModels.AccSchemas.FASchema> faSchemas, Faktura faktura, string schemaName)
         {
@@ -288,7 +285,7 @@ namespace ImportJPK.DataModels.Dokumenty_JPK.Dokumenty
                 }
                 else
                 {
-                    if (schema.Name.Contains(schemaName))
+                    if (schema.Name == schemaName)
                     {
                         faktura.Dekretacja = new Dekretacja(schema, faktura.Kontrahent.CheckZagr());
                         break;

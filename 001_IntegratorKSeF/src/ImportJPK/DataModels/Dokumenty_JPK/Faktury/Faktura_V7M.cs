@@ -116,10 +116,9 @@ namespace ImportJPK.DataModels.Dokumenty_JPK.Faktury
         }
         public Faktura_V7M Copy(bool preserveCheck)
         {
-            // Passing DataWystawienia back into the constructor runs the purchase swap again, so
-            // for a purchase the copy has null in both dates. The copy shares the same Zapisy list
-            // and Kontrahent as the original.
-            var fv = new Faktura_V7M(Kod, Waluta, Zapisy, DataWystawienia, DataOperacji, TerminPlatnosci, Kontrahent, LP, Operation, FP, TP, KSeFNr)
+            // For a purchase DataWplywu goes in, since the constructor moves the passed date there
+            // again. The copy shares the same Zapisy list and Kontrahent as the original.
+            var fv = new Faktura_V7M(Kod, Waluta, Zapisy, Operation == Operation.Buy ? DataWplywu : DataWystawienia, DataOperacji, TerminPlatnosci, Kontrahent, LP, Operation, FP, TP, KSeFNr)
             {
                 Definition = Definition,
                 Rejestr = Rejestr,

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using ImportJPK.DataModels.XMLDataModels;
-using ImportJPK.DataModels.XMLDataModels.AccSchemas;
 using ImportJPK.Tools;
 
 namespace ImportJPK.DataModels.Dokumenty_JPK.Faktury
