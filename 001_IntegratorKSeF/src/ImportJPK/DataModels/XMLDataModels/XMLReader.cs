@@ -1,18 +1,14 @@
 using ImportJPK.DataModels.Dokumenty_JPK;
 using ImportJPK.DataModels.XMLDataModels.AccSchemas;
 using IntegratorKSeF.DataModels.XMLDataModels;
-using IntegratorKSeF.DataModels.Others;
-using IntegratorKSeF.Models;
 using ImportJPK.Tools;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
-using ImportJPK.Exceptions;
 using ImportJPK.DataModels.Others;
-using Constants = ImportJPK.Tools.Constants;
+using Dokumenty = ImportJPK.DataModels.Dokumenty_JPK.Dokumenty;
 using ImportJPK.DataModels.KSeF;
-using IntegratorKSeF.DataModels.KSeF;
 using System.IO;
 
 namespace ImportJPK.DataModels.XMLDataModels
@@ -52,7 +48,7 @@ namespace ImportJPK.DataModels.XMLDataModels
         {
             // The company file must already exist; XDocument.Load throws if it is missing. For NIP
             // 1234567890 the file is "CompanySettings-1234567890.xml" in FolderPath.
-            FilePath = FolderPath + $@"\CompanySettings-{nip}.xml";
+            FilePath = Path.Combine(FolderPath, $"CompanySettings-{nip}.xml");
             Document = XDocument.Load(FilePath);
             // On first use a blank certificate settings file is created and then loaded, so
             // CertificateSettingsDocument is set after construction whenever creating that file
@@ -71,7 +67,7 @@ namespace ImportJPK.DataModels.XMLDataModels
         /// </summary>
         public static XDocument LoadContractorsDoc(string nip)
         {
-            string contPath = FolderPath + $@"\Contractors-{nip}.xml";
+            string contPath = Path.Combine(FolderPath, $"Contractors-{nip}.xml");
             // This records the path even when the file does not exist, so a later Remove saves to
             // the path for this NIP.
             ContractorPath = contPath;
@@ -85,16 +81,13 @@ namespace ImportJPK.DataModels.XMLDataModels
         {
             // The new file starts with exactly one contractor under the "contractors" root.
             XDocument document = new XDocument(new XElement("contractors", kont.ToXElement()));
-            document.Save(FolderPath + $@"\Contractors-{nip}.xml");
+            document.Save(Path.Combine(FolderPath, $"Contractors-{nip}.xml"));
             return document;
         }
 
         public void Add(XElement node, string parentName)
         {
-            // The first "settings" element whose version is Oldversion, "2022.1" or "2022.2"
-            // receives the change. Other settings blocks are never touched. Every such element
-            // must carry a version attribute, or the lookup throws.
-            XElement setts = Document.Root.Elements().FirstOrDefault(e => e.Name == "settings" && (e.Attribute("version").Value == Constants.Oldversion || e.Attribute("version").Value == "2022.1" || e.Attribute("version").Value == "2022.2"));
+            XElement setts = GetSettings();
             // A null parentName appends the node directly under settings rather than under a named
             // section.
             if (parentName == null)
@@ -111,7 +104,7 @@ namespace ImportJPK.DataModels.XMLDataModels
 
         public static void Add(Company company)
         {
-            string compPath = FolderPath + $@"\companies.xml";
+            string compPath = Path.Combine(FolderPath, "companies.xml");
             XDocument document = XDocument.Load(compPath);
             document.Root.Element("companies").Add(company.ToXElement());
             document.Save(compPath);
@@ -123,7 +116,7 @@ namespace ImportJPK.DataModels.XMLDataModels
             // updated. An element is appended only when no such match exists.
             if (!Edit(document, kontrahent))
                 document.Root.Add(kontrahent.ToXElement());
-            document.Save(FolderPath + $@"\Contractors-{nip}.xml");
+            document.Save(Path.Combine(FolderPath, $"Contractors-{nip}.xml"));
         }
         public void Add(PrioAccSchema schema)
         {
@@ -173,7 +166,7 @@ namespace ImportJPK.DataModels.XMLDataModels
         /// </summary>
         private void Edit(XElement node, XElement origin, string parentName)
         {
-            XElement setts = Document.Root.Elements().FirstOrDefault(e => e.Name == "settings" && (e.Attribute("version").Value == Constants.Oldversion || e.Attribute("version").Value == "2022.1" || e.Attribute("version").Value == "2022.2"));
+            XElement setts = GetSettings();
             // Only the first of several identical elements is changed.
             setts.Element(parentName).Elements().FirstOrDefault(e => XNode.DeepEquals(e, origin)).ReplaceAttributes(node.Attributes());
             Document.Save(FilePath);
@@ -185,14 +178,14 @@ namespace ImportJPK.DataModels.XMLDataModels
         /// </summary>
         private void Edit(XElement node, XElement origin, string preparentName, string parentName)
         {
-            XElement setts = Document.Root.Elements().FirstOrDefault(e => e.Name == "settings" && (e.Attribute("version").Value == Constants.Oldversion || e.Attribute("version").Value == "2022.1" || e.Attribute("version").Value == "2022.2"));
+            XElement setts = GetSettings();
             setts.Element(preparentName).Element(parentName).Elements().FirstOrDefault(e => XNode.DeepEquals(e, origin)).ReplaceAttributes(node.Attributes());
             Document.Save(FilePath);
         }
 
         public static void Edit(Company newCompany, Company origin)
         {
-            string compPath = FolderPath + $@"\companies.xml";
+            string compPath = Path.Combine(FolderPath, "companies.xml");
             XDocument document = XDocument.Load(compPath);
             // origin must serialise to exactly the stored element. Any difference in attribute
             // values or their order leaves cmp null.
@@ -257,9 +250,7 @@ namespace ImportJPK.DataModels.XMLDataModels
 
         public void Edit(FASchema origin, FASchema newSchema)
         {
-            // Unlike Add, this looks only at the settings block whose version equals Oldversion,
-            // so schemas held in a "2022.1" or "2022.2" block are not found here.
-            XElement setts = Document.Root.Elements().FirstOrDefault(e => e.Name == "settings" && e.Attribute("version").Value == Constants.Oldversion);
+            XElement setts = GetSettings();
             XElement formula = setts.Element("formulas").Elements().FirstOrDefault(e => XNode.DeepEquals(e, origin.ToXElement()));
             formula.ReplaceWith(newSchema.ToXElement());
             Document.Save(FilePath);
@@ -267,7 +258,7 @@ namespace ImportJPK.DataModels.XMLDataModels
 
         public void Edit(MAGSchema origin, MAGSchema newSchema)
         {
-            XElement setts = Document.Root.Elements().FirstOrDefault(e => e.Name == "settings" && e.Attribute("version").Value == Constants.Oldversion);
+            XElement setts = GetSettings();
             XElement formula = setts.Element("formulas").Elements().FirstOrDefault(e => XNode.DeepEquals(e, origin.ToXElement()));
             formula.ReplaceWith(newSchema.ToXElement());
             Document.Save(FilePath);;
@@ -275,7 +266,7 @@ namespace ImportJPK.DataModels.XMLDataModels
 
         public void Edit(VATSchema origin, VATSchema newSchema)
         {
-            XElement setts = Document.Root.Elements().FirstOrDefault(e => e.Name == "settings" && e.Attribute("version").Value == Constants.Oldversion);
+            XElement setts = GetSettings();
             XElement formula = setts.Element("formulas").Elements().FirstOrDefault(e => XNode.DeepEquals(e, origin.ToXElement()));
             formula.ReplaceWith(newSchema.ToXElement());
             Document.Save(FilePath);
@@ -393,16 +384,15 @@ namespace ImportJPK.DataModels.XMLDataModels
         }
         private void Remove(XElement node, string parentName)
         {
-            // Looks only in the Oldversion settings block, and the node must deep-equal the stored
-            // element.
-            XElement setts = Document.Root.Elements().FirstOrDefault(e => e.Name == "settings" && e.Attribute("version").Value == Constants.Oldversion);
+            // The node must deep-equal the stored element.
+            XElement setts = GetSettings();
             setts.Element(parentName).Elements().FirstOrDefault(e => XNode.DeepEquals(e, node)).Remove();
             Document.Save(FilePath);
         }
 
         public static void Remove(Company company)
         {
-            string compPath = FolderPath + $@"\companies.xml";
+            string compPath = Path.Combine(FolderPath, "companies.xml");
             XDocument document = XDocument.Load(compPath);
             document.Root.Element("companies").Elements().FirstOrDefault(e => XNode.DeepEquals(e, company.ToXElement())).Remove();
             document.Save(compPath);
@@ -433,17 +423,26 @@ namespace ImportJPK.DataModels.XMLDataModels
             Remove(schema.ToXElement(), "docSchemas");
         }
 
+        /// <summary>
+        /// The first "settings" element whose version is Oldversion, "2022.1" or "2022.2"; every
+        /// read and write goes through it. Other settings blocks are never touched.
+        /// </summary>
+        private XElement GetSettings()
+        {
+            return Document.Root.Elements().FirstOrDefault(e => e.Name == "settings" && (e.Attribute("version")?.Value == Constants.Oldversion || e.Attribute("version")?.Value == "2022.1" || e.Attribute("version")?.Value == "2022.2"));
+        }
+
         private IEnumerable<XElement> GetChildren(string parentName)
         {
             // Throws if no settings block with a matching version exists or if the section is
             // missing. Callers do not check for null.
-            XElement setts = Document.Root.Elements().FirstOrDefault(e => e.Name == "settings" && (e.Attribute("version").Value == Constants.Oldversion || e.Attribute("version").Value == "2022.1" || e.Attribute("version").Value == "2022.2"));
+            XElement setts = GetSettings();
             return setts.Element(parentName).Elements();
         }
 
         private XElement GetElement(string parentName)
         {
-            XElement setts = Document.Root.Elements().FirstOrDefault(e => e.Name == "settings" && (e.Attribute("version").Value == Constants.Oldversion || e.Attribute("version").Value == "2022.1" || e.Attribute("version").Value == "2022.2"));
+            XElement setts = GetSettings();
             // Returns null when the section is absent. GetKontrahentBezNipSettings depends on this
             // to create the section.
             return setts.Element(parentName);
@@ -462,7 +461,7 @@ namespace ImportJPK.DataModels.XMLDataModels
 
         public static List<Company> GetCompanies()
         {
-            return GetCompanies(FolderPath + @"\Companies.xml");
+            return GetCompanies(Path.Combine(FolderPath, "companies.xml"));
         }
 
         public List<FASchema> GetFASchemas()
@@ -489,9 +488,9 @@ namespace ImportJPK.DataModels.XMLDataModels
 
         public static List<Kontrahent> GetContractors(string nip)
         {
-            if (File.Exists(FolderPath + $@"\Contractors-{nip}.xml"))
+            if (File.Exists(Path.Combine(FolderPath, $"Contractors-{nip}.xml")))
             {
-                XDocument doc = XDocument.Load(FolderPath + $@"\Contractors-{nip}.xml");
+                XDocument doc = XDocument.Load(Path.Combine(FolderPath, $"Contractors-{nip}.xml"));
                 var contractors = new List<Kontrahent>();
 
                 foreach (XElement node in doc.Root.Elements())
@@ -554,7 +553,7 @@ namespace ImportJPK.DataModels.XMLDataModels
 
         public FakturowniaApiSettings GetFakturowniaApiSettings()
         {
-            return FakturowniaApiSettings.FromXElement(GetChildren("apiSettings").First(e => e.Attribute("name").Value == "fakturownia.pl"));
+            return FakturowniaApiSettings.FromXElement(GetChildren("apiSettings").First(e => e.Attribute("name")?.Value == "fakturownia.pl"));
         }
 
         public SerwerKsefType GetSerwerKsefFromFile()
@@ -603,7 +602,7 @@ namespace ImportJPK.DataModels.XMLDataModels
             // saved, so this getter can write to the file.
             if (node == null)
             {
-                XElement setts = Document.Root.Elements().FirstOrDefault(e => e.Name == "settings" && (e.Attribute("version").Value == Constants.Oldversion || e.Attribute("version").Value == "2022.1" || e.Attribute("version").Value == "2022.2"));
+                XElement setts = GetSettings();
                 KontrahentBezNipSettings settings = new KontrahentBezNipSettings();
                 node = settings.ToXElement();
                 setts.Add(node);
@@ -638,8 +637,7 @@ namespace ImportJPK.DataModels.XMLDataModels
 
         public FieldSettings GetFieldSettings()
         {
-            // Field settings are read only from the Oldversion settings block.
-            XElement setts = Document.Root.Elements().FirstOrDefault(e => e.Name == "settings" && e.Attribute("version").Value == Constants.Oldversion);
+            XElement setts = GetSettings();
             return FieldSettings.FromXElement(setts.Element("fieldSettings"));
         }
 
