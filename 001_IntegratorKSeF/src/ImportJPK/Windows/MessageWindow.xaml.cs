@@ -16,15 +16,15 @@ namespace ImportJPK.Windows
         /// </summary>
         private static MessageWindow _messageBox;
         /// <summary>
-        /// This value is shared by all overloads and is never reset before a new dialog. A window
-        /// closed without a button returns the value stored by an earlier click, or No if no button
-        /// has been clicked yet.
+        /// This value is shared by all overloads and is reset to No by every new dialog, so a
+        /// window closed without a button returns No.
         /// </summary>
         private static MessageBoxResult _result = MessageBoxResult.No;
 
         public MessageWindow()
         {
             InitializeComponent();
+            _result = MessageBoxResult.No;
         }
 
         #region MessageBox show
@@ -123,8 +123,8 @@ namespace ImportJPK.Windows
             };
             SetVisibilityOfButtons(button);
             SetImageOfMessageBox(image);
-            // Show() returns at once, so the value returned is the one left by an earlier dialog,
-            // not the choice made in this window.
+            // Show() returns at once, so the value returned is No, not the choice made in this
+            // window.
             _messageBox.Show();
             return _result;
         }

@@ -84,10 +84,10 @@ namespace IntegratorKSeF.Views
         public void SetDefaultValues()
         {
             DefDocCB.SelectedValue = exportSettings.DocDefShortcut;
-            RejVatCB.SelectedIndex = exportSettings.RejVatID;
+            RejVatCB.SelectedValue = exportSettings.RejVatID;
             TrescTB.Text = exportSettings.Description;
             DefDocCorrCB.SelectedValue = exportSettings.DocDefCorrShortcut;
-            RejVatCorrCB.SelectedIndex = exportSettings.RejVatCorrID;
+            RejVatCorrCB.SelectedValue = exportSettings.RejVatCorrID;
             KorektaDescription.Text = exportSettings.KorektaDescription;
 
         }

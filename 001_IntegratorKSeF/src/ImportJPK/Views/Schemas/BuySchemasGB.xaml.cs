@@ -1,6 +1,5 @@
 using ImportJPK.DataModels.XMLDataModels.AccSchemas;
 using System.Windows.Controls;
-using ImportJPK.Models;
 
 namespace ImportJPK.Views.Schemas
 {

@@ -24,6 +24,7 @@ namespace ImportJPK.Views.Schemas
         }
         public void SetContent(AccSchema schema)
         {
+            SchemaGrid.DataContext = schema;
         }
     }
 }

@@ -1,7 +1,6 @@
 using ImportJPK.DataModels.XMLDataModels.AccSchemas;
 using System.Windows.Controls;
 using System.Windows;
-using ImportJPK.Models;
 
 namespace ImportJPK.Views.Schemas
 {
@@ -37,6 +36,10 @@ namespace ImportJPK.Views.Schemas
                     NewTransaction0 = Strona0CB.IsChecked.Value,
                     NewTransaction1 = Strona1CB.IsChecked.Value
                 };
+            }
+            else
+            {
+                schema.ParallelAcc = null;
             }
 
             return schema;
