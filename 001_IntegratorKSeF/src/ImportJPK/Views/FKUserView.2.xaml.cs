@@ -19,6 +19,7 @@ using ImportJPK.DataModels.Wfirma;
 using ImportJPK.DataModels.XMLDataModels;
 using ImportJPK.Tools;
 using ImportJPK.Windows;
+using Licence = MonitorLicencji.Models.Licence;
 using MonitorLicencji.Models;
 using NReco.PdfGenerator;
 using System;

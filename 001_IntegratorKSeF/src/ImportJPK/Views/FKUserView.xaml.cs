@@ -15,6 +15,7 @@ using ImportJPK.Windows;
 using MBAPI;
 using MBAPI.Tools.SerializeHelper;
 using MonitorLicencji.Models;
+using Licence = MonitorLicencji.Models.Licence;
 using Newtonsoft.Json;
 using IntegratorKSeF.DataModels.KSeF2._0.FA2._2;
 using IntegratorKSeF.DataModels.KSeF2._0.FA3;

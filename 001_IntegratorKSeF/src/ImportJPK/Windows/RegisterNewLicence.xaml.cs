@@ -119,9 +119,10 @@ namespace ImportJPK.Windows
         {
             Database = new LicenseDatabase();
             Database.OpenConnection();
-            // Only the grid's DataContext gets the fetched licence. The Licence property still
-            // holds the constructor's object, which ChangeLicClick and ShowAllFunctions use.
-            EditLicenceGrid.DataContext = Database.GetLicence((EditLicenceGrid.DataContext as Licence).LicSymf);
+            // The Licence property gets the fetched licence too, so ChangeLicClick and
+            // ShowAllFunctions use it.
+            Licence = Database.GetLicence((EditLicenceGrid.DataContext as Licence).LicSymf);
+            EditLicenceGrid.DataContext = Licence;
         }
         private void GotToUrl(object sender, RoutedEventArgs e)
         {

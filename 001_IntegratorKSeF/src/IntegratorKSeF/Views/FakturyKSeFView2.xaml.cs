@@ -32,6 +32,7 @@ using System.Windows.Data;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
+using Licence = MonitorLicencji.Models.Licence;
 
 namespace IntegratorKSeF.Views
 {

@@ -15,7 +15,6 @@ namespace IntegratorKSeF.DataModels.MonitorLicencji
 
         public int LicId { get; set; }
 
-        public bool IsExtened { get; }
         public LicenceExtension(MySqlDataReader reader)
         {
             Id = Convert.ToInt32(reader["id"]);
@@ -24,8 +23,7 @@ namespace IntegratorKSeF.DataModels.MonitorLicencji
 
             Date = Convert.ToDateTime(reader["dateExtension"]);
 
-            // LicId is filled from the "id" column as well, so it equals Id for rows read here.
-            LicId = Convert.ToInt32(reader["id"]);
+            LicId = Convert.ToInt32(reader["licId"]);
             
         }
         public LicenceExtension(int licId)
@@ -62,9 +60,7 @@ namespace IntegratorKSeF.DataModels.MonitorLicencji
         public string ExistQuery()
         {
             StringBuilder sb = new StringBuilder();
-            // The date expression is not compared with any column, so the filter depends only on
-            // licId and that value being non-zero.
-            sb.Append($"Select count(*) from licence_extensions where licId={LicId} AND DATE_SUB(DATE_SUB(NOW(), INTERVAL 1 YEAR), INTERVAL 45 DAY);");
+            sb.Append($"Select count(*) from licence_extensions where licId={LicId} AND dateExtension >= DATE_SUB(DATE_SUB(NOW(), INTERVAL 1 YEAR), INTERVAL 45 DAY);");
             return sb.ToString();
         }
     }
