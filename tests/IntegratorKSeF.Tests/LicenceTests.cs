@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using ImportJPK.DataModels.Dokumenty_JPK.Dokumenty;
+using ImportJPK.DataModels.Dokumenty_JPK.Faktury;
 using ImportJPK.Tools;
 using MonitorLicencji.Models;
 using Xunit;
@@ -42,6 +45,17 @@ namespace IntegratorKSeF.Tests
 
             // Puste pola ustawiają tylko [0]; format sprawdzany jest dla pól wypełnionych.
             Assert.Equal(new byte[] { 1, 0, 0, 0 }, new Licence().CheckValidation());
+        }
+
+        [Fact]
+        public void DocumentLimitOfZeroMeansNoLimit()
+        {
+            // Plik JPK z 80 dokumentami wczytany z limitem licencji (Licence.FunLimitDok).
+            JPK_FA Load(int funLimitDok) => new JPK_FA(new JPKHeader { Count = 80 }, new List<Faktura_FA>(), funLimitDok);
+
+            Assert.False(Load(0).CzyIloscDokOgraniczonaLimitem);
+            Assert.True(Load(50).CzyIloscDokOgraniczonaLimitem);
+            Assert.False(Load(80).CzyIloscDokOgraniczonaLimitem);
         }
 
         [Fact]
