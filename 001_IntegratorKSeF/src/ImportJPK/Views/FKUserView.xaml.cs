@@ -4,45 +4,24 @@ using ImportJPK.DataModels.Dokumenty_JPK.Dokumenty;
 using ImportJPK.DataModels.Dokumenty_JPK.Faktury;
 using ImportJPK.DataModels.Fakturownia;
 using ImportJPK.DataModels.KSeF;
-using ImportJPK.DataModels.KSeF._2._0;
 using ImportJPK.DataModels.Others;
 using ImportJPK.DataModels.User;
 using ImportJPK.DataModels.XMLDataModels;
+using AccSchemas = ImportJPK.DataModels.XMLDataModels.AccSchemas;
 using ImportJPK.Tools;
 using ImportJPK.Views;
 using ImportJPK.Views.JPKFileViews;
 using ImportJPK.Windows;
-using MBAPI;
-using MBAPI.Tools.SerializeHelper;
 using MonitorLicencji.Models;
 using Licence = MonitorLicencji.Models.Licence;
 using Newtonsoft.Json;
-using IntegratorKSeF.DataModels.KSeF2._0.FA2._2;
-using IntegratorKSeF.DataModels.KSeF2._0.FA3;
 using IntegratorKSeF.DataModels.KSeF2._0.Invoices;
-using IntegratorKSeF.DataModels.KSeF2._0.SessionOpen.SessionOpenXMLData;
-using IntegratorKSeF.DataModels.KSeF2._0.SessionOpenEncrypted.SessionOpenEncryptedXMLData;
 using IntegratorKSeF.DataModels.Others;
-using IntegratorKSeF.DataModels.Garberex;
 using IntegratorKSeF.DataModels.XMLDataModels;
-using IntegratorKSeF.DataModels.XMLDataModels.KSeF;
-using IntegratorKSeF.DataModels.XMLDataModels.KSeF.Session;
-using IntegratorKSeF.Json;
-using IntegratorKSeF.Json.Others;
-using IntegratorKSeF.Json.Sessions;
-using IntegratorKSeF.Json.Signatures;
 using IntegratorKSeF.Properties;
-using IntegratorKSeF.Tools;
-using IntegratorKSeF.Tools.HashCalculator;
-using IntegratorKSeF.Tools.KSeFApiConnector;
-using IntegratorKSeF.Tools.KSeFApiConnector.KSeFConnector;
-using IntegratorKSeF.Tools.KSeFApiConnector.KSeFConnector.Modules.StructuredClasses.Invoices;
-using IntegratorKSeF.Tools.KSeFApiConnector.KSeFConnector.Modules.StructuredClasses.Permissions;
-using IntegratorKSeF.Tools.SyncService;
 using IntegratorKSeF.Views;
 using Microsoft.Web.WebView2.Core;
 using Microsoft.Win32;
-using Garberex;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -105,6 +84,7 @@ namespace ImportJPK.Views
 
             // A licence read from the database is saved to the local file, so a later start
             // without a connection can fall back to it. The timer is stopped on both paths.
+            refreshConnectionTimer = new DispatcherTimer();
             if (LoadLicenceFromDatabase())
             {
                 refreshConnectionTimer.Stop();
@@ -133,6 +113,212 @@ namespace ImportJPK.Views
             // that are ready only after the licence path succeeded.
             Exporter = new JPKExporter(User.GetDBSYM(), GetExportSettings(), Reader.GetKontrahentBezNipSettings(), User.Company.ITG);
         }
+
+        /// <summary>
+        /// Licencja z serwera licencji, wyszukana po numerze licencji Symfonii firmy. Brak
+        /// połączenia albo licencji daje false.
+        /// </summary>
+        private bool LoadLicenceFromDatabase()
+        {
+            try
+            {
+                Database = new MonitorLicencji.Models.LicenseDatabase();
+                Database.OpenConnection();
+                Licence = Database.GetLicence(User.GetLicence().Nr);
+                return Licence != null;
+            }
+            catch (Exception)
+            {
+                Licence = null;
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Licencja z przechowywacza (pliku licencji); musi należeć do licencji Symfonii firmy.
+        /// </summary>
+        private bool LoadLicenceFromFile()
+        {
+            try
+            {
+                if (GeneralLicenceCheck())
+                    return true;
+            }
+            catch (Exception)
+            {
+            }
+            Licence = null;
+            return false;
+        }
+
+        /// <summary>
+        /// Zapisuje licencję z serwera w przechowywaczu, z którego LoadLicenceFromFile czyta ją przy
+        /// starcie bez połączenia. Nieudany zapis odbiera tylko tę możliwość.
+        /// </summary>
+        private void SaveLicToFile()
+        {
+            try
+            {
+                Encoder.SaveEncryptedData(Licence);
+            }
+            catch (Exception ex)
+            {
+                Windows.MessageWindow.Show("Nie udało się zapisać licencji w pliku licencji: " + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Widok po wczytaniu licencji: panel boczny z danymi licencji i ostrzeżenie, gdy ustawienia
+        /// firmy były niepełne (CompatibilityCheck, domyślne ustawienia eksportu FAS i V7).
+        /// </summary>
+        private void ContentInit()
+        {
+            HideButton.Visibility = Visibility.Visible;
+            OfflineTB.Visibility = isOffline ? Visibility.Visible : Visibility.Collapsed;
+            UpdateLicenceUI(Licence.DataLicEnd, Licence.FunLimitDok, Licence.Aktywny);
+            if (!isActualVersion)
+                Windows.MessageWindow.Show("Ustawienia firmy", "Ustawienia firmy zostały uzupełnione wartościami domyślnymi albo nie mają domyślnego typu dokumentu i rejestru VAT. Sprawdź je w oknie ustawień.", MessageBoxButton.OK, Windows.MessageBoxImage.Warning);
+        }
+
+        private void SidePanelToggle(bool show)
+        {
+            SidePanel.Visibility = show ? Visibility.Visible : Visibility.Collapsed;
+            HideButton.Tag = show ? "Hide" : "Show";
+            HideButton.Content = show ? "»" : "«";
+        }
+
+        private void HideButton_Click(object sender, RoutedEventArgs e)
+        {
+            SidePanelToggle(HideButton.Tag.ToString() == "Show");
+        }
+
+        private void UpdateLicenceUI(DateTime dataLicEnd, int funLimitDok, bool aktywny)
+        {
+            LicEndDateTB.Text = dataLicEnd.ToShortDateString();
+            LicLimitTB.Text = funLimitDok == 0 ? "bez limitu" : funLimitDok.ToString();
+            LicStatusTB.Text = aktywny ? "aktywna" : "nieaktywna";
+        }
+
+        private void LicenceButton_Click(object sender, RoutedEventArgs e)
+        {
+            LicenceWindow licenceWindow = new LicenceWindow(User.GetLicence(), Licence) { Owner = Owner };
+            licenceWindow.LoadLicenceFileEvent += LoadLicence;
+            licenceWindow.ShowDialog();
+        }
+
+        /// <summary>
+        /// Przerywa wysyłanie po bieżącym dokumencie.
+        /// </summary>
+        private void CancelButton_Click(object sender, RoutedEventArgs e)
+        {
+            Cancel = true;
+        }
+
+        /// <summary>
+        /// Łączy faktury z kontrahentami uzgodnionymi wcześniej z kartoteką Symfonii (plik
+        /// kontrahentów firmy). Wątek roboczy: bez dostępu do UI.
+        /// </summary>
+        private void ApplyContractors(List<Faktura_FA> faktury)
+        {
+            List<Kontrahent> kontrahenci = XMLReader.GetContractors(User.NIP);
+            foreach (Faktura_FA faktura in faktury)
+            {
+                Kontrahent uzgodniony = kontrahenci.FirstOrDefault(k => k.Equals(faktura.Kontrahent));
+                if (uzgodniony != null)
+                {
+                    faktura.Kontrahent.Pozycja = uzgodniony.Pozycja;
+                    faktura.Kontrahent.IsNewKontrahent = Kontrahent.IsNewKontrahentStatus.Istniejacy;
+                }
+            }
+        }
+
+        #region Ustawienia i schematy z pliku ustawień firmy (wątek roboczy: bez dostępu do UI)
+        private DocDefinitions GetDefinitions()
+        {
+            return User.Data.Definicje.Find(d => d.Year.ID == CurrentYear.ID);
+        }
+
+        private AccSchemas.FASchema GetDefaultSchema(AccSchemas.Operation operation)
+        {
+            return Reader.GetFASchemas().FirstOrDefault(s => s.IsDefault && s.Operation == operation);
+        }
+
+        /// <summary>
+        /// Pliki JPK (FA, V7M, MAG): opisy, typy dokumentów, rejestry i okres VAT z ustawień
+        /// eksportu, potem kursy walut. NIP kontrahenta zagranicznego dostaje kod kraju.
+        /// </summary>
+        private void ApplySettings(IJPKFileView view)
+        {
+            ExportWg exportWg = Reader.GetGeneralExportSettings().ExportWg;
+            switch (view.GetDocument())
+            {
+                case JPK_FA fa:
+                    AccSchemas.Operation operation = fa.FakturyPelne.Select(f => f.Operation).FirstOrDefault();
+                    fa.ApplySettings(Reader.GetExportSettings(operation == AccSchemas.Operation.Sell ? FType.FAS : FType.FAZ), Reader.GetDocTypeSchemas(operation),
+                        GetDefinitions(), User.Data.Rejestry, exportWg, true, Reader.GetFASchemas());
+                    break;
+                case JPK_V7M v7:
+                    v7.ApplySettings(Reader.GetExportSettings(FType.V7S), Reader.GetExportSettings(FType.V7Z),
+                        Reader.GetDocTypeSchemas(AccSchemas.Operation.Sell).Concat(Reader.GetDocTypeSchemas(AccSchemas.Operation.Buy)).ToList(),
+                        GetDefinitions(), User.Data.Rejestry, Reader.GetFASchemas());
+                    break;
+                case JPK_MAG mag:
+                    List<ExportSettings> mags = Reader.GetMagExportSettings();
+                    mag.ApplySettings(mags.Find(m => m.Type == FType.PZ), mags.Find(m => m.Type == FType.WZ), mags.Find(m => m.Type == FType.RW),
+                        mags.Find(m => m.Type == FType.MMP), mags.Find(m => m.Type == FType.MMR), GetDefinitions(), Reader.GetDocTypeSchemas());
+                    break;
+            }
+            view.ApplySettings(Reader.GetRateSettings(), exportWg);
+        }
+
+        private void ApplySchemas(IJPKFileView view)
+        {
+            switch (view.GetDocument())
+            {
+                case JPK_FA fa:
+                    fa.ApplySchemas(Reader.GetFASchemas());
+                    break;
+                case JPK_V7M v7:
+                    v7.ApplySchemas(GetDefaultSchema(AccSchemas.Operation.Sell), GetDefaultSchema(AccSchemas.Operation.Buy));
+                    break;
+                case JPK_MAG mag:
+                    mag.ApplySchemas(Reader.GetMAGSchemas());
+                    break;
+            }
+        }
+
+        private void ApplySettings(FakturyKSeFView2 view)
+        {
+            ExportWg exportWg = Reader.GetGeneralExportSettings().ExportWg;
+            view.ApplySettings(Reader.GetExportSettings(), Reader.GetDocTypeSchemas(view.Operation), GetDefinitions(), User.Data.Rejestry, exportWg, true);
+            view.ApplySettings(Reader.GetRateSettings(), exportWg);
+        }
+
+        private void ApplySchemas(FakturyKSeFView2 view)
+        {
+            view.ApplySchemas(Reader.GetFASchemas());
+        }
+
+        private void ApplySettings(FakturyKSeFView view)
+        {
+            view.ApplySettings(Reader.GetExportSettings(), Reader.GetDocTypeSchemas(view.operation), GetDefinitions(), User.Data.Rejestry, Reader.GetGeneralExportSettings().ExportWg, true);
+        }
+
+        private void ApplySchemas(FakturyKSeFView view)
+        {
+            view.ApplySchemas(Reader.GetFASchemas());
+        }
+
+        private void ApplySettings(FakturowniaFAView view)
+        {
+            view.Document.ApplySettings(Reader.GetExportSettings(FType.FAS), Reader.GetDocTypeSchemas(), GetDefinitions(), User.Data.Rejestry, Reader.GetGeneralExportSettings().ExportWg, true);
+        }
+
+        private void ApplySchemas(FakturowniaFAView view)
+        {
+            view.Document.ApplySchemas(Reader.GetFASchemas());
+        }
+        #endregion
 
         public void LoadInfoWindow()
         {
@@ -169,7 +355,7 @@ namespace ImportJPK.Views
                 HideButton.Tag = "Hide";
                 SidePanelToggle(true);
             }
-            else if (XMLFileTC.HasItems)
+            else if (XMLFileTC.SelectedContent is IJPKFileView || XMLFileTC.SelectedContent is FakturowniaFAView)
             {
                 Export();
             }
