@@ -13,6 +13,7 @@ using Xunit;
 
 namespace IntegratorKSeF.Tests
 {
+    [Collection("FKImportDateFilters")]
     public class DocumentModelTests
     {
         private static readonly DateTime Day = new DateTime(2024, 3, 15);

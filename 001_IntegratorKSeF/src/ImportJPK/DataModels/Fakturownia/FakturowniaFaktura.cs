@@ -3,7 +3,6 @@ using ImportJPK.DataModels.Dokumenty_JPK.Faktury;
 using ImportJPK.DataModels.Others;
 using ImportJPK.DataModels.XMLDataModels;
 using ImportJPK.DataModels.XMLDataModels.AccSchemas;
-using ImportJPK.Singleton;
 using ImportJPK.Tools;
 using System;
 using System.Collections.Generic;
@@ -94,19 +93,21 @@ namespace ImportJPK.DataModels.Fakturownia
             }
         }
 
-        private Kontrahent kontrahent = new();
+        private Kontrahent kontrahent;
         public Kontrahent Kontrahent
         {
-            // Rebuilt from the buyer_* fields on every read, so values assigned to this object are
-            // overwritten on the next get. Kod takes the buyer name.
+            // Built once from the buyer_* fields on the first read, so later changes (e.g. the
+            // country prefix of the NIP) are kept. Kod takes the buyer name.
             get
             {
-                kontrahent.NIP = buyer_tax_no;
-                kontrahent.Kraj = buyer_country;
-                kontrahent.Kod = buyer_name;
-                kontrahent.Adres = buyer_street;
-                kontrahent.Miejscowosc = buyer_city;
-                return kontrahent;
+                return kontrahent ??= new Kontrahent
+                {
+                    NIP = buyer_tax_no,
+                    Kraj = buyer_country,
+                    Kod = buyer_name,
+                    Adres = buyer_street,
+                    Miejscowosc = buyer_city
+                };
             }
             set
             {
@@ -292,8 +293,8 @@ namespace ImportJPK.DataModels.Fakturownia
         public void ApplySchema(AccSchema schema)
         {
             // Every position shares this single Dekretacja instance, so an edit made through one
-            // position shows in all of them. Foreign means the seller country is not "PL".
-            Dekretacja = new Dekretacja(schema, seller_country!= "PL");
+            // position shows in all of them.
+            Dekretacja = new Dekretacja(schema, Kontrahent.CheckZagr());
             foreach (var position in positions)
             {
                 position.Dekret = Dekretacja;
@@ -305,7 +306,7 @@ namespace ImportJPK.DataModels.Fakturownia
         {
             // There must be a default schema for this Operation. Otherwise the schema is null and
             // the Dekretacja constructor throws.
-            Dekretacja = new Dekretacja(schemas.FirstOrDefault(s => s.IsDefault && s.Operation == Operation), kontrahent.CheckZagr());
+            Dekretacja = new Dekretacja(schemas.FirstOrDefault(s => s.IsDefault && s.Operation == Operation), Kontrahent.CheckZagr());
             foreach (var position in positions)
             {
                 // Reset for each position so that a match on an earlier position does not carry
@@ -330,7 +331,7 @@ namespace ImportJPK.DataModels.Fakturownia
                     }
                 }
                 // Each position gets its own instance, unlike ApplySchema.
-                position.Dekret = new Dekretacja(defaultSchema, kontrahent.CheckZagr());
+                position.Dekret = new Dekretacja(defaultSchema, Kontrahent.CheckZagr());
             }
         }
 
@@ -348,6 +349,20 @@ namespace ImportJPK.DataModels.Fakturownia
                 }
             }
             return result;
+        }
+
+        /// <summary>
+        /// An invoice in a foreign currency needs its rate. The gross of the positions is compared
+        /// with price_gross: a difference up to Faktura.PermissibleError is LTpermissible, a larger
+        /// one GTpermissible.
+        /// </summary>
+        public FakturaError SelfCheck()
+        {
+            if (currency != "" && currency.ToUpper() != "PLN" && exchange_rate_den_double == 0) return FakturaError.InvalidRate;
+            double diff = Calculation.TwoDecimal(Math.Abs(sum_position_price_gross_double - price_gross_double));
+            if (diff > Dokumenty_JPK.Dokumenty.Faktura.PermissibleError) return FakturaError.GTpermissible;
+            if (diff > 0) return FakturaError.LTpermissible;
+            return FakturaError.None;
         }
 
         public Faktura_FA ToFaInvoice(DateTime dataWystawienia)
