@@ -134,6 +134,10 @@ namespace IntegratorKSeF.Tests
                     Assert.Equal((230.0, 1008.96, FakturaError.None), (eur.Vat, eur.VatPLN, eur.Error));
                     Assert.Equal((1.0, 28.0), (pln.Rate.Value, pln.VatPLN));
 
+                    // Data wystawienia to poniedziałek 8 stycznia: kurs z dnia poprzedniego z tabelą, nie z tego dnia.
+                    fa.ApplyRateSettings(new RateSettings { Table = NBPTable.C, ValueFrom = NBPValueFrom.Bid, DateFrom = NBPDateFrom.DataWyst }, ExportWg.Naglowka);
+                    Assert.Equal((4.30, "004/C/NBP/2024"), (eur.Rate.Value, eur.Rate.No));
+
                     // Tabela bez kursów w tym okresie: brak kursu.
                     fa.ApplyRateSettings(new RateSettings { Table = NBPTable.B }, ExportWg.Naglowka);
                     Assert.Equal((0.0, FakturaError.InvalidRate), (eur.Rate.Value, eur.Error));
