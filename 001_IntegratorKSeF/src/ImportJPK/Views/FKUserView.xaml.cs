@@ -244,47 +244,48 @@ namespace ImportJPK.Views
         }
 
         /// <summary>
-        /// Pliki JPK (FA, V7M, MAG): opisy, typy dokumentów, rejestry i okres VAT z ustawień
-        /// eksportu, potem kursy walut. NIP kontrahenta zagranicznego dostaje kod kraju.
+        /// Pliki JPK: opisy, typy dokumentów, rejestry i okres VAT z ustawień eksportu, potem kursy
+        /// walut. NIP kontrahenta zagranicznego dostaje kod kraju.
         /// </summary>
-        private void ApplySettings(IJPKFileView view)
+        private void ApplySettings(JPKFAView view)
         {
             ExportWg exportWg = Reader.GetGeneralExportSettings().ExportWg;
-            switch (view.GetDocument())
-            {
-                case JPK_FA fa:
-                    AccSchemas.Operation operation = fa.FakturyPelne.Select(f => f.Operation).FirstOrDefault();
-                    fa.ApplySettings(Reader.GetExportSettings(operation == AccSchemas.Operation.Sell ? FType.FAS : FType.FAZ), Reader.GetDocTypeSchemas(operation),
-                        GetDefinitions(), User.Data.Rejestry, exportWg, true, Reader.GetFASchemas());
-                    break;
-                case JPK_V7M v7:
-                    v7.ApplySettings(Reader.GetExportSettings(FType.V7S), Reader.GetExportSettings(FType.V7Z),
-                        Reader.GetDocTypeSchemas(AccSchemas.Operation.Sell).Concat(Reader.GetDocTypeSchemas(AccSchemas.Operation.Buy)).ToList(),
-                        GetDefinitions(), User.Data.Rejestry, Reader.GetFASchemas());
-                    break;
-                case JPK_MAG mag:
-                    List<ExportSettings> mags = Reader.GetMagExportSettings();
-                    mag.ApplySettings(mags.Find(m => m.Type == FType.PZ), mags.Find(m => m.Type == FType.WZ), mags.Find(m => m.Type == FType.RW),
-                        mags.Find(m => m.Type == FType.MMP), mags.Find(m => m.Type == FType.MMR), GetDefinitions(), Reader.GetDocTypeSchemas());
-                    break;
-            }
+            view.Document.ApplySettings(Reader.GetExportSettings(view.Operation == AccSchemas.Operation.Sell ? FType.FAS : FType.FAZ), Reader.GetDocTypeSchemas(view.Operation),
+                GetDefinitions(), User.Data.Rejestry, exportWg, true, Reader.GetFASchemas());
             view.ApplySettings(Reader.GetRateSettings(), exportWg);
         }
 
-        private void ApplySchemas(IJPKFileView view)
+        private void ApplySchemas(JPKFAView view)
         {
-            switch (view.GetDocument())
-            {
-                case JPK_FA fa:
-                    fa.ApplySchemas(Reader.GetFASchemas());
-                    break;
-                case JPK_V7M v7:
-                    v7.ApplySchemas(GetDefaultSchema(AccSchemas.Operation.Sell), GetDefaultSchema(AccSchemas.Operation.Buy));
-                    break;
-                case JPK_MAG mag:
-                    mag.ApplySchemas(Reader.GetMAGSchemas());
-                    break;
-            }
+            view.Document.ApplySchemas(Reader.GetFASchemas());
+        }
+
+        /// <summary>
+        /// JPK_V7M ma sprzedaż i zakup: schematy typów dokumentów obu operacji.
+        /// </summary>
+        private void ApplySettings(JPKV7View view)
+        {
+            view.Document.ApplySettings(Reader.GetExportSettings(FType.V7S), Reader.GetExportSettings(FType.V7Z),
+                Reader.GetDocTypeSchemas(AccSchemas.Operation.Sell).Concat(Reader.GetDocTypeSchemas(AccSchemas.Operation.Buy)).ToList(),
+                GetDefinitions(), User.Data.Rejestry, Reader.GetFASchemas());
+            view.ApplySettings(Reader.GetRateSettings(), Reader.GetGeneralExportSettings().ExportWg);
+        }
+
+        private void ApplySchemas(JPKV7View view)
+        {
+            view.Document.ApplySchemas(GetDefaultSchema(AccSchemas.Operation.Sell), GetDefaultSchema(AccSchemas.Operation.Buy));
+        }
+
+        private void ApplySettings(JPKMAGView view)
+        {
+            List<ExportSettings> mags = Reader.GetMagExportSettings();
+            view.Document.ApplySettings(mags.Find(m => m.Type == FType.PZ), mags.Find(m => m.Type == FType.WZ), mags.Find(m => m.Type == FType.RW),
+                mags.Find(m => m.Type == FType.MMP), mags.Find(m => m.Type == FType.MMR), GetDefinitions(), Reader.GetDocTypeSchemas());
+        }
+
+        private void ApplySchemas(JPKMAGView view)
+        {
+            view.Document.ApplySchemas(Reader.GetMAGSchemas());
         }
 
         private void ApplySettings(FakturyKSeFView2 view)
