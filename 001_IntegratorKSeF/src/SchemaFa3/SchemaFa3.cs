@@ -251,7 +251,8 @@ namespace SchemaFa3 {
         private bool kwotaAkcyzyFieldSpecified;
 
         /// <remarks/>
-        public ImportJPK.DataModels.Dokumenty_JPK.Dekretacja Dekret;
+        // TODO(schema): wraca po scaleniu core (Dekretacja jeszcze się nie kompiluje)
+        //public ImportJPK.DataModels.Dokumenty_JPK.Dekretacja Dekret;
 
         private TGTU gTUField;
 

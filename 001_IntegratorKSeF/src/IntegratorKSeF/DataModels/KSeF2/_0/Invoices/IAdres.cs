@@ -1,4 +1,4 @@
-using IntegratorKSeF.DataModels.KSeF2._0.Invoices.SchemaFa2;
+using SchemaFa2;
 
 namespace IntegratorKSeF.DataModels.KSeF2._0.Invoices
 {
