@@ -2,7 +2,6 @@ using ImportJPK.DataModels.Dokumenty_JPK.Dokumenty;
 using ImportJPK.DataModels.Others;
 using ImportJPK.DataModels.XMLDataModels;
 using ImportJPK.DataModels.XMLDataModels.AccSchemas;
-using ImportJPK.Pages;
 using ImportJPK.Tools;
 using System.Collections.Generic;
 using System.Linq;

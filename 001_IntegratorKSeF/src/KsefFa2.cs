@@ -1,12 +1,11 @@
+using IntegratorKSeF.DataModels.KSeF2._0;
 using IntegratorKSeF.DataModels.KSeF2._0.Invoices;
-using ImportJPK.DataModels.Dictionaries;
 using ImportJPK.DataModels.Dokumenty_JPK;
 using ImportJPK.DataModels.Dokumenty_JPK.Dokumenty;
 using ImportJPK.DataModels.Dokumenty_JPK.Faktury;
 using ImportJPK.DataModels.Others;
 using ImportJPK.DataModels.XMLDataModels;
 using ImportJPK.DataModels.XMLDataModels.AccSchemas;
-using ImportJPK.Pages;
 using ImportJPK.Tools;
 using LandaTro;
 using System;
@@ -15,7 +14,6 @@ using System.IO;
 using System.Linq;
 using System.Text.Json;
 using System.Windows.Markup;
-using static ImportJPK.DataModels.Dictionaries.ListsAndLookups.Lookups;
 using static System.Net.WebRequestMethods;
 
 public class KSeFFa2 : JPKDocument
@@ -31,7 +29,7 @@ public class KSeFFa2 : JPKDocument
         foreach (Faktura_KSeF faktura in faktury)
         {
             if (faktura is SchemaFa2.Faktura) schemas["Fa(2)"]= true;
-            else if (faktura is SchemaFa3.Faktura) schemas["Fa(3)"] = true;
+            else if (faktura.SchemaType == SchemaType.FA3) schemas["Fa(3)"] = true;
             versions[faktura.schemaVersion] = true;
         }
 
@@ -55,7 +53,7 @@ public class KSeFFa2 : JPKDocument
     }
     public List<Faktura_KSeF> GetErrors()
     {
-        return Faktury.FindAll(f => f.Error != ErrorCode.None);
+        return Faktury.FindAll(f => f.Error != FakturaError.None);
     }
     public void ApplySettings(List<ApiExportSettings> settings, List<DocTypeSchema> docSchemas, DocDefinitions definitions, List<Rejestr> rejestry, ExportWg exportWg, bool AddCountryToNIP, Operation operation)
     {
@@ -125,7 +123,7 @@ public class KSeFFa2 : JPKDocument
                 faktura.SetRate(settings);
                 foreach (Zapis zapis in faktura.Zapisy)
                     if (zapis.Vat == zapis.VatPLN && !(faktura.Rate.Value == 1))
-                        zapis.VatPLN *= Calculation.TwoDecimal(faktura.Rate.Value);
+                        zapis.VatPLN = Calculation.TwoDecimal(zapis.Vat * faktura.Rate.Value);
             }
             else
             {

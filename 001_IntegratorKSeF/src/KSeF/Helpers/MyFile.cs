@@ -1,4 +1,5 @@
 using IntegratorKSeF.DataModels.KSeF2._0;
+using IntegratorKSeF.DataModels.KSeF2._0.Invoices;
 using IntegratorKSeF.DataModels.KSeF2._0.Invoices.Types;
 using ImportJPK.DataModels.KSeF;
 using ImportJPK.DataModels.XMLDataModels;
@@ -296,6 +297,7 @@ namespace KSeF.Helpers
                                     fa.MapTobaseInvoice();
                                     result.Add(fa);
                                 }
+                                else unsupportedFiles.Add(entry.Name);
 
                             }
                             catch (Exception ex)
@@ -311,7 +313,7 @@ namespace KSeF.Helpers
                 if (unsupportedFiles.Count > 0)
                 {
                     string filesString = String.Join(",", unsupportedFiles.ToArray());
-                    MessageWindow.Show(filesString, "Nieobsłużone dokumenty");
+                    MessageWindow.Show("Nieobsłużone dokumenty", filesString);
                 }
 
                 return result;

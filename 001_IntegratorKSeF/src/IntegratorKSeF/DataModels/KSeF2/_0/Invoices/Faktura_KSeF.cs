@@ -189,6 +189,7 @@ namespace IntegratorKSeF.DataModels.KSeF2._0.Invoices
             Kod = Faktura.Fa.P_2;
             FP = Faktura.Fa.FPSpecified;
             Waluta = Faktura.Fa.KodWaluty.ToString();
+            schemaVersion = Faktura.Naglowek?.KodFormularza?.wersjaSchemy ?? "";
 
             DataWystawienia = Faktura.Fa.P_1;
             // The second dash-separated part of the system number is read as yyyyMMdd; a part in
@@ -293,7 +294,7 @@ namespace IntegratorKSeF.DataModels.KSeF2._0.Invoices
                     Faktura.Podmiot2.Adres?.AdresL2,
                     Faktura.Podmiot2.DaneIdentyfikacyjne?.Nazwa,
                     Faktura.Podmiot2.Adres?.KodKraju.ToString(),
-                    Faktura.Podmiot2.DaneIdentyfikacyjne?.Items?.LastOrDefault().ToString());
+                    BuyerId(Faktura.Podmiot2.DaneIdentyfikacyjne?.Items, Faktura.Podmiot2.DaneIdentyfikacyjne?.ItemsElementName));
 
             if (Operation == Operation.Buy)
             {
@@ -310,7 +311,7 @@ namespace IntegratorKSeF.DataModels.KSeF2._0.Invoices
         /// Maps rate values onto the keys used in MapVatGroups; "ZW" becomes lower-case "zw" to
         /// match that list.
         /// </summary>
-        private string NormalizeVat(object vat)
+        protected string NormalizeVat(object vat)
         {
             if (vat == null) return "";
             string s = vat.ToString().ToUpper();
@@ -335,7 +336,7 @@ namespace IntegratorKSeF.DataModels.KSeF2._0.Invoices
 
             // Order of this list is indexed below (0 = "23" ... 9 = "MR"), so new rates must be
             // appended.
-            List<string> vatRates = new List<string>{ "23", "8", "5", "0", "zw", "WDT", "EXP", "NP", "OO", "MR" };
+            List<string> vatRates = new List<string>{ "23", "8", "5", "0", "zw", "WDT", "EXP", "NP", "OO", "MR", "4", "OSS" };
             var gtuDict = Pozycje.Where(p => p.Zapis != null && !string.IsNullOrEmpty(p.GTU)).GroupBy(p => p.Zapis.StawkaVAT)
                 .ToDictionary(g => NormalizeVat(g.Key),
                     g => string.Join(",", g.Select(x => x.GTU).Distinct()));
@@ -348,10 +349,11 @@ namespace IntegratorKSeF.DataModels.KSeF2._0.Invoices
                 gtuDict.ContainsKey(vatRates[1]) ? gtuDict[vatRates[1]] : "");
             AddVatGroup(zapisy, Faktura?.Fa?.P_13_3 ?? 0, Faktura?.Fa?.P_14_3 ?? 0, vatRates[2], Faktura.Fa.P_14_3WSpecified ? Faktura.Fa.P_14_3W : Faktura.Fa.P_14_3,
                 gtuDict.ContainsKey(vatRates[2]) ? gtuDict[vatRates[2]] : "");
-            AddVatGroup(zapisy, Faktura?.Fa?.P_13_4 ?? 0, Faktura?.Fa?.P_14_4 ?? 0, vatRates[3], Faktura.Fa.P_14_4WSpecified ? Faktura.Fa.P_14_4W : Faktura.Fa.P_14_4,
-                gtuDict.ContainsKey(vatRates[3]) ? gtuDict[vatRates[3]] : "");
-            AddVatGroup(zapisy, Faktura?.Fa?.P_13_5 ?? 0, Faktura?.Fa?.P_14_5 ?? 0, vatRates[4], 0,
-                gtuDict.ContainsKey(vatRates[4]) ? gtuDict[vatRates[4]] : "");
+            // P_13_4 is the taxi flat rate (4%) and P_13_5 the OSS procedure, each under its own label.
+            AddVatGroup(zapisy, Faktura?.Fa?.P_13_4 ?? 0, Faktura?.Fa?.P_14_4 ?? 0, vatRates[10], Faktura.Fa.P_14_4WSpecified ? Faktura.Fa.P_14_4W : Faktura.Fa.P_14_4,
+                gtuDict.ContainsKey(vatRates[10]) ? gtuDict[vatRates[10]] : "");
+            AddVatGroup(zapisy, Faktura?.Fa?.P_13_5 ?? 0, Faktura?.Fa?.P_14_5 ?? 0, vatRates[11], 0,
+                gtuDict.ContainsKey(vatRates[11]) ? gtuDict[vatRates[11]] : "");
             // P_13_6_1 is posted under the "0" rate and P_13_7 under "zw", so two entries with the
             // same rate can occur.
             AddVatGroup(zapisy, Faktura?.Fa?.P_13_6_1 ?? 0, 0, vatRates[3], 0,
@@ -378,7 +380,7 @@ namespace IntegratorKSeF.DataModels.KSeF2._0.Invoices
             if (zapisy.Count == 0) MapVatGroupsByPos();
         }
 
-        private void AddVatGroup(List<Zapis> zapisy, decimal netto, decimal vat, string stawka, decimal vatPLN = 0, string gtu = "")
+        protected void AddVatGroup(List<Zapis> zapisy, decimal netto, decimal vat, string stawka, decimal vatPLN = 0, string gtu = "")
         {
             // Pairs with zero net and zero VAT are skipped; a zero PLN VAT falls back to the VAT
             // amount.
@@ -396,8 +398,8 @@ namespace IntegratorKSeF.DataModels.KSeF2._0.Invoices
                         GetQuantity(wiersz),
                         GetUnitPrice(wiersz),
                         GetGrossValue(wiersz),
-                        wiersz.P_12.ToString(),
-                        wiersz.GTU.ToString(),
+                        VatRate(wiersz.P_12, wiersz.P_12Specified),
+                        XmlEnumValue(wiersz.GTU, wiersz.GTUSpecified),
                         wiersz.P_11ASpecified || wiersz.P_9BSpecified
             );
         }
@@ -412,9 +414,51 @@ namespace IntegratorKSeF.DataModels.KSeF2._0.Invoices
                 return (double)wiersz.P_11A;
 
             if (wiersz.P_9BSpecified)
-                return (double)wiersz.P_9B;
+                return (double)(wiersz.P_9B * (wiersz.P_8B == 0 ? 1 : wiersz.P_8B));
 
             return (double)wiersz.P_11; // fallback
+        }
+
+        /// <summary>
+        /// Value written in the XML ([XmlEnum], e.g. "0 KR" for Item0KR); "" when the element is absent.
+        /// </summary>
+        protected static string XmlEnumValue(Enum value, bool specified)
+        {
+            if (!specified) return "";
+            var attr = value.GetType().GetField(value.ToString())?
+                .GetCustomAttributes(typeof(System.Xml.Serialization.XmlEnumAttribute), false).FirstOrDefault() as System.Xml.Serialization.XmlEnumAttribute;
+            return attr?.Name ?? value.ToString();
+        }
+
+        /// <summary>
+        /// Line rate as the VAT groups name it: "0 KR" is "0", "0 WDT" "WDT", "0 EX" "EXP", "np I"/"np II" "NP".
+        /// </summary>
+        protected static string VatRate(Enum p12, bool specified)
+        {
+            string rate = XmlEnumValue(p12, specified);
+            switch (rate)
+            {
+                case "0 KR": return "0";
+                case "0 WDT": return "WDT";
+                case "0 EX": return "EXP";
+                case "np I":
+                case "np II": return "NP";
+                default: return rate;
+            }
+        }
+
+        /// <summary>
+        /// Buyer's identifier picked by its element name (NIP, NrVatUE or NrID); "" for BrakID.
+        /// </summary>
+        protected static string BuyerId<T>(object[] items, T[] names)
+        {
+            for (int i = 0; i < (items?.Length ?? 0) && i < (names?.Length ?? 0); i++)
+            {
+                string name = names[i].ToString();
+                if (name == "NIP" || name == "NrVatUE" || name == "NrID")
+                    return items[i]?.ToString();
+            }
+            return "";
         }
 
         protected string GetUnit(FakturaFAFaWiersz wiersz)

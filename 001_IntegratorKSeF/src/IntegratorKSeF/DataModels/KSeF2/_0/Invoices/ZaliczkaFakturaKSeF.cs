@@ -1,4 +1,5 @@
 using ImportJPK.DataModels.Dokumenty_JPK;
+using System.Collections.Generic;
 using System.Linq;
 namespace IntegratorKSeF.DataModels.KSeF2._0.Invoices
 {
@@ -14,6 +15,7 @@ namespace IntegratorKSeF.DataModels.KSeF2._0.Invoices
         /// </summary>
         protected override void MapPositions()
         {
+            Pozycje = new List<Pozycja>();
             foreach (var item in Faktura.Fa?.Zamowienie?.ZamowienieWiersz ?? Enumerable.Empty<SchemaFa3.FakturaFAZamowienieZamowienieWiersz>())
             {
                 // An empty unit is sent as "szt" and a zero quantity as "1". The net value is
@@ -24,8 +26,8 @@ namespace IntegratorKSeF.DataModels.KSeF2._0.Invoices
                     quantity: item.P_8BZ == decimal.Zero ? "1" : item.P_8BZ.ToString(),
                     unitPrice: item.P_9AZ.ToString(),
                     value: (double)item.P_11NettoZ,
-                    invoiceVatRate: item.P_12Z.ToString(),
-                    gtu: item.GTUZ.ToString(),
+                    invoiceVatRate: VatRate(item.P_12Z, item.P_12ZSpecified),
+                    gtu: XmlEnumValue(item.GTUZ, item.GTUZSpecified),
                     isCorrectionPart: false
                 ));
             }

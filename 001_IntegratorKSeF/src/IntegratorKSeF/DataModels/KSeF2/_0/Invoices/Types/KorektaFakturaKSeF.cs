@@ -57,9 +57,9 @@ namespace IntegratorKSeF.DataModels.KSeF2._0.Invoices.Types
                 quantity: GetQuantity(after),
                 unitPrice: GetUnitPrice(after),
                 value: korektaValue,
-                invoiceVatRate: after.P_12.ToString(),
-                gtu: after.GTU.ToString(),
-                isCorrectionPart: false
+                invoiceVatRate: VatRate(after.P_12, after.P_12Specified),
+                gtu: XmlEnumValue(after.GTU, after.GTUSpecified),
+                isCorrectionPart: after.P_11ASpecified || after.P_9BSpecified
             );
         }
 
