@@ -1,4 +1,6 @@
 using ImportJPK.DataModels.Dokumenty_JPK;
+using ImportJPK.DataModels.Dokumenty_JPK.Faktury;
+using ImportJPK.DataModels.Others;
 using ImportJPK.DataModels.XMLDataModels.AccSchemas;
 using IntegratorKSeF.DataModels.KSeF2._0.Invoices;
 using System;

@@ -251,8 +251,7 @@ namespace SchemaFa3 {
         private bool kwotaAkcyzyFieldSpecified;
 
         /// <remarks/>
-        // TODO(schema): wraca po scaleniu core (Dekretacja jeszcze się nie kompiluje)
-        //public ImportJPK.DataModels.Dokumenty_JPK.Dekretacja Dekret;
+        public ImportJPK.DataModels.Dokumenty_JPK.Dekretacja Dekret;
 
         private TGTU gTUField;
 
