@@ -354,8 +354,7 @@ namespace IntegratorKSeF.DataModels.KSeF2._0.Invoices
                 gtuDict.ContainsKey(vatRates[10]) ? gtuDict[vatRates[10]] : "");
             AddVatGroup(zapisy, Faktura?.Fa?.P_13_5 ?? 0, Faktura?.Fa?.P_14_5 ?? 0, vatRates[11], 0,
                 gtuDict.ContainsKey(vatRates[11]) ? gtuDict[vatRates[11]] : "");
-            // P_13_6_1 is posted under the "0" rate and P_13_7 under "zw", so two entries with the
-            // same rate can occur.
+            // P_13_6_1 is posted under the "0" rate and P_13_7 under "zw".
             AddVatGroup(zapisy, Faktura?.Fa?.P_13_6_1 ?? 0, 0, vatRates[3], 0,
                 gtuDict.ContainsKey(vatRates[3]) ? gtuDict[vatRates[3]] : "");
             AddVatGroup(zapisy, Faktura?.Fa?.P_13_6_2 ?? 0, 0, vatRates[5], 0,
