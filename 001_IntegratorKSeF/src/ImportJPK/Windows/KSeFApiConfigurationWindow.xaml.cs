@@ -95,15 +95,15 @@ namespace ImportJPK.Windows
             switch (serverType)
             {
                 case SerwerKsefType.Test:
-                    HttpRequest.baseUrl = "https://api-test.ksef.mf.gov.pl";
+                    HttpRequest.baseUrl = HttpRequest.KSeFUrls[SerwerKsefType.Test];
                     KSeFHelper.publicKey = Constants.publicKeyTest;
                     break;
                 case SerwerKsefType.Demo:
-                    HttpRequest.baseUrl = "https://api-demo.ksef.mf.gov.pl";
+                    HttpRequest.baseUrl = HttpRequest.KSeFUrls[SerwerKsefType.Demo];
                     KSeFHelper.publicKey = Constants.publicKeyDemo;
                     break;
                 case SerwerKsefType.Produkcja:
-                    HttpRequest.baseUrl = "https://api.ksef.mf.gov.pl";
+                    HttpRequest.baseUrl = HttpRequest.KSeFUrls[SerwerKsefType.Produkcja];
                     KSeFHelper.publicKey = Constants.publicKeyProd;
                     break;
             }
@@ -296,7 +296,7 @@ namespace ImportJPK.Windows
             if (!string.IsNullOrEmpty(MainWindow.SessionToken))
             {
                 if (await authorization.SessionIsActive())
-                    MainWindow.SessionToken = SessionToken;
+                    SessionToken = MainWindow.SessionToken;
                 else
                     await Authenticate(token);
             }

@@ -41,6 +41,7 @@ namespace IntegratorKSeF.Views
             {
                 isSaved = value;
                 OnPropertyChanged("IsSaved");
+                (Window.GetWindow(this) as ICertificateAccasability)?.HandleAccasability(value);
                 // Every assignment switches the view, even when the value is unchanged. Setting
                 // true also rebuilds CertificateInfo from whatever the pickers hold at that
                 // moment.
@@ -204,7 +205,7 @@ namespace IntegratorKSeF.Views
 
         private void HelpButton_Click(object sender, RoutedEventArgs e)
         {
-            Process.Start("https://support.example/kontakt/");
+            Process.Start("https://norvanor.pl/kontakt/");
         }
 
         private void VerifyCert2Butt_Click(object sender, RoutedEventArgs e)
@@ -278,11 +279,11 @@ namespace IntegratorKSeF.Views
                 {
                     if (Directory.Exists(certificateFolder))
                     {
-                        // Every file in the folder is removed, not only the two that were last
-                        // saved.
+                        // Only the two files of this server are removed; other servers' copies stay.
                         foreach (string file in Directory.GetFiles(certificateFolder))
                         {
-                            File.Delete(file);
+                            if (file == certPicker.TxtFile.Text || file == keyPicker.TxtFile.Text)
+                                File.Delete(file);
                         }
                         // The fields are cleared and settings saved only when the folder exists.
                         // Without the folder, nothing is written.

@@ -1,5 +1,4 @@
 using ImportJPK.Windows;
-using KSeF.Windows;
 using System;
 using System.Diagnostics;
 using System.Security.Cryptography.X509Certificates;

@@ -24,25 +24,22 @@ namespace ImportJPK.DataModels.KSeF
     internal static class Endpointsv2
     {
         /// <summary>
-        /// Paths of the v2 API. All the auth and invoice paths here start with /api/v2.
+        /// Paths of the v2 API. All paths here start with /v2 and are added to the server address
+        /// (e.g. https://api-test.ksef.mf.gov.pl).
         /// </summary>
-        public static string ChallengeEndpoint = @"/api/v2/auth/challenge";
-        public static string InitTokenEndpoint = @"/api/v2/auth/ksef-token";
-        public static string GetInvoicesMetadata = @"/api/v2/invoices/query/metadata";
-        public static string GetInvoiceExport = @"/api/v2/invoices/exports";
-        public static string GetTokenRedeem = @"/api/v2/auth/token/redeem";
+        public static string ChallengeEndpoint = @"/v2/auth/challenge";
+        public static string InitTokenEndpoint = @"/v2/auth/ksef-token";
+        public static string GetInvoicesMetadata = @"/v2/invoices/query/metadata";
+        public static string GetInvoiceExport = @"/v2/invoices/exports";
+        public static string GetTokenRedeem = @"/v2/auth/token/redeem";
 
 
         /// <summary>
         /// {ksefNumber} is a placeholder that the caller has to replace before sending.
         /// </summary>
-        public static string DetailOfFactureEndpoint = @"/api/v2/invoices/ksef/{ksefNumber}";
+        public static string DetailOfFactureEndpoint = @"/v2/invoices/ksef/{ksefNumber}";
 
 
-        /// <summary>
-        /// These paths start with /v2, without /api, so they only work against a base address that
-        /// already ends in /api.
-        /// </summary>
         public static string GetCertificates = @"/v2/security/public-key-certificates";
         public static string VerifyToken = @"/v2/auth";
         public static string SessionStatuses = @"/v2/auth/sessions";

@@ -11,6 +11,7 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using System.IO;
 using System.Security.Cryptography;
+using AccSchemas = ImportJPK.DataModels.XMLDataModels.AccSchemas;
 
 namespace ImportJPK.DataModels.KSeF
 {
@@ -38,7 +39,7 @@ public async Task<string> GetQueryElementRefNum(AccSchemas.Operation operation)
             // Index 1 (subject2) asks for buyer-side invoices and index 0 (subject1) for
             // seller-side ones; entries 2 and 3 are never picked.
             var subjectTable = new string[4] { "subject1", "subject2", "subject3", "subjectAuthorized" };
-            var request = HttpRequest.Create(Endpoints.FactureGetAsyncEndpoint, "application/json", SessionToken, "", "");
+            HttpRequest.Create(Endpoints.FactureGetAsyncEndpoint, "application/json", SessionToken, "", "");
             var now = DateTime.Now;
             // Copies the current local time to whole seconds, dropping milliseconds; the offset
             // comes from the local zone.
@@ -103,7 +104,7 @@ public async Task<string> GetQueryElementRefNum(AccSchemas.Operation operation)
         /// </summary>
         public async Task<FactureAsyncRequest> GetPartElementReferenceNumber(string arg1)
         {
-            var request = HttpRequest.Create(Endpoints.FactureAsyncStatusEndpoint + "/" + arg1, "application/json", SessionToken, "", "");
+            HttpRequest.Create(Endpoints.FactureAsyncStatusEndpoint + "/" + arg1, "application/json", SessionToken, "", "");
             (bool success, var response) = await HttpRequest.SendAsync(HttpMethod.Get, null);
             if (!success)
             {
@@ -126,7 +127,7 @@ public async Task<string> GetQueryElementRefNum(AccSchemas.Operation operation)
 
             string url = Endpointsv2.GetInvoiceExport + "/" + Uri.EscapeDataString(operationReferenceNumber); 
 
-            var request = HttpRequest.Create(url, "application/json", "", "", SessionToken);
+            HttpRequest.Create(url, "application/json", "", "", SessionToken);
             (bool success, var response) = await HttpRequest.SendAsync(HttpMethod.Get, null);
             if (!success)
             {
@@ -147,7 +148,7 @@ public async Task<string> GetQueryElementRefNum(AccSchemas.Operation operation)
         /// </summary>
         public async Task<ExportInvoicesResponse> ExportInvoiceAsync(InvoiceExportRequest exportInvoiceQuery)
         {
-            var request = HttpRequest.Create(Endpointsv2.GetInvoiceExport, "application/json", "", "", SessionToken);
+            HttpRequest.Create(Endpointsv2.GetInvoiceExport, "application/json", "", "", SessionToken);
 
 
             var jsonBody = Converter.ConvertObjectToJson(exportInvoiceQuery);
@@ -177,7 +178,7 @@ public async Task<string> GetQueryElementRefNum(AccSchemas.Operation operation)
         {
             // The reference numbers are joined into the path without escaping.
             var address = Endpoints.FactureAsyncFetch + "/" + elementReferenceNumber + "/" + partReferenceNumber;
-            var request = HttpRequest.Create(address, "application/octet-stream", SessionToken, "", "");
+            HttpRequest.Create(address, "application/octet-stream", SessionToken, "", "");
             // Asks for a binary body; the caller rewinds the returned stream before reading it.
             var response = await HttpRequest.SendAsyncWithFileResponse(HttpMethod.Get, null, "application/json");
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Net.Http;
 
 namespace ImportJPK.DataModels.KSeF
@@ -11,6 +12,15 @@ namespace ImportJPK.DataModels.KSeF
     {
         public static HttpClient client { get; set; }
         public static string baseUrl;
+        /// <summary>
+        /// KSeF 2.0 server addresses; baseUrl is taken from here for the selected server.
+        /// </summary>
+        public static Dictionary<SerwerKsefType, string> KSeFUrls = new Dictionary<SerwerKsefType, string>
+        {
+            { SerwerKsefType.Test, "https://api-test.ksef.mf.gov.pl" },
+            { SerwerKsefType.Demo, "https://api-demo.ksef.mf.gov.pl" },
+            { SerwerKsefType.Produkcja, "https://api.ksef.mf.gov.pl" }
+        };
         public static string Address { get; set; }
 
         public static void Create(string endpoint, string accept = "application/json", string authorizationKey = "", string baseUrll = "", string bearerToken = "")

@@ -1,4 +1,3 @@
-using ImportJPK.DataModels.KSeF.XadesSigner.KSeF;
 using System;
 using System.Net.Http;
 using System.Net;
@@ -10,7 +9,6 @@ using ImportJPK.Tools;
 using ImportJPK.Windows;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using static ImportJPK.DataModels.KSeF.KSeFInitSesssion;
 
 namespace ImportJPK.DataModels.KSeF
 {

@@ -51,7 +51,7 @@ namespace IntegratorKSeF.DataModels.KSeF
         {
             try
             {
-                AuthenticationTokenRequestBuilderBeforeContext obj = AuthTokenRequestBuilder.Create();
+                IAuthTokenRequestBuilder obj = AuthTokenRequestBuilder.Create();
                 // Challenge, NIP context and certificate-subject identifier must all be set before
                 // Build; when Constants.ProcessLocaldata is set, the fixed NIP replaces the
                 // user's.

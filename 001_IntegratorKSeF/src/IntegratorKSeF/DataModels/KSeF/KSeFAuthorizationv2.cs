@@ -46,13 +46,13 @@ namespace IntegratorKSeF.DataModels.KSeF
             switch (serwerKsefType)
             {
                 case SerwerKsefType.Test:
-                    HttpRequest.baseUrl = "https://api-test.ksef.mf.gov.pl";
+                    HttpRequest.baseUrl = HttpRequest.KSeFUrls[SerwerKsefType.Test];
                     break;
                 case SerwerKsefType.Demo:
-                    HttpRequest.baseUrl = "https://api-demo.ksef.mf.gov.pl";
+                    HttpRequest.baseUrl = HttpRequest.KSeFUrls[SerwerKsefType.Demo];
                     break;
                 case SerwerKsefType.Produkcja:
-                    HttpRequest.baseUrl = "https://api.ksef.mf.gov.pl";
+                    HttpRequest.baseUrl = HttpRequest.KSeFUrls[SerwerKsefType.Produkcja];
                     break;
                 // An unlisted server type leaves the previous base URL in place.
                 default:
@@ -103,7 +103,7 @@ namespace IntegratorKSeF.DataModels.KSeF
             AuthByTokenClass authByToken = new AuthByTokenClass()
             {
                 Challenge = ChallengeObject?.challenge,
-                ContextIdentifier = new ContextIdentifier2() { Value = nip, Type = ContextIdentifierType.Nip },
+                ContextIdentifier = new ContextIdentifier2() { Value = Constants.ProcessLocaldata ? Constants.NorvanorNip : nip, Type = ContextIdentifierType.Nip },
                 EncryptedToken = encToken
             };
 

@@ -1,13 +1,11 @@
 using ImportJPK;
 using ImportJPK.DataModels.KSeF;
-using ImportJPK.Models.Contractors.History;
 using ImportJPK.Windows;
 using IntegratorKSeF.DataModels.KSeF;
 using IntegratorKSeF.DataModels.KSeF2._0;
 using IntegratorKSeF.DataModels.KSeF2._0.Certificates;
 using IntegratorKSeF.DataModels.KSeF2._0.Invoices;
 using IntegratorKSeF.DataModels.KSeF2._0.RequestBuilding;
-using IntegratorKSeF.DataModels.KSeF2._0.StatusInfo;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

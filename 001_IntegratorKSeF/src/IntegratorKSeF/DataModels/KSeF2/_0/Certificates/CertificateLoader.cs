@@ -58,7 +58,8 @@ namespace IntegratorKSeF.DataModels.KSeF2._0.Certificates
                 var parameters = new ECParameters
                 {
                     Curve = curve,
-                    D = ecKey.D.ToByteArrayUnsigned()
+                    // .NET needs D as long as the coordinates, so leading zero bytes are kept.
+                    D = Org.BouncyCastle.Utilities.BigIntegers.AsUnsignedByteArray((ecKey.Parameters.Curve.FieldSize + 7) / 8, ecKey.D)
                 };
                 // The PEM key supplies only D, so Q = G·D is recomputed. Normalize yields the
                 // affine coordinates.
