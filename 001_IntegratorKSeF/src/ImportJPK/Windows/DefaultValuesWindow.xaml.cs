@@ -1,12 +1,16 @@
 using ImportJPK.DataModels;
+using ImportJPK.DataModels.Others;
 using ImportJPK.DataModels.XMLDataModels;
 using ImportJPK.Tools;
 using IntegratorKSeF.DataModels.KSeF2._0.Certificates;
 using IntegratorKSeF.Views;
+using LandaTro.Views;
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media;
 
 namespace ImportJPK.Windows
 {
@@ -17,11 +21,14 @@ namespace ImportJPK.Windows
     {
         private readonly TokenConfiguration TokenConfiguration;
         private readonly CertificateConfiguration CertificateConfiguration;
+        private readonly XMLReader Reader;
+        private readonly Dictionary<DefTypeOptionConfig, ExportSettings> DocConfigs = new Dictionary<DefTypeOptionConfig, ExportSettings>();
+        private readonly List<DocRowJPK> MagRows = new List<DocRowJPK>();
 
         public DefaultValuesWindow(string nip)
         {
             InitializeComponent();
-            XMLReader reader = new XMLReader(nip);
+            XMLReader reader = Reader = new XMLReader(nip);
             ServerCB.ItemsSource = Enum.GetValues(typeof(SerwerKsefType));
             ServerCB.SelectedItem = reader.GetSerwerKsefFromFile();
             AuthTypeCB.ItemsSource = Enum.GetValues(typeof(KSeFAuthorizationType)).Cast<KSeFAuthorizationType>().Select(a => a.ToDescription()).ToList();
@@ -34,6 +41,59 @@ namespace ImportJPK.Windows
             AuthTypeCB.SelectedIndex = (int)reader.GetKsefAuthTypeFromFile();
             // Konstruktor CertificateConfiguration nie wywołuje Init; robi to okno, gdy moduł jest już w nim.
             Loaded += (s, e) => CertificateConfiguration.Init();
+        }
+
+        /// <summary>
+        /// Ustawienia z domyślnymi typami dokumentów i rejestrami: definicje dokumentów roku yearId i
+        /// rejestry VAT z bazy firmy.
+        /// </summary>
+        public DefaultValuesWindow(string nip, FKUserData data, int yearId) : this(nip)
+        {
+            foreach (FType type in new[] { FType.FAS, FType.FAZ, FType.V7S, FType.V7Z })
+            {
+                ExportSettings settings = Reader.GetExportSettings(type);
+                DefTypeOptionConfig config = new DefTypeOptionConfig();
+                config.Init(data.Definicje, data.Rejestry, yearId, settings);
+                config.SetDefaultValues();
+                DocConfigs.Add(config, settings);
+                DocSettingsTC.Items.Add(new TabItem { Header = DocHeaders[type], Content = config });
+            }
+            foreach (ExportSettings settings in Reader.GetMagExportSettings())
+            {
+                DocRowJPK row = new DocRowJPK(settings, data.Definicje.Find(d => d.Year.ID == yearId)?.Definitions);
+                MagRows.Add(row);
+                MagDocsSP.Children.Add(row);
+            }
+        }
+
+        private static readonly Dictionary<FType, string> DocHeaders = new Dictionary<FType, string>
+        {
+            { FType.FAS, "JPK_FA sprzedaż" }, { FType.FAZ, "JPK_FA zakup" }, { FType.V7S, "JPK_V7 sprzedaż" }, { FType.V7Z, "JPK_V7 zakup" },
+        };
+
+        /// <summary>
+        /// Domyślne typy dokumentów zapisywane są tylko w komplecie; brakujące pola są wskazywane.
+        /// </summary>
+        private bool SaveDocSettings()
+        {
+            DefTypeOptionConfig invalid = DocConfigs.Keys.FirstOrDefault(c => !c.IsValid());
+            if (invalid != null)
+            {
+                foreach (Control control in invalid.Validate())
+                    control.BorderBrush = Brushes.Red;
+                SettingsTC.SelectedItem = DocumentsTab;
+                DocSettingsTC.SelectedIndex = DocConfigs.Keys.ToList().IndexOf(invalid);
+                MessageWindow.Show("Uzupełnij typ dokumentu, rejestr VAT, okres VAT i treść dokumentu.");
+                return false;
+            }
+            foreach (var config in DocConfigs)
+            {
+                config.Key.Save();
+                Reader.Edit(config.Value);
+            }
+            foreach (DocRowJPK row in MagRows)
+                Reader.Edit(row.GetExportSettings());
+            return true;
         }
 
         private KSeFAuthorizationType SelectedAuthType => (KSeFAuthorizationType)AuthTypeCB.SelectedIndex;
@@ -71,6 +131,8 @@ namespace ImportJPK.Windows
 
         private void SaveButton_Click(object sender, RoutedEventArgs e)
         {
+            if (!SaveDocSettings())
+                return;
             if (!SelectedModule.IsAbleToConnect())
             {
                 MessageWindow.Show("Uzupełnij dane uwierzytelniania KSeF");
