@@ -590,7 +590,7 @@ namespace IntegratorKSeF.Views
         private async void FtpSyncInvoices(object sender, MouseButtonEventArgs e)
         {
             var akcSett = Reader.GetAkceptujfakturySettings();
-            if (!akcSett.ConnectionIsPossible()) MessageWindow.Show("Dane nie zostały ustawione. Sprawdź czy twoja firma jest zarejestrowana na akceptujfaktury.pl lub skontaktuj się z serwisem wsparcie.example");
+            if (!akcSett.ConnectionIsPossible()) { MessageWindow.Show("Dane nie zostały ustawione. Sprawdź czy twoja firma jest zarejestrowana na akceptujfaktury.pl lub skontaktuj się z serwisem wsparcie.example"); return; }
 
             int counts = 0;
             LoadingView.Visibility = Visibility.Visible;
@@ -661,7 +661,7 @@ namespace IntegratorKSeF.Views
         private async Task FTPSync()
         {
             var akcSettings = Reader.GetAkceptujfakturySettings();
-            if (!akcSettings.ConnectionIsPossible()) MessageWindow.Show("Dane nie zostały ustawione. Sprawdź czy twoja firma jest zarejestrowana na akceptujfaktury.pl lub skontaktuj się z serwisem wsparcie.example");
+            if (!akcSettings.ConnectionIsPossible()) { MessageWindow.Show("Dane nie zostały ustawione. Sprawdź czy twoja firma jest zarejestrowana na akceptujfaktury.pl lub skontaktuj się z serwisem wsparcie.example"); return; }
             try
             {
                 // Errors from the status fetch are shown here, and the overlay is hidden again.
