@@ -1,58 +1,112 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using FluentFTP.Exceptions;
+using ImportJPK.DataModels;
+using ImportJPK.DataModels.XMLDataModels;
+using ImportJPK.DataModels.XMLDataModels.AccSchemas;
+using ImportJPK.Tools;
 using IntegratorKSeF.DataModels.AkceptujFakturyFtp;
+using IntegratorKSeF.DataModels.AkceptujFakturyFtp.Models;
+using IntegratorKSeF.DataModels.KSeF2._0.Invoices;
+using IntegratorKSeF.DataModels.XMLDataModels;
 using Xunit;
 
 namespace IntegratorKSeF.Tests.Ftp
 {
-    public class FtpTests : IClassFixture<FtpServerFixture>
+    /// <summary>
+    /// The AkceptujFaktury jobs of the KSeF 2.0 tab, as FakturyKSeFView2 runs them: the company's
+    /// settings give the FTP account and folder, DocumentService does the work.
+    /// </summary>
+    [Collection("UserFolder")]
+    public class FtpTests : IClassFixture<FtpServerFixture>, IDisposable
     {
+        private const string Nip = "5260250274";
         private readonly FtpServerFixture _ftp;
+        private readonly string dir;
 
         public FtpTests(FtpServerFixture ftp)
         {
             _ftp = ftp;
+            dir = Path.Combine(Path.GetTempPath(), "ftp-settings-" + Guid.NewGuid().ToString("N"));
+            XMLReader.FolderPath = Path.Combine(dir, "ImportJPK");
+            Directory.CreateDirectory(XMLReader.FolderPath);
+            XMLReader.PreviewPath = Path.Combine(XMLReader.FolderPath, "Preview");
+            XMLReader.CertificateFolder = Path.Combine(XMLReader.FolderPath, "Certificate");
+            XMLReader.certSettingsPath = Path.Combine(XMLReader.CertificateFolder, "Settings.xml");
+            XMLFilesHandler.CompatibilityCheck(Nip);
+        }
+
+        public void Dispose() => Directory.Delete(dir, true);
+
+        /// <summary>Company settings with the akceptujfaktury.pl account, and the view's folder.</summary>
+        private XMLReader Company(string ftpNip, string password, out string path)
+        {
+            var reader = new XMLReader(Nip);
+            reader.Edit(new AkceptujfakturySettings { FtpDomain = FtpServerFixture.Host, Login = FtpServerFixture.Login, Password = password, FtpNip = ftpNip });
+            var akcSett = new XMLReader(Nip).GetAkceptujfakturySettings();
+            Assert.True(akcSett.ConnectionIsPossible());
+            path = akcSett.FtpNip + "/" + Operation.Buy.ToDescription().RemovePolishDiacritics();
+            return reader;
         }
 
         [Fact]
-        public void UploadPutsInvoicesIntoCompanyFolderNotYetThere()
+        public void UploadPutsTickedInvoicesIntoCompanyFolder()
         {
-            var ftp = new FtpService(FtpServerFixture.Host, FtpServerFixture.Login, FtpServerFixture.Password);
+            var reader = Company("1111111111", FtpServerFixture.Password, out string path);
+            var faktury = new[]
+            {
+                new Faktura_KSeF { KSeFNr = "5265877635-20250901-0100A0B1C2D3-E4", Xml = "<Faktura><P_2>FV 1/09</P_2></Faktura>" },
+                new Faktura_KSeF { KSeFNr = "7010002137-20250902-0200A0B1C2D3-F5", Xml = "<Faktura><P_2>Usługa zażółć</P_2></Faktura>" },
+            };
 
-            ftp.UploadFile("1111111111/Zakup/5265877635-20250901-0100A0B1C2D3-E4.xml", "<Faktura>1</Faktura>");
-            ftp.UploadFile("1111111111/Zakup/5265877635-20250902-0200A0B1C2D3-F5.xml", "<Faktura>2 zażółć</Faktura>");
+            var documentService = new DocumentService(reader);
+            foreach (var ksef in faktury)
+                documentService.UploadDocumentAsync(path, new DocumentRecord { XmlContent = ksef.Xml, FileName = ksef.KSeFNr });
 
             string folder = Path.Combine(_ftp.Root, "1111111111", "Zakup");
-            Assert.Equal("<Faktura>1</Faktura>", File.ReadAllText(Path.Combine(folder, "5265877635-20250901-0100A0B1C2D3-E4.xml")));
-            Assert.Equal("<Faktura>2 zażółć</Faktura>", File.ReadAllText(Path.Combine(folder, "5265877635-20250902-0200A0B1C2D3-F5.xml")));
+            Assert.Equal(faktury.Select(f => f.KSeFNr + ".xml"), Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(n => n));
+            foreach (var ksef in faktury)
+                Assert.Equal(ksef.Xml, File.ReadAllText(Path.Combine(folder, ksef.KSeFNr + ".xml")));
         }
 
         [Fact]
-        public async Task StatusFilesAndXmlNamesAreRead()
+        public async Task StatusesComeBackUnderTheirKSeFNumbers()
         {
+            var reader = Company("2222222222", FtpServerFixture.Password, out string path);
             string folder = Path.Combine(_ftp.Root, "2222222222", "Zakup");
             Directory.CreateDirectory(folder);
-            File.WriteAllText(Path.Combine(folder, "A-1.xml"), "<a/>");
-            File.WriteAllText(Path.Combine(folder, "A-1.json"), "{\"status_dokumentu\":\"zaakceptowany\"}");
-            File.WriteAllText(Path.Combine(folder, "B-2.xml"), "<b/>");
-            var ftp = new FtpService(FtpServerFixture.Host, FtpServerFixture.Login, FtpServerFixture.Password);
+            var faktury = new[] { "A-20250901-01", "B-20250902-02", "C-20250903-03", "D-20250904-04", "E-20250905-05" }
+                .Select(nr => new Faktura_KSeF { KSeFNr = nr }).ToList();
+            foreach (var nr in new[] { "A-20250901-01", "B-20250902-02", "C-20250903-03", "E-20250905-05" })
+                File.WriteAllText(Path.Combine(folder, nr + ".xml"), "<Faktura/>");
+            File.WriteAllText(Path.Combine(folder, "A-20250901-01.json"),
+                "{\"status_dokumentu\":\"zaakceptowany\",\"data_statusu\":\"2025-09-05 14:30:00\",\"uzytkownik_statusu\":\"Anna\",\"opis_dokumentu\":\"Materiały biurowe\",\"notatka_dokumentu\":\"\",\"accountingType\":2}");
+            File.WriteAllText(Path.Combine(folder, "B-20250902-02.json"),
+                "{\"status_dokumentu\":\"odrzucony\",\"data_statusu\":\"05.09.2025\",\"opis_dokumentu\":\"Zła kwota\",\"accountingType\":1}");
+            File.WriteAllText(Path.Combine(folder, "E-20250905-05.json"), "{\"status_dokumentu\":\"zaakceptowany\",\"accountingType\":\"dwa\"}");
 
-            var files = await ftp.DownloadAllFiles("2222222222/Zakup");
-            var xmlNames = ftp.GetXmlFileNames("2222222222/Zakup");
+            var records = (await new DocumentService(reader).GetAllStatusesAsync(path, faktury)).ToDictionary(r => r.FileName);
 
-            Assert.Equal("{\"status_dokumentu\":\"zaakceptowany\"}", Assert.Single(files).Value);
-            Assert.Equal(new[] { "A-1", "B-2" }, xmlNames.OrderBy(n => n));
+            Assert.Equal(new[] { "A-20250901-01", "B-20250902-02", "C-20250903-03", "E-20250905-05" }, records.Keys.OrderBy(k => k));
+            var a = records["A-20250901-01"].Metadata;
+            Assert.Equal(("zaakceptowany", "Materiały biurowe", 2, new DateTime(2025, 9, 5, 14, 30, 0)), (a.StatusDokumentu, a.OpisDokumentu, a.TypKsięgowy, a.DataStatusu));
+            var b = records["B-20250902-02"].Metadata;
+            Assert.Equal(("odrzucony", "Zła kwota", 1, DateTime.MinValue), (b.StatusDokumentu, b.OpisDokumentu, b.TypKsięgowy, b.DataStatusu));
+            // An invoice sent without a JSON yet, and one whose JSON cannot be read, wait for approval.
+            Assert.Equal(Constants.defaultAkcStatus, records["C-20250903-03"].Metadata.StatusDokumentu);
+            Assert.Equal(Constants.defaultAkcStatus, records["E-20250905-05"].Metadata.StatusDokumentu);
         }
 
         [Fact]
         public async Task WrongPasswordIsReported()
         {
-            await Assert.ThrowsAsync<FtpAuthenticationException>(() =>
-                new FtpService(FtpServerFixture.Host, FtpServerFixture.Login, "zle-haslo").DownloadAllFiles("2222222222/Zakup"));
-            Assert.Throws<FtpAuthenticationException>(() =>
-                new FtpService(FtpServerFixture.Host, FtpServerFixture.Login, "zle-haslo").UploadFile("2222222222/Zakup/C-3.xml", "<c/>"));
+            var reader = Company("3333333333", "zle-haslo", out string path);
+
+            await Assert.ThrowsAsync<FtpAuthenticationException>(() => new DocumentService(reader).GetAllStatusesAsync(path, new List<Faktura_KSeF>()));
+            Assert.Throws<FtpAuthenticationException>(() => new DocumentService(reader).UploadDocumentAsync(path, new DocumentRecord { FileName = "E-1", XmlContent = "<Faktura/>" }));
         }
     }
 }

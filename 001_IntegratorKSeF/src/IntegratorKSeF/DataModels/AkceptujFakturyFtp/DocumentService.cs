@@ -8,7 +8,6 @@ using System.IO;
 using System.Linq;
 using System.Text.Json;
 using System.Threading.Tasks;
-using static ImportJPK.DataModels.Dokumenty_JPK.Dokumenty.FS.Tfns2;
 using static System.Net.WebRequestMethods;
 using System.Windows.Media.Animation;
 using ImportJPK.DataModels.XMLDataModels.AccSchemas;
