@@ -1,0 +1,37 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
+
+namespace ImportJPK.Tools
+{
+    /// <summary>
+    /// Creates the accounting system's COM components by ProgID or CLSID. When the system has no
+    /// COM registration for them (e.g. Mono), it falls back to a loaded class carrying the same
+    /// ProgId/Guid attribute (the stand-in); with none, the COM error is rethrown.
+    /// </summary>
+    public static class ComFactory
+    {
+        public static object FromProgID(string progId) =>
+            Create(() => Type.GetTypeFromProgID(progId, true), t => t.GetCustomAttribute<ProgIdAttribute>()?.Value == progId);
+
+        public static object FromCLSID(string clsid) =>
+            Create(() => Type.GetTypeFromCLSID(new Guid(clsid), true), t => t.GetCustomAttribute<GuidAttribute>() != null && t.GUID == new Guid(clsid));
+
+        private static object Create(Func<Type> comType, Func<Type, bool> standIn)
+        {
+            try
+            {
+                return Activator.CreateInstance(comType());
+            }
+            catch (Exception)
+            {
+                Type type = AppDomain.CurrentDomain.GetAssemblies()
+                    .SelectMany(a => { try { return a.GetTypes().Where(standIn).ToArray(); } catch (Exception) { return Type.EmptyTypes; } })
+                    .FirstOrDefault();
+                if (type == null) throw;
+                return Activator.CreateInstance(type);
+            }
+        }
+    }
+}
