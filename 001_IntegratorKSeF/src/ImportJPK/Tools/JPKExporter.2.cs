@@ -1,17 +1,13 @@
-using DocumentFormat.OpenXml;
-using HtmlAgilityPack;
 using ImportJPK.DataModels.Dokumenty_JPK;
 using ImportJPK.DataModels.XMLDataModels;
-using Kontrahenci_JPK;
-using NReco.PdfGenerator;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using ImportJPK.DataModels.Dokumenty_JPK.Faktury;
-using System.Text.Json;
-using ImportJPK.Tools;
-using System.Net.Http;
+using ImportJPK.DataModels.Dokumenty_JPK.Dokumenty;
+using ImportJPK.DataModels.Fakturownia;
+using ImportJPK.DataModels.XMLDataModels.AccSchemas;
 
 namespace ImportJPK.Tools
 {
@@ -147,6 +143,168 @@ namespace ImportJPK.Tools
                 // Errors is set to 2 so that a critical failure reads as an error count.
                 magazyn.Errors += 2;
                 magazyn.SymfoniaExportErrorMessages = new List<SymfoniaError>() {new SymfoniaError("Blad krytyczny: " + ex.Message + "\n\t", 1)};
+                return false;
+            }
+        }
+
+        public Task<bool> FAExport(Faktura_FA faktura) =>
+            FakturaExport(faktura, faktura.Pozycje, faktura.Rate.Value, "", faktura.DataWystawienia, null);
+
+        public Task<bool> V7Export(Faktura_V7M faktura) =>
+            FakturaExport(faktura, null, faktura.Rate.Value, faktura.KSeFNr, faktura.DataWystawienia ?? faktura.DataWplywu, faktura.DataWplywu);
+
+        public Task<bool> KSeFExport(IntegratorKSeF.DataModels.KSeF2._0.Invoices.Faktura_KSeF faktura) =>
+            FakturaExport(faktura, faktura.Pozycje, faktura.Rate.Value, faktura.KSeFNr, faktura.DataWystawienia, faktura.DataWystawieniaKSeF);
+
+        /// <summary>
+        /// Sends the invoice as a JPK_FA invoice built from it and copies the status and messages back.
+        /// </summary>
+        public async Task<bool> FakturowniaExport(FakturowniaFaktura faktura)
+        {
+            Faktura_FA fa = faktura.ToFaInvoice(faktura.issue_date_datetime);
+            bool wynik = await FAExport(fa);
+            faktura.SymfoniaExportErrorMessages = fa.SymfoniaExportErrorMessages;
+            faktura.ExportStatus = fa.ExportStatus;
+            return wynik;
+        }
+
+        /// <summary>
+        /// True when the duplicate search found the invoice in the accounting database.
+        /// </summary>
+        private bool IsDuplicate(Faktura faktura) => faktura is Faktura_FA fa ? fa.IsDuplicate(Shortcuts)
+            : Shortcuts.Any(s => s.FakShortCut == faktura.Kod && s.FakNip == faktura.Kontrahent.NIP);
+
+        /// <summary>
+        /// Builds one accounting document from an invoice: the contractor account for the gross
+        /// amount with its payment transaction, the net amount per position (export by positions)
+        /// or for the header, the VAT per rate, parallel entries when the schema has them, and VAT
+        /// register entries when ExportRej is set. Amounts go in PLN at the given rate. An invoice
+        /// found by the duplicate search is marked Duplicate, one with an error (beyond the
+        /// permissible difference) is reported and not sent; without a definition or an account
+        /// assignment it fails with no message, as in MAGExport.
+        /// </summary>
+        private async Task<bool> FakturaExport(Faktura faktura, List<Pozycja> pozycje, double kurs, string ksefNr, DateTime? dataDok, DateTime? dataWplywu)
+        {
+            try
+            {
+                faktura.SymfoniaExportErrorMessages = null;
+                if (Shortcuts != null && (IsDuplicate(faktura) || docs.Contains((faktura.Kod, faktura.Kontrahent.NIP))))
+                {
+                    faktura.ExportStatus = FakturaStatus.Duplicate;
+                    return false;
+                }
+                faktura.ExportStatus = FakturaStatus.Failed;
+                if (faktura.Error != FakturaError.None && faktura.Error != FakturaError.LTpermissible)
+                {
+                    faktura.SymfoniaExportErrorMessages = new List<SymfoniaError>() { new SymfoniaError("Dokument nie został wysłany, błąd dokumentu: " + faktura.Error, 2) };
+                    return false;
+                }
+                if (faktura.Definition == null || faktura.Dekretacja == null) return false;
+
+                int pozKh = GetPozKh(faktura.Kontrahent);
+                if (pozKh <= 0 && Settings.AlwaysCreateKont) pozKh = AddKontrahent(faktura.Kontrahent);
+                // A sale puts the contractor on the debit side (0) and the rest on the credit side
+                // (1); a purchase swaps them.
+                int stronaKh = faktura.Operation == Operation.Sell ? 0 : 1;
+                DateTime? okres = faktura.OkresVatWg == OkresVatWg.DatyOperacji ? faktura.DataOperacji ?? dataDok
+                                : faktura.OkresVatWg == OkresVatWg.DatyWplywu ? dataWplywu ?? dataDok : dataDok;
+                string termin = (faktura.TerminPlatnosci ?? dataDok)?.ToString("yyyy-MM-dd");
+
+                var netto = new List<(string Konto, double Kwota, string Opis)>();
+                if (Settings.ExportWg == ExportWg.Pozycji && pozycje?.Count > 0)
+                    foreach (Pozycja pozycja in pozycje)
+                        netto.Add(((pozycja.Dekret ?? faktura.Dekretacja).KontoNetto, Calculation.TwoDecimal(pozycja.Zapis.Netto * kurs), pozycja.Opis));
+                else
+                    netto.Add((faktura.Dekretacja.KontoNetto, Calculation.TwoDecimal(faktura.Netto * kurs), faktura.Description));
+                var vat = faktura.Zapisy.Where(z => z.VatPLN != 0).Select(z => (faktura.Dekretacja.KontoVAT, z.VatPLN, "VAT " + z.StawkaDesc)).ToList();
+                double sumaNetto = Calculation.TwoDecimal(netto.Sum(z => z.Kwota));
+
+                DK.Value["skrot"] = faktura.Definition.Shortcut;
+                DK.Value["nazwa"] = faktura.Kod;
+                DK.Value["rokId"] = Settings.YearID;
+                DK.Value["DataDok"] = dataDok;
+                DK.Value["DataOper"] = faktura.DataOperacji ?? dataDok;
+                DK.Value["kontrahent"] = pozKh;
+                DK.Value["datawpr"] = Settings.DataWprowadzenia;
+                DK.Value["dataOkr"] = okres;
+                DK.Value["tresc"] = faktura.Description;
+                DK.Value["waluta"] = faktura.Waluta;
+                DK.Value["kurs"] = kurs;
+                DK.Value["numerKsef"] = ksefNr;
+                DK.Grupa.Insert();
+                DK.Grupa.Rozbicie = faktura.Dekretacja.DivBrutto ? 1 : 0;
+                DK.Grupa.Zapis.Value["kwota"] = Calculation.TwoDecimal(sumaNetto + vat.Sum(z => z.VatPLN));
+                DK.Grupa.Zapis.Value["zapisRownolegly"] = 0;
+                DK.Grupa.Zapis.Value["strona"] = stronaKh;
+                DK.Grupa.Zapis.Konto = faktura.Dekretacja.KontoBrutto.Replace("x", pozKh.ToString());
+                DK.Grupa.Zapis.Value["opis"] = faktura.Description;
+                DK.Grupa.Zapis.Transakcja.Insert();
+                DK.Grupa.Zapis.Transakcja.Value["termin"] = termin;
+                foreach (var (konto, kwota, opis) in netto.Concat(vat))
+                {
+                    DK.Grupa.Zapis.Insert();
+                    DK.Grupa.Zapis.Value["kwota"] = kwota;
+                    DK.Grupa.Zapis.Value["zapisRownolegly"] = 0;
+                    DK.Grupa.Zapis.Value["strona"] = 1 - stronaKh;
+                    DK.Grupa.Zapis.Konto = konto;
+                    DK.Grupa.Zapis.Value["opis"] = opis;
+                }
+                // Parallel entries carry the net amount on both parallel accounts.
+                var rownolegle = faktura.Dekretacja.ParallelAcc;
+                if (rownolegle != null)
+                {
+                    foreach (var (strona, konto, nowaTransakcja) in new[] { (0, rownolegle.Strona0, rownolegle.NewTransaction0), (1, rownolegle.Strona1, rownolegle.NewTransaction1) })
+                    {
+                        DK.Grupa.Zapis.Insert();
+                        DK.Grupa.Zapis.Value["kwota"] = sumaNetto;
+                        DK.Grupa.Zapis.Value["zapisRownolegly"] = 1;
+                        DK.Grupa.Zapis.Value["strona"] = strona;
+                        DK.Grupa.Zapis.Konto = konto.Replace("x", pozKh.ToString());
+                        DK.Grupa.Zapis.Value["opis"] = faktura.Description;
+                        if (nowaTransakcja)
+                        {
+                            DK.Grupa.Zapis.Transakcja.Insert();
+                            DK.Grupa.Zapis.Transakcja.Value["termin"] = termin;
+                        }
+                    }
+                }
+                if (Settings.ExportRej && faktura.Rejestr != null)
+                {
+                    foreach (Zapis zapis in faktura.Zapisy)
+                    {
+                        DK.Rejestr.Insert();
+                        DK.Rejestr.Value["rejestr"] = faktura.Rejestr.ID;
+                        DK.Rejestr.Value["stawka"] = zapis.StawkaVAT;
+                        DK.Rejestr.Value["netto"] = Calculation.TwoDecimal(zapis.Netto * kurs);
+                        DK.Rejestr.Value["vat"] = zapis.VatPLN;
+                        DK.Rejestr.Value["okres"] = okres;
+                    }
+                }
+
+                int result = 0;
+                int ErrorsCount = 0;
+                await Task.Factory.StartNew(() =>
+                {
+                    result = DK.insert();
+                    ErrorsCount = DKErrors.Count();
+                });
+                List<SymfoniaError> Errors = new List<SymfoniaError>();
+                for (int i = 0; i < ErrorsCount; i++)
+                {
+                    Errors.Add(new SymfoniaError(DKErrors.Description(i), DKErrors.Type(i)));
+                }
+                faktura.SymfoniaExportErrorMessages = Errors;
+                DK.clear();
+                if (result == 0) return false;
+                faktura.ExportStatus = FakturaStatus.Success;
+                docs.Add((faktura.Kod, faktura.Kontrahent.NIP));
+                return true;
+            }
+            catch (Exception ex)
+            {
+                DK.clear();
+                faktura.ExportStatus = FakturaStatus.Failed;
+                faktura.SymfoniaExportErrorMessages = new List<SymfoniaError>() { new SymfoniaError("Blad krytyczny: " + ex.Message + "\n\t", 1) };
                 return false;
             }
         }

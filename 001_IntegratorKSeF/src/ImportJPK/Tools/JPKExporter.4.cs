@@ -1,10 +1,4 @@
-using System.IO.Compression;
-using System.IO.MemoryMappedFiles;
-using ImportJPK.Controler;
-using ImportJPK.DataModels;
-using Microsoft.WindowsAPICodePack.Shell;
 using ImportJPK.DataModels.Dokumenty_JPK;
-using System.Windows;
 
 namespace ImportJPK.Tools
 {

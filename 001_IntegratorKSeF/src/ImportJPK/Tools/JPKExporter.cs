@@ -1,33 +1,10 @@
 using ImportJPK.DataModels.Dokumenty_JPK.Dokumenty;
 using ImportJPK.DataModels.Fakturownia;
-using ADODB;
-using ADOX;
 using ImportJPK.DataModels.XMLDataModels;
 using IntegratorKSeF.DataModels.Dokumenty_JPK.Faktury;
-using IntegratorKSeF.Services.Parsers;
-using IntegratorShared.Exporting.MXDoc;
-using IntegratorShared.Exporting.MXDoc.Forte;
-using IntegratorShared.Exporting.MXDoc.Sage50;
-using IntegratorShared.Helpers;
-using MXDokASInsert;
-using MXDokFKForte;
-using MXDokSage50;
-using SRTMXODBCTransfer;
-using SRTMXODBCTransfer.FieldTransferDefinition;
 using System;
 using System.Collections.Generic;
-using System.IO.Packaging;
-using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
-using System.Security.Cryptography.X509Certificates;
-using System.Windows;
-using System.Windows.Documents;
-using Kontrahent = MXDokFKForte.Kontrahent;
-using NVBaza = MXODBCTransfer.NVBaza;
-using PDokument = MXDokFKForte.PDokument;
-using PKontoKred = MXDokSage50.PKontoKred;
-using PWalutaS = MXDokSage50.PWalutaS;
-using Rodzajtransakcji = MXDokFKForte.Rodzajtransakcji;
 
 
 namespace ImportJPK.Tools
@@ -76,20 +53,18 @@ namespace ImportJPK.Tools
             switch (itg)
             {
                 case ITG.ERP:
-                    // The ERP edition creates the document and error objects by ProgID. The
-                    // synchronisation object is created by CLSID and cast to the interop type, so
-                    // the cast fails if the registered class does not implement it.
-                    DK = Activator.CreateInstance(Type.GetTypeFromProgID(progID: "MXDokFKForte.PDokument"));
-                    DKErrors = Activator.CreateInstance(Type.GetTypeFromProgID(progID: "MXDokFKForte.DocErrors"));
-                    Syncro = (MXDokFKForte.SyncroSubject) Activator.CreateInstance(Marshal.GetTypeFromCLSID(clsid: new Guid(g: "3F708036-4714-4733-97EE-9E1B591F6DE0")));
+                    // The ERP edition creates the document and error objects by ProgID and the
+                    // synchronisation object by CLSID.
+                    DK = ComFactory.FromProgID("MXDokFKForte.PDokument");
+                    DKErrors = ComFactory.FromProgID("MXDokFKForte.DocErrors");
+                    Syncro = ComFactory.FromCLSID("3F708036-4714-4733-97EE-9E1B591F6DE0");
                     break;
                 case ITG.F50:
-                    // The F50 edition creates all three objects by CLSID and casts each to its
-                    // interop type. These classes must be registered on the machine, or the calls
-                    // below fail at run time.
-                    DK = (MXDokSage50.PDokument)Activator.CreateInstance(type: Marshal.GetTypeFromCLSID(clsid: new Guid(g: "3F708021-5038-49BA-915F-BBA28FA2D050")));
-                    DKErrors = (MXDokSage50.DocErrors)Activator.CreateInstance(type: Marshal.GetTypeFromCLSID(clsid: new Guid(g: "3F708027-5038-49BA-915F-BBA28FA2D050")));
-                    Syncro = (MXDokSage50.SyncroSubject)Activator.CreateInstance(type: Marshal.GetTypeFromCLSID(clsid: new Guid(g: "3F708036-5038-49BA-915F-BBA28FA2D050")));
+                    // The F50 edition creates all three objects by CLSID. These classes must be
+                    // registered on the machine (or a stand-in loaded), or the calls fail at run time.
+                    DK = ComFactory.FromCLSID("3F708021-5038-49BA-915F-BBA28FA2D050");
+                    DKErrors = ComFactory.FromCLSID("3F708027-5038-49BA-915F-BBA28FA2D050");
+                    Syncro = ComFactory.FromCLSID("3F708036-5038-49BA-915F-BBA28FA2D050");
                     break;
             }
             // The COM session is opened on the database before any document object is opened
@@ -117,14 +92,14 @@ namespace ImportJPK.Tools
             switch (itg)
             {
                 case ITG.ERP:
-                    DK = Activator.CreateInstance(Type.GetTypeFromProgID(progID: "MXDokFKForte.PDokument"));
-                    DKErrors = Activator.CreateInstance(Type.GetTypeFromProgID(progID: "MXDokFKForte.DocErrors"));
-                    Syncro = (MXDokFKForte.SyncroSubject)Activator.CreateInstance(Marshal.GetTypeFromCLSID(clsid: new Guid(g: "3F708036-4714-4733-97EE-9E1B591F6DE0")));
+                    DK = ComFactory.FromProgID("MXDokFKForte.PDokument");
+                    DKErrors = ComFactory.FromProgID("MXDokFKForte.DocErrors");
+                    Syncro = ComFactory.FromCLSID("3F708036-4714-4733-97EE-9E1B591F6DE0");
                     break;
                 case ITG.F50:
-                    DK = (MXDokSage50.PDokument)Activator.CreateInstance(type: Marshal.GetTypeFromCLSID(clsid: new Guid(g: "3F708021-5038-49BA-915F-BBA28FA2D050")));
-                    DKErrors = (MXDokSage50.DocErrors)Activator.CreateInstance(type: Marshal.GetTypeFromCLSID(clsid: new Guid(g: "3F708027-5038-49BA-915F-BBA28FA2D050")));
-                    Syncro = (MXDokSage50.SyncroSubject)Activator.CreateInstance(type: Marshal.GetTypeFromCLSID(clsid: new Guid(g: "3F708036-5038-49BA-915F-BBA28FA2D050")));
+                    DK = ComFactory.FromCLSID("3F708021-5038-49BA-915F-BBA28FA2D050");
+                    DKErrors = ComFactory.FromCLSID("3F708027-5038-49BA-915F-BBA28FA2D050");
+                    Syncro = ComFactory.FromCLSID("3F708036-5038-49BA-915F-BBA28FA2D050");
                     break;
             }
             // Only the synchronisation object is opened here, against the same database handle the
@@ -144,14 +119,14 @@ namespace ImportJPK.Tools
             switch (itg)
             {
                 case ITG.ERP:
-                    DK = Activator.CreateInstance(Type.GetTypeFromProgID(progID: "MXDokFKForte.PDokument"));
-                    DKErrors = Activator.CreateInstance(Type.GetTypeFromProgID(progID: "MXDokFKForte.DocErrors"));
-                    Syncro = (MXDokFKForte.SyncroSubject)Activator.CreateInstance(Marshal.GetTypeFromCLSID(clsid: new Guid(g: "3F708036-4714-4733-97EE-9E1B591F6DE0")));
+                    DK = ComFactory.FromProgID("MXDokFKForte.PDokument");
+                    DKErrors = ComFactory.FromProgID("MXDokFKForte.DocErrors");
+                    Syncro = ComFactory.FromCLSID("3F708036-4714-4733-97EE-9E1B591F6DE0");
                     break;
                 case ITG.F50:
-                    DK = (MXDokSage50.PDokument)Activator.CreateInstance(type: Marshal.GetTypeFromCLSID(clsid: new Guid(g: "3F708021-5038-49BA-915F-BBA28FA2D050")));
-                    DKErrors = (MXDokSage50.DocErrors)Activator.CreateInstance(type: Marshal.GetTypeFromCLSID(clsid: new Guid(g: "3F708027-5038-49BA-915F-BBA28FA2D050")));
-                    Syncro = (MXDokSage50.SyncroSubject)Activator.CreateInstance(type: Marshal.GetTypeFromCLSID(clsid: new Guid(g: "3F708036-5038-49BA-915F-BBA28FA2D050")));
+                    DK = ComFactory.FromCLSID("3F708021-5038-49BA-915F-BBA28FA2D050");
+                    DKErrors = ComFactory.FromCLSID("3F708027-5038-49BA-915F-BBA28FA2D050");
+                    Syncro = ComFactory.FromCLSID("3F708036-5038-49BA-915F-BBA28FA2D050");
                     break;
             }
             Syncro.Open(DBSYM, 2);
@@ -170,14 +145,14 @@ namespace ImportJPK.Tools
             switch (itg)
             {
                 case ITG.ERP:
-                    DK = Activator.CreateInstance(Type.GetTypeFromProgID(progID: "MXDokFKForte.PDokument"));
-                    DKErrors = Activator.CreateInstance(Type.GetTypeFromProgID(progID: "MXDokFKForte.DocErrors"));
-                    Syncro = (MXDokFKForte.SyncroSubject)Activator.CreateInstance(Marshal.GetTypeFromCLSID(clsid: new Guid(g: "3F708036-4714-4733-97EE-9E1B591F6DE0")));
+                    DK = ComFactory.FromProgID("MXDokFKForte.PDokument");
+                    DKErrors = ComFactory.FromProgID("MXDokFKForte.DocErrors");
+                    Syncro = ComFactory.FromCLSID("3F708036-4714-4733-97EE-9E1B591F6DE0");
                     break;
                 case ITG.F50:
-                    DK = (MXDokSage50.PDokument)Activator.CreateInstance(type: Marshal.GetTypeFromCLSID(clsid: new Guid(g: "3F708021-5038-49BA-915F-BBA28FA2D050")));
-                    DKErrors = (MXDokSage50.DocErrors)Activator.CreateInstance(type: Marshal.GetTypeFromCLSID(clsid: new Guid(g: "3F708027-5038-49BA-915F-BBA28FA2D050")));
-                    Syncro = (MXDokSage50.SyncroSubject)Activator.CreateInstance(type: Marshal.GetTypeFromCLSID(clsid: new Guid(g: "3F708036-5038-49BA-915F-BBA28FA2D050")));
+                    DK = ComFactory.FromCLSID("3F708021-5038-49BA-915F-BBA28FA2D050");
+                    DKErrors = ComFactory.FromCLSID("3F708027-5038-49BA-915F-BBA28FA2D050");
+                    Syncro = ComFactory.FromCLSID("3F708036-5038-49BA-915F-BBA28FA2D050");
                     break;
             }
             Syncro.Open(DBSYM, 2);
@@ -196,14 +171,14 @@ namespace ImportJPK.Tools
             switch (itg)
             {
                 case ITG.ERP:
-                    DK = Activator.CreateInstance(Type.GetTypeFromProgID(progID: "MXDokFKForte.PDokument"));
-                    DKErrors = Activator.CreateInstance(Type.GetTypeFromProgID(progID: "MXDokFKForte.DocErrors"));
-                    Syncro = (MXDokFKForte.SyncroSubject)Activator.CreateInstance(Marshal.GetTypeFromCLSID(clsid: new Guid(g: "3F708036-4714-4733-97EE-9E1B591F6DE0")));
+                    DK = ComFactory.FromProgID("MXDokFKForte.PDokument");
+                    DKErrors = ComFactory.FromProgID("MXDokFKForte.DocErrors");
+                    Syncro = ComFactory.FromCLSID("3F708036-4714-4733-97EE-9E1B591F6DE0");
                     break;
                 case ITG.F50:
-                    DK = (MXDokSage50.PDokument)Activator.CreateInstance(type: Marshal.GetTypeFromCLSID(clsid: new Guid(g: "3F708021-5038-49BA-915F-BBA28FA2D050")));
-                    DKErrors = (MXDokSage50.DocErrors)Activator.CreateInstance(type: Marshal.GetTypeFromCLSID(clsid: new Guid(g: "3F708027-5038-49BA-915F-BBA28FA2D050")));
-                    Syncro = (MXDokSage50.SyncroSubject)Activator.CreateInstance(type: Marshal.GetTypeFromCLSID(clsid: new Guid(g: "3F708036-5038-49BA-915F-BBA28FA2D050")));
+                    DK = ComFactory.FromCLSID("3F708021-5038-49BA-915F-BBA28FA2D050");
+                    DKErrors = ComFactory.FromCLSID("3F708027-5038-49BA-915F-BBA28FA2D050");
+                    Syncro = ComFactory.FromCLSID("3F708036-5038-49BA-915F-BBA28FA2D050");
                     break;
             }
             Syncro.Open(DBSYM, 2);

@@ -1,32 +1,20 @@
-using ImportJPK.DataModels.Debug;
 using ImportJPK.DataModels.Dokumenty_JPK;
 using ImportJPK.DataModels.Dokumenty_JPK.Faktury;
-using ImportJPK.DataModels.Enums;
-using ImportJPK.DataModels.Exceptions;
-using ImportJPK.DataModels.Fakirt;
 using ImportJPK.DataModels.Fakturownia;
-using ImportJPK.DataModels.ifirma;
-using ImportJPK.DataModels.IFirmaAPI;
-using ImportJPK.DataModels.Infakt;
-using ImportJPK.DataModels.iPresso;
 using ImportJPK.DataModels.KSeF;
 using ImportJPK.DataModels.Others;
-using ImportJPK.DataModels.ProForma;
-using ImportJPK.DataModels.Symfonia;
 using ImportJPK.DataModels.User;
-using ImportJPK.DataModels.VAT7;
-using ImportJPK.DataModels.Wfirma;
 using ImportJPK.DataModels.XMLDataModels;
 using ImportJPK.Tools;
 using ImportJPK.Windows;
 using MonitorLicencji.Models;
-using NReco.PdfGenerator;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
+using Licence = MonitorLicencji.Models.Licence;
 
 namespace ImportJPK.Views
 {
@@ -62,8 +50,8 @@ namespace ImportJPK.Views
                 return;
             }
 
-            FakturyKSeFView fileView = XMLFileTC.SelectedContent as FakturyKSeFView;
-            KSeFFa doc = fileView.Document;
+            IntegratorKSeF.Views.FakturyKSeFView2 fileView = XMLFileTC.SelectedContent as IntegratorKSeF.Views.FakturyKSeFView2;
+            KSeFFa2 doc = fileView.Document;
 
             double brutto = 0.0;
             int cnt;
@@ -74,7 +62,7 @@ namespace ImportJPK.Views
                 cnt = faktury.Count();
                 foreach (var faktura in faktury)
                 {
-                    brutto += faktura.Netto;
+                    brutto += faktura.Brutto;
                 }
             }
             else
@@ -83,7 +71,7 @@ namespace ImportJPK.Views
                 cnt = faktury.Count();
                 foreach (var faktura in faktury)
                 {
-                    brutto += faktura.Netto;
+                    brutto += faktura.Brutto;
                 }
             }
 

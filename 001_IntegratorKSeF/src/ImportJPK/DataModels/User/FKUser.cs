@@ -90,6 +90,15 @@ namespace ImportJPK.DataModels.User
             return data;
         }
 
+        /// <summary>
+        /// Baza Symfonii, na której JPKExporter otwiera komponenty COM (Syncro.Open, DK.Open):
+        /// parametry połączenia z bazą firmy.
+        /// </summary>
+        public dynamic GetDBSYM()
+        {
+            return GetConnectionString();
+        }
+
         public Licence GetLicence()
         {
             return licence;
