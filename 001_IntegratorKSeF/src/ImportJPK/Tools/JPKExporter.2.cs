@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using ImportJPK.DataModels.Dokumenty_JPK.Faktury;
 using ImportJPK.DataModels.Dokumenty_JPK.Dokumenty;
 using ImportJPK.DataModels.Fakturownia;
+using ImportJPK.DataModels.Others;
 using ImportJPK.DataModels.XMLDataModels.AccSchemas;
 
 namespace ImportJPK.Tools
@@ -148,13 +149,13 @@ namespace ImportJPK.Tools
         }
 
         public Task<bool> FAExport(Faktura_FA faktura) =>
-            FakturaExport(faktura, faktura.Pozycje, faktura.Rate.Value, "", faktura.DataWystawienia, null);
+            FakturaExport(faktura, faktura.Pozycje, faktura.Rate, "", faktura.DataWystawienia, null);
 
         public Task<bool> V7Export(Faktura_V7M faktura) =>
-            FakturaExport(faktura, null, faktura.Rate.Value, faktura.KSeFNr, faktura.DataWystawienia ?? faktura.DataWplywu, faktura.DataWplywu);
+            FakturaExport(faktura, null, faktura.Rate, faktura.KSeFNr, faktura.DataWystawienia ?? faktura.DataWplywu, faktura.DataWplywu);
 
         public Task<bool> KSeFExport(IntegratorKSeF.DataModels.KSeF2._0.Invoices.Faktura_KSeF faktura) =>
-            FakturaExport(faktura, faktura.Pozycje, faktura.Rate.Value, faktura.KSeFNr, faktura.DataWystawienia, faktura.DataWystawieniaKSeF);
+            FakturaExport(faktura, faktura.Pozycje, faktura.Rate, faktura.KSeFNr, faktura.DataWystawienia, faktura.DataWystawieniaKSeF);
 
         /// <summary>
         /// Sends the invoice as a JPK_FA invoice built from it and copies the status and messages back.
@@ -183,7 +184,7 @@ namespace ImportJPK.Tools
         /// permissible difference) is reported and not sent; without a definition or an account
         /// assignment it fails with no message, as in MAGExport.
         /// </summary>
-        private async Task<bool> FakturaExport(Faktura faktura, List<Pozycja> pozycje, double kurs, string ksefNr, DateTime? dataDok, DateTime? dataWplywu)
+        private async Task<bool> FakturaExport(Faktura faktura, List<Pozycja> pozycje, RatePresenter rate, string ksefNr, DateTime? dataDok, DateTime? dataWplywu)
         {
             try
             {
@@ -201,6 +202,9 @@ namespace ImportJPK.Tools
                 }
                 if (faktura.Definition == null || faktura.Dekretacja == null) return false;
 
+                // A foreign invoice without a rate has stopped at SelfCheck (InvalidRate), so a
+                // missing rate here is a PLN invoice.
+                double kurs = rate?.Value > 0 ? rate.Value : 1;
                 int pozKh = GetPozKh(faktura.Kontrahent);
                 if (pozKh <= 0 && Settings.AlwaysCreateKont) pozKh = AddKontrahent(faktura.Kontrahent);
                 // A sale puts the contractor on the debit side (0) and the rest on the credit side
