@@ -7,6 +7,7 @@ using ImportJPK.DataModels.User;
 using ImportJPK.DataModels.XMLDataModels;
 using ImportJPK.Tools;
 using ImportJPK.Windows;
+using Licence = MonitorLicencji.Models.Licence;
 using MonitorLicencji.Models;
 using System;
 using System.Collections.Generic;
@@ -14,7 +15,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using Licence = MonitorLicencji.Models.Licence;
 
 namespace ImportJPK.Views
 {
