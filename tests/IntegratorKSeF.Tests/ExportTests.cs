@@ -1,0 +1,202 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.Serialization;
+using System.Threading.Tasks;
+using ImportJPK.DataModels.Dokumenty_JPK;
+using ImportJPK.DataModels.Dokumenty_JPK.Dokumenty;
+using ImportJPK.DataModels.Dokumenty_JPK.Faktury;
+using ImportJPK.DataModels.Others;
+using ImportJPK.DataModels.XMLDataModels;
+using ImportJPK.DataModels.XMLDataModels.AccSchemas;
+using ImportJPK.Tools;
+using IntegratorKSeF.DataModels.Dokumenty_JPK.Faktury;
+using IntegratorKSeF.DataModels.KSeF2._0.Invoices;
+using Baza = Symfonia.Baza;
+using Dokument = Symfonia.Dokument;
+using Pola = Symfonia.Pola;
+using Xunit;
+
+namespace IntegratorKSeF.Tests
+{
+    /// <summary>
+    /// Export to the accounting system through JPKExporter, as FKUserView.Export() drives it,
+    /// against the Symfonia COM stand-in (stubs/Symfonia), which keeps what it is given.
+    /// </summary>
+    public class ExportTests
+    {
+        private static readonly DateTime Day = new DateTime(2024, 3, 15);
+
+        private static GeneralExportSettings Settings() => new GeneralExportSettings
+        {
+            YearID = 7, DataWprowadzenia = Day, ExportWg = ExportWg.Pozycji, AlwaysCreateKont = true, CheckedOnly = true, ExportRej = true
+        };
+
+        private static Kontrahent Kh(string nazwa, string nip) => new Kontrahent("ul. Długa 1", "00-950 Warszawa", nazwa, "PL", nip);
+
+        private static Pola Kartoteka(string skrot, string nip) => new Pola { ["skrot"] = skrot, ["nazwa"] = skrot, ["nip"] = nip };
+
+        // As DatabaseServiceSQL reads it from [FK].[dokumenty]; the row reader needs SQL Server.
+        private static FakDupShortcut Shortcut(string nazwa, string nip, string numerKsef)
+        {
+            var s = (FakDupShortcut)FormatterServices.GetUninitializedObject(typeof(FakDupShortcut));
+            s.FakShortCut = nazwa; s.FakNip = nip; s.FakNumerKsef = numerKsef;
+            return s;
+        }
+
+        private static Faktura_KSeF KSeFZakup(string kod, string ksefNr, Kontrahent kh, params double[] pozycje)
+        {
+            double netto = pozycje.Sum();
+            var f = new Faktura_KSeF(kod, "PLN", new List<Zapis> { new Zapis(netto, Math.Round(netto * 0.23, 2), "23") }, netto + Math.Round(netto * 0.23, 2), Operation.Buy, Day, Day, Day.AddDays(14), kh, Kh("Nasza firma", "1111111111"))
+            {
+                KSeFNr = ksefNr,
+                Pozycje = pozycje.Select((p, i) => new Pozycja("Usługa " + i, "szt", "1", p.ToString(), p, "23", "", false)).ToList(),
+                Definition = new DefinicjaDokumentu { ID = 2, Shortcut = "FVZ" },
+                Rejestr = new Rejestr(3, "Zakupy 23%", 23),
+                IsChecked = true
+            };
+            return f;
+        }
+
+        private static List<(string Konto, double Kwota, int Strona)> Zapisy(Dokument dok) =>
+            dok.Grupy.Single().Zapisy.Select(z => (z.Konto, Convert.ToDouble(z.Value["kwota"]), Convert.ToInt32(z.Value["strona"]))).ToList();
+
+        [Fact]
+        public async Task TickedKSeFPurchasesExportWithContractorPositionsAndVatAndDuplicateIsSkipped()
+        {
+            string db = "ksef-" + Guid.NewGuid();
+            Baza baza = Baza.Otworz(db);
+            baza.DodajKontrahenta(Kartoteka("ACME", "526-025-02-74"));
+
+            var acme = KSeFZakup("FZ/1/2024", "5260250274-20240315-0A1B2C3D4E-01", Kh("ACME", "5260250274"), 60, 40);
+            var beta = KSeFZakup("B/77", "7740001454-20240316-0A1B2C3D4E-02", Kh("Beta", "7740001454"), 200);
+            var juzWFK = KSeFZakup("FZ/0/2024", "5260250274-20240301-0A1B2C3D4E-03", Kh("ACME", "5260250274"), 10);
+            var nieZaznaczona = KSeFZakup("FZ/9/2024", "5260250274-20240302-0A1B2C3D4E-04", Kh("ACME", "5260250274"), 5);
+            nieZaznaczona.IsChecked = false;
+            var doc = new KSeFFa2(new JPKHeader(), new List<Faktura_KSeF> { acme, nieZaznaczona, beta, juzWFK });
+            doc.ApplySchemas(new List<FASchema> { FASchema.GetDefaultSchema(Operation.Buy) });
+
+            var exporter = new JPKExporter(db, doc, Settings(), ITG.ERP, new KontrahentBezNipSettings(), true);
+            exporter.Shortcuts = new List<FakDupShortcut> { Shortcut("FZ/0/2024", "5260250274", juzWFK.KSeFNr) };
+            foreach (Faktura_KSeF faktura in doc.GetChecked())
+                await exporter.KSeFExport(faktura);
+
+            Assert.Equal(FakturaStatus.Success, acme.ExportStatus);
+            Assert.Equal(FakturaStatus.Success, beta.ExportStatus);
+            Assert.Equal(FakturaStatus.Duplicate, juzWFK.ExportStatus);
+            Assert.Equal(FakturaStatus.NotExported, nieZaznaczona.ExportStatus);
+            Assert.Equal(2, baza.Dokumenty.Count);
+
+            // ACME is found by its NIP written 526-025-02-74; Beta is new and gets position 2.
+            Dokument dokAcme = baza.Dokumenty[0];
+            Assert.Equal("7,BUFOR", dokAcme.Bufor);
+            Assert.Equal("FVZ", dokAcme.Value["skrot"]);
+            Assert.Equal("FZ/1/2024", dokAcme.Value["nazwa"]);
+            Assert.Equal(acme.KSeFNr, dokAcme.Value["numerKsef"]);
+            Assert.Equal(1, dokAcme.Value["kontrahent"]);
+            Assert.Equal(new List<(string, double, int)> { ("202-3-1-1", 123, 1), ("403", 60, 0), ("403", 40, 0), ("221-2", 23, 0) }, Zapisy(dokAcme));
+            Assert.Equal("2024-03-29", dokAcme.Grupy[0].Zapisy[0].Transakcje.Single()["termin"]);
+            Pola rejestr = dokAcme.Rejestr.Single();
+            Assert.Equal(3, rejestr["rejestr"]);
+            Assert.Equal("23", rejestr["stawka"]);
+            Assert.Equal(100.0, rejestr["netto"]);
+            Assert.Equal(23.0, rejestr["vat"]);
+
+            Assert.Equal(2, baza.Kontrahenci.Count);
+            Assert.Equal("7740001454", baza.Kontrahenci[1]["nip"]);
+            Assert.Equal(2, baza.Dokumenty[1].Value["kontrahent"]);
+            Assert.Equal("202-3-1-2", Zapisy(baza.Dokumenty[1])[0].Konto);
+        }
+
+        [Fact]
+        public async Task JpkFaSaleInvoiceAndMagDocumentExport()
+        {
+            string db = "jpk-" + Guid.NewGuid();
+            Baza baza = Baza.Otworz(db);
+            baza.DodajKontrahenta(Kartoteka("ACME", "5260250274"));
+            var settings = Settings();
+            settings.ExportWg = ExportWg.Naglowka;
+
+            var fv = new Faktura_FA("FV/5/2024", "PLN", new List<Zapis> { new Zapis(100, 23, "23"), new Zapis(50, 4, "8") }, 177, Operation.Sell, Day, Day, Day.AddDays(7), Kh("ACME", "5260250274"))
+            {
+                Definition = new DefinicjaDokumentu { ID = 1, Shortcut = "FVS" },
+                Rejestr = new Rejestr(1, "Sprzedaż", 23),
+                Description = "Sprzedaż towarów",
+                IsChecked = true
+            };
+            var fa = new JPK_FA(new JPKHeader(), new List<Faktura_FA> { fv }, 0);
+            fa.ApplySchemas(new List<FASchema> { FASchema.GetDefaultSchema(Operation.Sell) });
+            var faExporter = new JPKExporter(db, fa, settings, ITG.ERP, new KontrahentBezNipSettings(), false);
+            Assert.True(await faExporter.FAExport(fa.GetChecked().Single()));
+
+            var pz = new Magazyn(MAG.PZ, "PZ/3/2024", "ACME", Day, Day, Day, "FZ/1/2024", 150,
+                new List<PozycjaMAG> { new PozycjaMAG { NazwaTowaru = "Śruby", Wartosc = 100 }, new PozycjaMAG { NazwaTowaru = "Nakrętki", Wartosc = 50 } })
+            {
+                Definition = new DefinicjaDokumentu { ID = 5, Shortcut = "PZ" }
+            };
+            var mag = new JPK_MAG(new JPKHeader(), new List<Magazyn> { pz });
+            mag.ApplySchemas(new List<MAGSchema> { MAGSchema.GetDefaultSchema(MAG.PZ) });
+            var magExporter = new JPKExporter(db, mag, Settings(), ITG.F50, new KontrahentBezNipSettings(), false);
+            Assert.True(await magExporter.MAGExport(pz));
+
+            Assert.Equal(2, baza.Dokumenty.Count);
+            Dokument dokFv = baza.Dokumenty[0];
+            Assert.Equal((object)"FVS", dokFv.Value["skrot"]);
+            Assert.Equal("Sprzedaż towarów", dokFv.Value["tresc"]);
+            Assert.Equal(new List<(string, double, int)> { ("201-3-1-1", 177, 0), ("731-2", 150, 1), ("221-1", 23, 1), ("221-1", 4, 1) }, Zapisy(dokFv));
+            Assert.Equal(2, dokFv.Rejestr.Count);
+
+            Dokument dokPz = baza.Dokumenty[1];
+            Assert.Equal("PZ / FZ/1/2024 / Śruby", dokPz.Value["tresc"]);
+            Assert.Equal(new List<(string, double, int)> { ("310-1", 150, 0), ("301-1", 100, 1), ("301-1", 50, 1) }, Zapisy(dokPz));
+        }
+
+        [Fact]
+        public async Task DocumentWithErrorIsReportedNotSent()
+        {
+            string db = "err-" + Guid.NewGuid();
+            Baza baza = Baza.Otworz(db);
+            // Header gross 200 against entries worth 123: beyond the permissible difference.
+            var zlaSuma = new Faktura_FA("FV/6/2024", "PLN", new List<Zapis> { new Zapis(100, 23, "23") }, 200, Operation.Sell, Day, Day, Day, Kh("ACME", "5260250274"))
+            {
+                Definition = new DefinicjaDokumentu { Shortcut = "FVS" }
+            };
+            // A definition the accounting year does not have: the accounting system refuses it.
+            var bezDefinicji = new Faktura_FA("FV/7/2024", "PLN", new List<Zapis> { new Zapis(100, 23, "23") }, 123, Operation.Sell, Day, Day, Day, Kh("ACME", "5260250274"))
+            {
+                Definition = new DefinicjaDokumentu { Shortcut = "" }
+            };
+            var fa = new JPK_FA(new JPKHeader(), new List<Faktura_FA> { zlaSuma, bezDefinicji }, 0);
+            fa.ApplySchemas(new List<FASchema> { FASchema.GetDefaultSchema(Operation.Sell) });
+            var exporter = new JPKExporter(db, fa, Settings(), ITG.ERP, new KontrahentBezNipSettings(), false);
+
+            Assert.False(await exporter.FAExport(zlaSuma));
+            Assert.False(await exporter.FAExport(bezDefinicji));
+
+            Assert.Empty(baza.Dokumenty);
+            Assert.Equal(FakturaStatus.Failed, zlaSuma.ExportStatus);
+            Assert.Contains("GTpermissible", zlaSuma.SymfoniaExportErrorMessages.Single().Description);
+            Assert.Equal(FakturaStatus.Failed, bezDefinicji.ExportStatus);
+            Assert.Equal(("Brak definicji dokumentu", 2), (bezDefinicji.SymfoniaExportErrorMessages.Single().Description, bezDefinicji.SymfoniaExportErrorMessages.Single().Level));
+        }
+
+        [Fact]
+        public void ContractorWithoutNipIsFoundByCodeThenByCodeTownStreetWithoutRewritingIt()
+        {
+            string db = "kh-" + Guid.NewGuid();
+            Baza baza = Baza.Otworz(db);
+            baza.DodajKontrahenta(Kartoteka("Jan Kowalski,Warszawa,ul. Długa 1", ""));
+            var exporter = new JPKExporter(db, Settings(), new KontrahentBezNipSettings(), ITG.ERP);
+
+            var kowalski = Kh("Jan Kowalski", "");
+            Assert.Equal(1, exporter.GetPozKh(kowalski));
+            Assert.Equal(1, exporter.GetPozKh(kowalski));
+            Assert.Equal(("Jan Kowalski", ""), (kowalski.SymfoniaKod, kowalski.NIP));
+
+            var nowak = Kh("Anna Nowak", "brak");
+            Assert.Equal(0, exporter.GetPozKh(nowak));
+            Assert.Equal(0, exporter.GetPozKh(nowak));
+            Assert.Equal(("Anna Nowak", "Anna Nowak,Warszawa,ul. Długa 1"), (nowak.SymfoniaKod, nowak.Nazwa));
+        }
+    }
+}
