@@ -21,26 +21,23 @@ namespace ImportJPK.Views
     public partial class FKUserView : UserControl
     {
         /// <summary>
-        /// True while documents are being sent; exporting again in that time stops the sending
-        /// after the current document.
+        /// True while documents are being sent, so a second export cannot start an overlapping run.
         /// </summary>
-        private bool IsExporting { get; set; } = false;
+        private bool ExportLocked { get; set; } = false;
 
         /// <summary>
         /// Sends the documents of the selected tab: KSeF 2.0, fakturownia.pl or a JPK file.
         /// </summary>
         private void Export()
         {
-            if (IsExporting)
-                Cancel = true;
-            else if (XMLFileTC.SelectedContent is IntegratorKSeF.Views.FakturyKSeFView2)
+            if (ExportLocked)
+                return;
+            if (XMLFileTC.SelectedContent is IntegratorKSeF.Views.FakturyKSeFView2)
                 KSeFExport();
             else if (XMLFileTC.SelectedContent is FakturowniaFAView)
                 FakturowniaExport();
             else if (XMLFileTC.SelectedContent is IJPKFileView)
                 JPKExport();
-            else
-                MessageWindow.Show("Wczytaj plik JPK, aby wysłać dokumenty do Symfonii.");
         }
 
         public GeneralExportSettings GetExportSettings()
@@ -56,10 +53,9 @@ namespace ImportJPK.Views
             exporter.Shortcuts = new DatabaseServiceSQL(User, exporter.Settings.YearID).GetFakDupShortcuts();
         }
 
-        private void ChangeExportButton(bool exporting)
+        private void ChangeExportButton(bool locked)
         {
-            IsExporting = exporting;
-            DuplicatCheckedCheckBox.IsEnabled = !exporting;
+            ExportLocked = locked;
         }
 
         private async Task<(int, int, int, IEnumerable<Faktura_FA>)> ExporKSeFDocument(KSeFFa2 doc, DefinicjaDokumentu def, Rejestr rej, JPKExporter exporter)
