@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Threading.Tasks;
@@ -31,6 +32,8 @@ namespace IntegratorKSeF.Tests
         {
             YearID = 7, DataWprowadzenia = Day, ExportWg = ExportWg.Pozycji, AlwaysCreateKont = true, CheckedOnly = true, ExportRej = true
         };
+
+        private static JPKLoader Loader(string name) => new JPKLoader(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "JPK", name));
 
         private static Kontrahent Kh(string nazwa, string nip) => new Kontrahent("ul. Długa 1", "00-950 Warszawa", nazwa, "PL", nip);
 
@@ -113,42 +116,41 @@ namespace IntegratorKSeF.Tests
         {
             string db = "jpk-" + Guid.NewGuid();
             Baza baza = Baza.Otworz(db);
-            baza.DodajKontrahenta(Kartoteka("ACME", "5260250274"));
+            baza.DodajKontrahenta(Kartoteka("ACME", "7740001454"));
             var settings = Settings();
             settings.ExportWg = ExportWg.Naglowka;
 
-            var fv = new Faktura_FA("FV/5/2024", "PLN", new List<Zapis> { new Zapis(100, 23, "23"), new Zapis(50, 4, "8") }, 177, Operation.Sell, Day, Day, Day.AddDays(7), Kh("ACME", "5260250274"))
-            {
-                Definition = new DefinicjaDokumentu { ID = 1, Shortcut = "FVS" },
-                Rejestr = new Rejestr(1, "Sprzedaż", 23),
-                Description = "Sprzedaż towarów",
-                IsChecked = true
-            };
-            var fa = new JPK_FA(new JPKHeader(), new List<Faktura_FA> { fv }, 0);
+            // FV/1/2024 to ACME: 100 at 23% and 100 at 5%, gross 228.
+            JPK_FA fa = Loader("JPK_FA.xml").LoadJPKFA(Operation.Sell, 0, new FieldSettings(), true);
             fa.ApplySchemas(new List<FASchema> { FASchema.GetDefaultSchema(Operation.Sell) });
+            Faktura_FA fv = fa.GetFaktury()[0];
+            fv.IsChecked = true;
+            fv.Definition = new DefinicjaDokumentu { ID = 1, Shortcut = "FVS" };
+            fv.Rejestr = new Rejestr(1, "Sprzedaż", 23);
+            fv.Description = "Sprzedaż towarów";
             var faExporter = new JPKExporter(db, fa, settings, ITG.ERP, new KontrahentBezNipSettings(), false);
-            Assert.True(await faExporter.FAExport(fa.GetChecked().Single()));
+            foreach (Faktura_FA faktura in fa.GetChecked())
+                Assert.True(await faExporter.FAExport(faktura));
 
-            var pz = new Magazyn(MAG.PZ, "PZ/3/2024", "ACME", Day, Day, Day, "FZ/1/2024", 150,
-                new List<PozycjaMAG> { new PozycjaMAG { NazwaTowaru = "Śruby", Wartosc = 100 }, new PozycjaMAG { NazwaTowaru = "Nakrętki", Wartosc = 50 } })
-            {
-                Definition = new DefinicjaDokumentu { ID = 5, Shortcut = "PZ" }
-            };
-            var mag = new JPK_MAG(new JPKHeader(), new List<Magazyn> { pz });
-            mag.ApplySchemas(new List<MAGSchema> { MAGSchema.GetDefaultSchema(MAG.PZ) });
+            // PZ/1/2024 for FZ/7/2024: 60 + 40.
+            JPK_MAG mag = Loader("JPK_MAG.xml").LoadJPKMAG(0, new FieldSettings());
+            mag.ApplySchemas(new List<MAGSchema> { MAGSchema.GetDefaultSchema(MAG.PZ), MAGSchema.GetDefaultSchema(MAG.WZ) });
+            Magazyn pz = mag.Zapisy[0];
+            pz.IsChecked = true;
+            pz.Definition = new DefinicjaDokumentu { ID = 5, Shortcut = "PZ" };
             var magExporter = new JPKExporter(db, mag, Settings(), ITG.F50, new KontrahentBezNipSettings(), false);
-            Assert.True(await magExporter.MAGExport(pz));
+            foreach (Magazyn dokument in mag.GetChecked())
+                Assert.True(await magExporter.MAGExport(dokument));
 
             Assert.Equal(2, baza.Dokumenty.Count);
             Dokument dokFv = baza.Dokumenty[0];
-            Assert.Equal((object)"FVS", dokFv.Value["skrot"]);
-            Assert.Equal("Sprzedaż towarów", dokFv.Value["tresc"]);
-            Assert.Equal(new List<(string, double, int)> { ("201-3-1-1", 177, 0), ("731-2", 150, 1), ("221-1", 23, 1), ("221-1", 4, 1) }, Zapisy(dokFv));
-            Assert.Equal(2, dokFv.Rejestr.Count);
+            Assert.Equal(("FVS", "FV/1/2024", "Sprzedaż towarów", 1), ((string)dokFv.Value["skrot"], (string)dokFv.Value["nazwa"], (string)dokFv.Value["tresc"], (int)dokFv.Value["kontrahent"]));
+            Assert.Equal(new List<(string, double, int)> { ("201-3-1-1", 228, 0), ("731-2", 200, 1), ("221-1", 23, 1), ("221-1", 5, 1) }, Zapisy(dokFv));
+            Assert.Equal(new[] { ("23", 100.0, 23.0), ("5", 100.0, 5.0) }, dokFv.Rejestr.Select(r => ((string)r["stawka"], (double)r["netto"], (double)r["vat"])));
 
             Dokument dokPz = baza.Dokumenty[1];
-            Assert.Equal("PZ / FZ/1/2024 / Śruby", dokPz.Value["tresc"]);
-            Assert.Equal(new List<(string, double, int)> { ("310-1", 150, 0), ("301-1", 100, 1), ("301-1", 50, 1) }, Zapisy(dokPz));
+            Assert.Equal("PZ / FZ/7/2024 / Śruba M6", dokPz.Value["tresc"]);
+            Assert.Equal(new List<(string, double, int)> { ("310-1", 100, 0), ("301-1", 60, 1), ("301-1", 40, 1) }, Zapisy(dokPz));
         }
 
         [Fact]
