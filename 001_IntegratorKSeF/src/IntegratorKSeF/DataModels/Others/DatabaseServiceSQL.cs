@@ -2,12 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using IntegratorKSeF.DataModels.Dokumenty_JPK.Faktury;
-using IntegratorKSeF.DataModels.Dokumenty_JPK.Kontrahenci;
 using ImportJPK.DataModels.User;
 using ImportJPK.Windows;
 using System.Security.Cryptography.X509Certificates;
-using IntegratorKSeF.DataModels.XMLDataModels.Options;
-using ImportJPK.DataModels.XMLDataModels.AccSchemas.BusinessPartners;
 
 namespace IntegratorKSeF.DataModels.Others
 {
