@@ -13,5 +13,11 @@ namespace ImportJPK
         {
             InitializeComponent();
         }
+
+        /// <summary>
+        /// Hands the invoices downloaded from KSeF on to the user view shown in the window.
+        /// </summary>
+        public void KSeFApiGetFaktury2(System.DateTime? startDate, System.DateTime? endDate, System.Collections.Generic.List<IntegratorKSeF.DataModels.KSeF2._0.Invoices.Faktura_KSeF> factureList, DataModels.XMLDataModels.AccSchemas.Operation operation)
+            => ((dynamic)UserViewCC.Content).KSeFApiGetFaktury2(startDate, endDate, factureList, operation);
     }
 }
