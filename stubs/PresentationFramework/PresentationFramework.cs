@@ -1,7 +1,7 @@
 // Stand-in for WPF's PresentationFramework, which Mono lacks, for the tests only: the types that
-// non-UI classes reach through MessageWindow (base class, field types, Show's enums) and
-// MessageBox, so Mono can compile methods that show a message on an error path. Nothing here
-// draws a window.
+// non-UI classes reach through MessageWindow (base class, field types, Show's enums),
+// MessageBox and MainWindow (field types), so Mono can compile methods that show a message on an
+// error path or read MainWindow.SessionToken. Nothing here draws a window.
 [assembly: System.Reflection.AssemblyVersion("4.0.0.0")]
 
 namespace System.Windows
@@ -28,4 +28,6 @@ namespace System.Windows.Controls
     public class Image { }
     public class Grid { }
     public class ListView { }
+    public class Menu { }
+    public class ContentControl { }
 }
