@@ -29,5 +29,6 @@ namespace System.Windows.Controls
     public class Grid { }
     public class ListView { }
     public class Menu { }
+    public class ListBox { }
     public class ContentControl { }
 }
