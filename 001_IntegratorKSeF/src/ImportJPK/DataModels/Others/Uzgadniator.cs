@@ -39,13 +39,12 @@ namespace ImportJPK.DataModels.Others
             }
         }
         /// <summary>
-        /// Returns the chosen ledger position, or 0 when nothing was linked. "" and "-1" from the
-        /// dialog both mean no link; a null SelectedPoz passes both checks and links position
-        /// KontSymfPoz.
+        /// Returns the chosen ledger position, or 0 when nothing was linked. "", "-1" and null (the
+        /// dialog could not be read) all mean no link.
         /// </summary>
         public int Uzgodnij(Kontrahent jpkKont)
         {
-            if (SelectedPoz != "")
+            if (!string.IsNullOrEmpty(SelectedPoz))
             {
                 if (SelectedPoz != "-1")
                 {

@@ -101,5 +101,17 @@ namespace ImportJPK.DataModels.User
             Data = null;
             licence = null;
         }
+
+        /// <summary>
+        /// Kartoteka kontrahentów Symfonii z bazy firmy: pozycja, skrót (Kod), nazwa, NIP i adres.
+        /// </summary>
+        public List<Dokumenty_JPK.Kontrahent> GetKontrahenci()
+        {
+            using (SqlConnection conn = new SqlConnection(GetConnectionString()))
+            {
+                return Query(conn, "SELECT pozycja, skrot, nazwa, nip, miejscowosc, ulica, kodPocztowy FROM FK.kontrahenci").Rows.Cast<DataRow>()
+                    .Select(r => new Dokumenty_JPK.Kontrahent { Pozycja = Convert.ToInt32(r[0]), Kod = r[1].ToString(), Nazwa = r[2].ToString(), NIP = r[3].ToString(), Miejscowosc = r[4].ToString(), Ulica = r[5].ToString(), KodPocztowy = r[6].ToString() }).ToList();
+            }
+        }
     }
 }

@@ -1,4 +1,5 @@
 using ImportJPK.DataModels.Dokumenty_JPK;
+using Dokumenty = ImportJPK.DataModels.Dokumenty_JPK.Dokumenty;
 using System.Windows;
 using System.Windows.Controls;
 
