@@ -83,7 +83,7 @@ namespace ImportJPK.Views
             if (FactureViewCheck.IsChecked.Value && item != null)
             {
                 HtmlFileCreator creator = new HtmlFileCreator(item);
-                // Columns 8–13 of the main grid are hidden by index: "Pozycja kontrahenta" through
+                // Columns 7–13 of the main grid are hidden by index: "Pozycja kontrahenta" through
                 // "Dekretacja" in the XAML order. Inserting or reordering columns shifts which
                 // ones the preview hides, so WebHide must keep the same indices.
                 this.FactureList.Columns[13].Visibility = Visibility.Hidden;
@@ -92,6 +92,7 @@ namespace ImportJPK.Views
                 this.FactureList.Columns[10].Visibility = Visibility.Hidden;
                 this.FactureList.Columns[9].Visibility = Visibility.Hidden;
                 this.FactureList.Columns[8].Visibility = Visibility.Hidden;
+                this.FactureList.Columns[7].Visibility = Visibility.Hidden;
                 // The preview panel takes half the control's current width. WebHide sets it back
                 // to 0 to hide it.
                 FactureViewPanel.Width = ActualWidth / 2;
@@ -111,6 +112,7 @@ namespace ImportJPK.Views
             this.FactureList.Columns[10].Visibility = Visibility.Visible;
             this.FactureList.Columns[9].Visibility = Visibility.Visible;
             this.FactureList.Columns[8].Visibility = Visibility.Visible;
+            this.FactureList.Columns[7].Visibility = Visibility.Visible;
             FactureViewPanel.Width = 0;
         }
 
@@ -336,7 +338,7 @@ namespace ImportJPK.Views
         {
 
             Uzgadniator up = new Uzgadniator(owner, nip);
-            Kontrahent contractor = ((Faktura)FactureList.SelectedItem).Kontrahent;
+            Kontrahent contractor = ((Faktura)((FrameworkElement)o).DataContext).Kontrahent;
             int position = up.Uzgodnij(contractor);
             // A zero position means the user made no match, so the invoices are left as they were.
             if (position != 0)
@@ -350,7 +352,7 @@ namespace ImportJPK.Views
         #region error window
         private void ShowErrorWindw(object sender, RoutedEventArgs e)
         {
-            var item = (Faktura)FactureList.SelectedItem;
+            var item = (Faktura)((FrameworkElement)sender).DataContext;
             // The details window only opens when there are export errors. A throwaway Faktura_FA
             // carries this invoice's messages in the shape the window expects.
             if (item.SymfoniaErrorsCount > 0)

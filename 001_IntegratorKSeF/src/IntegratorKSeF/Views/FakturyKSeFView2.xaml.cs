@@ -6,7 +6,6 @@ using IntegratorKSeF.DataModels.KSeF2._0.Invoices;
 using IntegratorKSeF.DataModels.XMLDataModels;
 using ImportJPK.DataModels.Dokumenty_JPK.Dokumenty;
 using ImportJPK.DataModels.Dokumenty_JPK.Faktury;
-using ImportJPK.DataModels.Dokumenty_JPK.JPK;
 using ImportJPK.DataModels.Others;
 using ImportJPK.DataModels.User;
 using ImportJPK.DataModels.XMLDataModels;
@@ -14,7 +13,6 @@ using ImportJPK.DataModels.XMLDataModels.AccSchemas;
 using ImportJPK.Tools;
 using ImportJPK.Views.JPKFileViews;
 using ImportJPK.Windows;
-using KSeF.Windows;
 using MonitorLicencji.Models;
 using mshtml;
 using NReco.PdfGenerator;
@@ -161,6 +159,7 @@ namespace IntegratorKSeF.Views
             FactureViewCheck.IsEnabled = licence.FunPrevDoc;
             this.Reader = reader;
             this.User = user;
+            SymfoniaKontrahenciWindow.User = user;
             CurrentYear = currentYear;
             this.owner = main;
         }
@@ -306,12 +305,14 @@ namespace IntegratorKSeF.Views
         private void SearchClick(object obj, EventArgs ea)
         {
             string phrase = SearchPrhaseTextBox.Text;
-            // Replaces any current filter, including the InFK filter, with a phrase match. The
-            // phrase is the one captured at the moment of the click.
+            // Replaces the current filter with a phrase match; while "Pokaż wszystkie" is unticked,
+            // invoices already in FK stay hidden. The phrase is the one captured at the moment of
+            // the click.
+            bool showAll = ShowUniqesButton.IsChecked == true;
             this._fakturyView.Filter = item =>
             {
                 Faktura faktura = item as Faktura;
-                return faktura.Match(new SearchOptions { Phrase = phrase });
+                return faktura.Match(new SearchOptions { Phrase = phrase }) && (showAll || !((Faktura_FA)faktura).InFK);
             };
             _fakturyView.Refresh();
         }
@@ -438,12 +439,20 @@ namespace IntegratorKSeF.Views
             // A return value of 0 means no counterparty position was chosen, and nothing is
             // changed.
             Uzgadniator uzg = new Uzgadniator(owner, User.NIP);
-            ImportJPK.DataModels.Dokumenty_JPK.Kontrahent kont = (DGFaktury.SelectedItem as Faktura_FA).Kontrahent;
+            ImportJPK.DataModels.Dokumenty_JPK.Kontrahent kont = ((o as FrameworkElement).DataContext as Faktura_FA).Kontrahent;
             int value = uzg.Uzgodnij(kont);
             if (value != 0)
             {
                 ApplyContractor(kont, value);
             }
+        }
+
+        /// <summary>
+        /// Lp. of the positions grid is the row number, kept in the row header.
+        /// </summary>
+        private void Pozycje_LoadingRow(object sender, DataGridRowEventArgs e)
+        {
+            e.Row.Header = e.Row.GetIndex() + 1;
         }
 
         private void DGFaktury_RowDetailsVisibilityChanged(object sender, DataGridRowDetailsEventArgs e)
@@ -473,7 +482,7 @@ namespace IntegratorKSeF.Views
 
         private void ShowErrorWindw(object sender, RoutedEventArgs e)
         {
-            Faktura_FA faktura = DGFaktury.SelectedItem as Faktura_FA;
+            Faktura_FA faktura = (sender as FrameworkElement).DataContext as Faktura_FA;
             // The window opens only when there are errors. Any export status other than Success or
             // Failed is counted as a duplicate.
             if (faktura.SymfoniaErrorsCount > 0)

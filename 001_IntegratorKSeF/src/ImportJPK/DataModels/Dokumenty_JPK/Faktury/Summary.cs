@@ -17,5 +17,13 @@ namespace ImportJPK.DataModels.Dokumenty_JPK.Faktury
             Brutto += brutto;
             Vat += vat;
         }
+
+        public void Dec(double netto, double brutto, double vat)
+        {
+            Count--;
+            Netto -= netto;
+            Brutto -= brutto;
+            Vat -= vat;
+        }
     }
 }
