@@ -218,10 +218,7 @@ public class KSeFFa2 : JPKDocument
         Summary sum = new Summary();
         foreach (Faktura_KSeF faktura in faktury.FindAll(f => faktury.Contains(f)))
         {
-            if (faktura.IsChecked)
-            {
-                sum.Add(faktura.Netto, faktura.Brutto, faktura.VatPLN);
-            }
+            sum.Add(faktura.Netto, faktura.Brutto, faktura.VatPLN);
         }
         return sum;
     }
