@@ -1,11 +1,14 @@
 using System.Collections.Generic;
 using System.Linq;
 using ImportJPK.DataModels.Dokumenty_JPK;
+using JPKHeader = ImportJPK.DataModels.Dokumenty_JPK.Dokumenty.JPKHeader;
+using ImportJPK.DataModels.Dokumenty_JPK.Faktury;
 using ImportJPK.DataModels.KSeF;
 using ImportJPK.DataModels.Others;
 using ImportJPK.DataModels.XMLDataModels.AccSchemas;
 using ImportJPK.Tools;
 using ImportJPK.Views.Helpers;
+using IntegratorKSeF.DataModels.KSeF2._0.Invoices;
 using Xunit;
 
 namespace IntegratorKSeF.Tests
@@ -36,6 +39,21 @@ namespace IntegratorKSeF.Tests
             Assert.Equal(new[] { beta }, faktury.FilterByPhrase("KRAJOWA"));
             Assert.Equal(faktury, faktury.FilterByPhrase(""));
             Assert.Empty(faktury.FilterByPhrase("nie ma"));
+        }
+
+        [Fact]
+        public void KSeFTotalsCoverEveryRowTheViewShowsTickedOrNot()
+        {
+            var a = new Faktura_KSeF { Netto = 100, Vat = 23, VatPLN = 23, Brutto = 123, IsChecked = true };
+            var b = new Faktura_KSeF { Netto = 200, Vat = 46, VatPLN = 46, Brutto = 246 };
+            var hidden = new Faktura_KSeF { Netto = 1000, Vat = 230, VatPLN = 230, Brutto = 1230 };
+            var doc = new KSeFFa2(new JPKHeader(), new List<Faktura_KSeF> { a, b, hidden });
+
+            Summary visible = doc.GetSummary(new List<Faktura_KSeF> { a, b });
+            Assert.Equal(2, visible.Count);
+            Assert.Equal(300, visible.Netto, 2);
+            Assert.Equal(69, visible.Vat, 2);
+            Assert.Equal(369, visible.Brutto, 2);
         }
 
         [Fact]
