@@ -30,5 +30,7 @@ namespace System.Windows.Controls
     public class ListView { }
     public class Menu { }
     public class ListBox { }
+    public class MenuItem { }
+    public class UserControl { }
     public class ContentControl { }
 }

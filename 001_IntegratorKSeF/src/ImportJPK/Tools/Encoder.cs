@@ -23,5 +23,14 @@ namespace ImportJPK.Tools
         {
             return false;
         }
+
+        /// <summary>
+        /// Zapisuje licencję w przechowywaczu. Zaszyfrować ją można tylko kluczem, którego tu nie ma:
+        /// zawsze wyjątek.
+        /// </summary>
+        public static void SaveEncryptedData(Licence licence)
+        {
+            throw new InvalidOperationException("Nie można zapisać licencji w pliku licencji.");
+        }
     }
 }

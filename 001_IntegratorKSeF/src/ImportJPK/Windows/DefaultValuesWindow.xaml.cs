@@ -1,6 +1,8 @@
 using ImportJPK.DataModels;
+using ImportJPK.DataModels.Dokumenty_JPK.Dokumenty;
 using ImportJPK.DataModels.Others;
 using ImportJPK.DataModels.XMLDataModels;
+using ImportJPK.DataModels.XMLDataModels.AccSchemas;
 using ImportJPK.Tools;
 using IntegratorKSeF.DataModels.KSeF2._0.Certificates;
 using IntegratorKSeF.Views;
@@ -44,8 +46,8 @@ namespace ImportJPK.Windows
         }
 
         /// <summary>
-        /// Ustawienia z domyślnymi typami dokumentów i rejestrami: definicje dokumentów roku yearId i
-        /// rejestry VAT z bazy firmy.
+        /// Ustawienia z domyślnymi typami dokumentów, rejestrami i schematami księgowania: definicje
+        /// dokumentów roku yearId i rejestry VAT z bazy firmy.
         /// </summary>
         public DefaultValuesWindow(string nip, FKUserData data, int yearId) : this(nip)
         {
@@ -64,12 +66,51 @@ namespace ImportJPK.Windows
                 MagRows.Add(row);
                 MagDocsSP.Children.Add(row);
             }
+            LoadSchemas();
         }
 
         private static readonly Dictionary<FType, string> DocHeaders = new Dictionary<FType, string>
         {
             { FType.FAS, "JPK_FA sprzedaż" }, { FType.FAZ, "JPK_FA zakup" }, { FType.V7S, "JPK_V7 sprzedaż" }, { FType.V7Z, "JPK_V7 zakup" },
         };
+
+        private void LoadSchemas()
+        {
+            SchemasLV.ItemsSource = Reader.GetFASchemas().Cast<PrioAccSchema>().Concat(Reader.GetMAGSchemas()).ToList();
+        }
+
+        private void AddFASchema_Click(object sender, RoutedEventArgs e)
+        {
+            OpenSchema(JPKType.FA, null);
+        }
+
+        private void AddMAGSchema_Click(object sender, RoutedEventArgs e)
+        {
+            OpenSchema(JPKType.MAG, null);
+        }
+
+        private void EditSchema_Click(object sender, RoutedEventArgs e)
+        {
+            if (SchemasLV.SelectedItem is PrioAccSchema schema)
+                OpenSchema(schema.JPKType, schema);
+        }
+
+        /// <summary>
+        /// Nowy schemat jest dopisywany, zmieniony zastępuje origin w pliku ustawień firmy.
+        /// </summary>
+        private void OpenSchema(JPKType jpk, PrioAccSchema origin)
+        {
+            SchemaDetailsWindow window = new SchemaDetailsWindow(this, jpk, origin);
+            window.SaveSchemaEvent += schema =>
+            {
+                if (origin == null)
+                    Reader.Add(schema);
+                else
+                    Reader.Edit(origin, schema);
+                LoadSchemas();
+            };
+            window.ShowDialog();
+        }
 
         /// <summary>
         /// Domyślne typy dokumentów zapisywane są tylko w komplecie; brakujące pola są wskazywane.
