@@ -207,6 +207,16 @@ namespace ImportJPK.Views
         }
 
         /// <summary>
+        /// Panel boczny pokazuje nagłówek dokumentu wybranej zakładki. Widoki plików podnoszą to
+        /// zdarzenie także po wczytaniu (FakturyKSeFView2.UserControl_Loaded).
+        /// </summary>
+        private void XMLFileTC_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (e.Source == XMLFileTC)
+                DocumentInfoGrid.DataContext = (XMLFileTC.SelectedContent as IJPKFileView)?.GetDocument().Header;
+        }
+
+        /// <summary>
         /// Przerywa wysyłanie po bieżącym dokumencie.
         /// </summary>
         private void CancelButton_Click(object sender, RoutedEventArgs e)
