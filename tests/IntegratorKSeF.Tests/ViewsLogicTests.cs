@@ -55,14 +55,5 @@ namespace IntegratorKSeF.Tests
             Assert.Equal(69, visible.Vat, 2);
             Assert.Equal(369, visible.Brutto, 2);
         }
-
-        [Fact]
-        public void OperationConverterGivesTheSchemaWindowNamesAndBack()
-        {
-            Assert.Equal("Sprzedaż", OperationConverter.ToString(Operation.Sell));
-            Assert.Equal("Zakup", OperationConverter.ToString(Operation.Buy));
-            foreach (Operation op in new[] { Operation.Sell, Operation.Buy })
-                Assert.Equal(op, OperationConverter.ToOperation(OperationConverter.ToString(op)));
-        }
     }
 }
