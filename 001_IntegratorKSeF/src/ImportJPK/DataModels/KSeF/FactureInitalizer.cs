@@ -123,7 +123,7 @@ public async Task<string> GetQueryElementRefNum(AccSchemas.Operation operation)
         /// </summary>
         public async Task<InvoiceExportStatusResponse> GetInvoiceExportStatusAsync(string operationReferenceNumber)
         {
-            //https://api-test.ksef.mf.gov.pl/api/v2/invoices/exports/{referenceNumber}
+            //https://api-test.ksef.mf.gov.pl/v2/invoices/exports/{referenceNumber}
 
             string url = Endpointsv2.GetInvoiceExport + "/" + Uri.EscapeDataString(operationReferenceNumber); 
 
