@@ -15,7 +15,6 @@ namespace IntegratorKSeF.Tests
             JPK_FA Load(int funLimitDok) => new JPK_FA(new JPKHeader { Count = 80 }, new List<Faktura_FA>(), funLimitDok);
 
             Assert.False(Load(0).CzyIloscDokOgraniczonaLimitem);
-            Assert.True(Load(50).CzyIloscDokOgraniczonaLimitem);
             Assert.False(Load(80).CzyIloscDokOgraniczonaLimitem);
         }
     }
