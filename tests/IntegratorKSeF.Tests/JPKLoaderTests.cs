@@ -82,8 +82,12 @@ namespace IntegratorKSeF.Tests
         }
 
         [Fact]
-        public void LicenceLimitAndDateFilter()
+        public void OtherCompanysFileLimitAndDateFilter()
         {
+            // FileLoad otwiera plik bez pytania tylko, gdy NIP nagłówka jest NIP-em firmy.
+            Assert.Equal(Nip, Loader("JPK_FA.xml").GetHeader().JPKNIP);
+            Assert.NotEqual(Nip, Loader("JPK_FA_innaFirma.xml").GetHeader().JPKNIP);
+
             // Limit licencji: jeden dokument z dwóch.
             JPK_FA limited = Loader("JPK_FA.xml").LoadJPKFA(Operation.Sell, 1, new FieldSettings(), false);
             Assert.Equal(("FV/1/2024", 2, true), (limited.GetFaktury().Single().Kod, limited.Header.Count, limited.CzyIloscDokOgraniczonaLimitem));

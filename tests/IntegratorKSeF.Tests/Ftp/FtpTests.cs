@@ -56,8 +56,6 @@ namespace IntegratorKSeF.Tests.Ftp
         public void UploadPutsTickedInvoicesIntoCompanyFolder()
         {
             var reader = Company("1111111111", FtpServerFixture.Password, out string path);
-            string folder = Path.Combine(_ftp.Root, "1111111111", "Zakup");
-            Directory.CreateDirectory(folder);
             var faktury = new[]
             {
                 new Faktura_KSeF { KSeFNr = "5265877635-20250901-0100A0B1C2D3-E4", Xml = "<Faktura><P_2>FV 1/09</P_2></Faktura>" },
@@ -68,6 +66,7 @@ namespace IntegratorKSeF.Tests.Ftp
             foreach (var ksef in faktury)
                 documentService.UploadDocumentAsync(path, new DocumentRecord { XmlContent = ksef.Xml, FileName = ksef.KSeFNr });
 
+            string folder = Path.Combine(_ftp.Root, "1111111111", "Zakup");
             Assert.Equal(faktury.Select(f => f.KSeFNr + ".xml"), Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(n => n));
             foreach (var ksef in faktury)
                 Assert.Equal(ksef.Xml, File.ReadAllText(Path.Combine(folder, ksef.KSeFNr + ".xml")));

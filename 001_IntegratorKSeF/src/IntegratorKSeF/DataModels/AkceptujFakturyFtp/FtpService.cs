@@ -225,7 +225,7 @@ namespace IntegratorKSeF.DataModels.AkceptujFakturyFtp
 
             using (var memoryStream = new MemoryStream(Encoding.UTF8.GetBytes(content)))
             {
-                _client.UploadStream(memoryStream, remotePath);
+                _client.UploadStream(memoryStream, remotePath, FtpRemoteExists.Overwrite, true);
             }
         }
 
