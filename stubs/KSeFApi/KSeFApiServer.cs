@@ -45,7 +45,7 @@ namespace KSeFApi
         public string Nip { get; set; }
         public string Token { get; set; }
 
-        readonly HttpListener listener = new HttpListener();
+        HttpListener listener;
         readonly AsymmetricCipherKeyPair keyPair;
         readonly Org.BouncyCastle.X509.X509Certificate certificate;
         readonly ConcurrentDictionary<string, DateTimeOffset> challenges = new ConcurrentDictionary<string, DateTimeOffset>();
@@ -84,13 +84,20 @@ namespace KSeFApi
             certGenerator.SetPublicKey(keyPair.Public);
             certificate = certGenerator.Generate(new Asn1SignatureFactory("SHA256WITHRSA", keyPair.Private));
 
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            Url = "http://127.0.0.1:" + port;
-            listener.Prefixes.Add(Url + "/");
-            listener.Start();
+            // Another server of the tests (e.g. a passive FTP port) may take the probed port
+            // before the listener starts: then probe another one.
+            for (int attempt = 1; ; attempt++)
+            {
+                TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                probe.Stop();
+                Url = "http://127.0.0.1:" + port;
+                listener = new HttpListener();
+                listener.Prefixes.Add(Url + "/");
+                try { listener.Start(); break; }
+                catch (Exception e) when ((e is HttpListenerException || e is SocketException) && attempt < 5) { }
+            }
             Task.Run(Loop);
         }
 

@@ -13,7 +13,7 @@ namespace NBPApi
 {
     public class NBPApiServer : IDisposable
     {
-        private readonly HttpListener listener = new HttpListener();
+        private HttpListener listener;
         private readonly Dictionary<string, string> rates = new Dictionary<string, string>();
 
         /// <summary>
@@ -23,13 +23,20 @@ namespace NBPApi
 
         public NBPApiServer()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            Address = "http://127.0.0.1:" + port;
-            listener.Prefixes.Add(Address + "/");
-            listener.Start();
+            // Another server of the tests (e.g. a passive FTP port) may take the probed port
+            // before the listener starts: then probe another one.
+            for (int attempt = 1; ; attempt++)
+            {
+                var probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                probe.Stop();
+                Address = "http://127.0.0.1:" + port;
+                listener = new HttpListener();
+                listener.Prefixes.Add(Address + "/");
+                try { listener.Start(); break; }
+                catch (Exception e) when ((e is HttpListenerException || e is SocketException) && attempt < 5) { }
+            }
             new Thread(Serve) { IsBackground = true }.Start();
         }
 
