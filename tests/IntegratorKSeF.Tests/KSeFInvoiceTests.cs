@@ -17,6 +17,7 @@ using Xunit;
 
 namespace IntegratorKSeF.Tests
 {
+    [Collection("UserFolder")]
     public class KSeFInvoiceTests : IDisposable
     {
         private const string NrVat = "5261040828-20250715-0100A0B1C2D3-4E";
