@@ -61,6 +61,7 @@ namespace ImportJPK
         {
             UserViewCC.Content = loggedIn ? UserView : null;
             CompaniesGrid.Visibility = loggedIn ? Visibility.Collapsed : Visibility.Visible;
+            SessionToken = null; // sesja KSeF należy do jednej firmy: nowa po zalogowaniu i wylogowaniu
             CompanyMI.IsEnabled = loggedIn;
             LoadMI.IsEnabled = ExportMI.IsEnabled = loggedIn && UserView.Licence != null;
             Title = loggedIn ? "Integrator KSeF - " + UserView.User.Company.Name : "Integrator KSeF";
@@ -129,8 +130,13 @@ namespace ImportJPK
         private void OpenCompanyDetails(Company company)
         {
             CompanyDetailsWindow window = new CompanyDetailsWindow(this, company);
-            window.CompanyChangedEvent += LoadCompanies;
+            window.CompanyChangedEvent += saved => { LoadCompanies(); if (UserView != null) UserView.User.Company = saved; };
             window.ShowDialog();
+        }
+
+        private void Licence_Click(object sender, RoutedEventArgs e)
+        {
+            UserView.LicenceButton_Click(sender, e);
         }
 
         private void About_Click(object sender, RoutedEventArgs e)

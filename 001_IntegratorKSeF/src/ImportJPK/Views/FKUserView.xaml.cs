@@ -199,7 +199,7 @@ namespace ImportJPK.Views
             LicStatusTB.Text = aktywny ? "aktywna" : "nieaktywna";
         }
 
-        private void LicenceButton_Click(object sender, RoutedEventArgs e)
+        internal void LicenceButton_Click(object sender, RoutedEventArgs e)
         {
             LicenceWindow licenceWindow = new LicenceWindow(User.GetLicence(), Licence) { Owner = Owner };
             licenceWindow.LoadLicenceFileEvent += LoadLicence;
@@ -403,8 +403,8 @@ namespace ImportJPK.Views
                     loadingText = "Nie udało się załadować pliku licencji.";
                 }
                 // This runs even when loading failed, so the UI shows whatever Licence held
-                // before.
-                UpdateLicenceUI(Licence.DataLicEnd, Licence.FunLimitDok, Licence.Aktywny);
+                // before (none without a licence).
+                if (Licence != null) UpdateLicenceUI(Licence.DataLicEnd, Licence.FunLimitDok, Licence.Aktywny);
                 Windows.MessageWindow.Show(loadingText);
             }
         }

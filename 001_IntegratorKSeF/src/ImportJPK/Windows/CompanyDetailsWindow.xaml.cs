@@ -21,7 +21,7 @@ namespace ImportJPK.Windows
         /// </summary>
         Company Company { get; set; }
 
-        public delegate void CompanyChanged();
+        public delegate void CompanyChanged(Company company);
         public event CompanyChanged CompanyChangedEvent;
         public CompanyDetailsWindow(Window owner, Company company)
         {
@@ -106,7 +106,7 @@ namespace ImportJPK.Windows
             }
 
             // Subscribers are notified before the window closes.
-            CompanyChangedEvent.Invoke();
+            CompanyChangedEvent.Invoke(company);
             this.Close();
         }
 

@@ -16,7 +16,7 @@ namespace ImportJPK.Windows
         {
             InitializeComponent();
             SageLicenceGrid.DataContext = licence;
-            ContentInit(licenceData);
+            if (licenceData != null) ContentInit(licenceData);
         }
         /// <summary>
         /// Raised by the licence button. A handler must be attached first, because invoking an
