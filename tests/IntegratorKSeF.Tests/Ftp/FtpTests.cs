@@ -41,12 +41,18 @@ namespace IntegratorKSeF.Tests.Ftp
 
         public void Dispose() => Directory.Delete(dir, true);
 
-        /// <summary>Company settings with the akceptujfaktury.pl account, and the view's folder.</summary>
+        /// <summary>
+        /// The access settings saved as DefaultValuesWindow.SaveAccessSettings saves them, through its own
+        /// reader; the returned reader reads them back as FKUserView's reader of the next log in does,
+        /// and path is the view's folder.
+        /// </summary>
         private XMLReader Company(string ftpNip, string password, out string path)
         {
+            var window = new XMLReader(Nip);
+            window.Edit(new FakturowniaApiSettings { BusinessName = "biuro-rachunkowe", ApiKey = "klucz-api" });
+            window.Edit(new AkceptujfakturySettings { FtpDomain = FtpServerFixture.Host, Login = FtpServerFixture.Login, Password = password, FtpNip = ftpNip });
             var reader = new XMLReader(Nip);
-            reader.Edit(new AkceptujfakturySettings { FtpDomain = FtpServerFixture.Host, Login = FtpServerFixture.Login, Password = password, FtpNip = ftpNip });
-            var akcSett = new XMLReader(Nip).GetAkceptujfakturySettings();
+            var akcSett = reader.GetAkceptujfakturySettings();
             Assert.True(akcSett.ConnectionIsPossible());
             path = akcSett.FtpNip + "/" + Operation.Buy.ToDescription().RemovePolishDiacritics();
             return reader;
@@ -56,6 +62,11 @@ namespace IntegratorKSeF.Tests.Ftp
         public void UploadPutsTickedInvoicesIntoCompanyFolder()
         {
             var reader = Company("1111111111", FtpServerFixture.Password, out string path);
+            Assert.DoesNotContain(FtpServerFixture.Password, File.ReadAllText(Path.Combine(XMLReader.FolderPath, $"CompanySettings-{Nip}.xml")));
+            // MainWindow.Fakturownia_Click hands these to FKUserView.FakturowniaApiGetFaktury, which builds
+            // https://{BusinessName}.fakturownia.pl/invoices.json?...&api_token={ApiKey} (a UserControl: not run here).
+            FakturowniaApiSettings fakturownia = reader.GetFakturowniaApiSettings();
+            Assert.Equal(("biuro-rachunkowe", "klucz-api"), (fakturownia.BusinessName, fakturownia.ApiKey));
             var faktury = new[]
             {
                 new Faktura_KSeF { KSeFNr = "5265877635-20250901-0100A0B1C2D3-E4", Xml = "<Faktura><P_2>FV 1/09</P_2></Faktura>" },

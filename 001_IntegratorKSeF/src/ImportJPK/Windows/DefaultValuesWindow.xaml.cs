@@ -5,6 +5,7 @@ using ImportJPK.DataModels.XMLDataModels;
 using ImportJPK.DataModels.XMLDataModels.AccSchemas;
 using ImportJPK.Tools;
 using IntegratorKSeF.DataModels.KSeF2._0.Certificates;
+using IntegratorKSeF.DataModels.XMLDataModels;
 using IntegratorKSeF.Views;
 using LandaTro.Views;
 using System;
@@ -43,6 +44,7 @@ namespace ImportJPK.Windows
             AuthTypeCB.SelectedIndex = (int)reader.GetKsefAuthTypeFromFile();
             // Konstruktor CertificateConfiguration nie wywołuje Init; robi to okno, gdy moduł jest już w nim.
             Loaded += (s, e) => CertificateConfiguration.Init();
+            LoadAccessSettings();
         }
 
         /// <summary>
@@ -137,6 +139,31 @@ namespace ImportJPK.Windows
             return true;
         }
 
+        /// <summary>
+        /// Dostęp do fakturownia.pl i do serwera FTP AkceptujFaktury; hasło jest odczytywane odszyfrowane.
+        /// </summary>
+        private void LoadAccessSettings()
+        {
+            FakturowniaApiSettings fakturownia = Reader.GetFakturowniaApiSettings();
+            BusinessNameTB.Text = fakturownia.BusinessName;
+            ApiKeyTB.Text = fakturownia.ApiKey;
+            AkceptujfakturySettings akceptuj = Reader.GetAkceptujfakturySettings();
+            FtpDomainTB.Text = akceptuj.FtpDomain;
+            FtpLoginTB.Text = akceptuj.Login;
+            FtpPasswordPB.Password = akceptuj.Password;
+            FtpNipTB.Text = akceptuj.FtpNip;
+        }
+
+        /// <summary>
+        /// Wpisy obu serwisów są w pliku ustawień każdej firmy (XMLFilesHandler), więc są zmieniane,
+        /// nie dopisywane; hasło szyfruje AkceptujfakturySettings przy zapisie.
+        /// </summary>
+        private void SaveAccessSettings()
+        {
+            Reader.Edit(new FakturowniaApiSettings { BusinessName = BusinessNameTB.Text, ApiKey = ApiKeyTB.Text });
+            Reader.Edit(new AkceptujfakturySettings { FtpDomain = FtpDomainTB.Text, Login = FtpLoginTB.Text, Password = FtpPasswordPB.Password, FtpNip = FtpNipTB.Text });
+        }
+
         private KSeFAuthorizationType SelectedAuthType => (KSeFAuthorizationType)AuthTypeCB.SelectedIndex;
 
         private IAuthConfigModule SelectedModule => SelectedAuthType == KSeFAuthorizationType.Certificate ? (IAuthConfigModule)CertificateConfiguration : TokenConfiguration;
@@ -174,6 +201,7 @@ namespace ImportJPK.Windows
         {
             if (!SaveDocSettings())
                 return;
+            SaveAccessSettings();
             if (!SelectedModule.IsAbleToConnect())
             {
                 MessageWindow.Show("Uzupełnij dane uwierzytelniania KSeF");
