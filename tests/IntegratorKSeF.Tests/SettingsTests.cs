@@ -1,15 +1,20 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Xml.Linq;
 using ImportJPK.DataModels;
 using ImportJPK.DataModels.Dokumenty_JPK;
 using ImportJPK.DataModels.Dokumenty_JPK.Dokumenty;
+using ImportJPK.DataModels.Dokumenty_JPK.Faktury;
 using ImportJPK.DataModels.KSeF;
+using ImportJPK.DataModels.Others;
 using ImportJPK.DataModels.User;
 using ImportJPK.DataModels.XMLDataModels;
 using ImportJPK.DataModels.XMLDataModels.AccSchemas;
 using ImportJPK.Tools;
+using IntegratorKSeF.DataModels.KSeF2._0.Invoices;
 using IntegratorKSeF.DataModels.XMLDataModels;
 using Xunit;
 
@@ -116,6 +121,63 @@ namespace IntegratorKSeF.Tests
             CertificateSettings cert = new XMLReader(Nip).GetCertificateSettings(SerwerKsefType.Demo);
             Assert.Equal(("cert.pem", "key.pem", "tajne", true), (cert.CertPath, cert.KeyPath, cert.Password, cert.IsSaved));
             Assert.Equal("", new XMLReader(Nip).GetCertificateSettings(SerwerKsefType.Produkcja).CertPath);
+        }
+
+        /// <summary>
+        /// What the settings window saves through the open view's reader steers the next KSeF
+        /// invoices and their export at once, as FKUserView applies and exports them.
+        /// </summary>
+        [Fact]
+        public async Task YearExportWgKSeFSettingAndDocTypeSchemaSavedInSettingsReachTheInvoicesAndExport()
+        {
+            XMLFilesHandler.CompatibilityCheck(Nip);
+            var reader = new XMLReader(Nip);
+            var data = new FKUserData(new List<Year> { new Year { ID = 6, Value = "2023" }, new Year { ID = 7, Value = "2024" } }, new List<Rejestr> { new Rejestr(1, "Sprzedaż 23%", 23), new Rejestr(2, "Korekty", 23) },
+                new List<DocDefinitions>
+                {
+                    new DocDefinitions { Year = new Year { ID = 6 }, Definitions = { new DefinicjaDokumentu { ID = 1, Shortcut = "FVS" } } },
+                    new DocDefinitions { Year = new Year { ID = 7 }, Definitions = { new DefinicjaDokumentu { ID = 11, Shortcut = "FVS" }, new DefinicjaDokumentu { ID = 12, Shortcut = "FKS" } } },
+                });
+
+            GeneralExportSettings general = reader.GetGeneralExportSettings();
+            general.YearID = 7;
+            general.ExportWg = ExportWg.Pozycji;
+            reader.Edit(general);
+            ApiExportSettings vat = reader.GetExportSettings()[(int)KSeFType.VAT];
+            vat.DefVatSp = "FVS";
+            vat.DefRejSp = 1;
+            vat.DefTrescSp = "Sprzedaż KSeF";
+            reader.Edit(vat);
+            reader.Add(new DocTypeSchema { Phrase = "FK/", DocDefShortcut = "FKS", RejVatID = 2, SchemaName = "Schemat domyślny-sprzedaż", Operation = Operation.Sell });
+
+            var day = new DateTime(2024, 3, 15);
+            Faktura_KSeF Sale(string kod) => new Faktura_KSeF(kod, "PLN", new List<Zapis> { new Zapis(100, 23, "23") }, 123, Operation.Sell, day, day, day,
+                new Kontrahent("ul. Długa 1", "00-950 Warszawa", "ACME", "PL", "5260250274"), new Kontrahent("ul. Polna 1", "00-001 Warszawa", "Nasza firma", "PL", Nip))
+            {
+                Pozycje = new List<Pozycja> { new Pozycja("Towar", "szt", "1", "60", 60, "23", "", false), new Pozycja("Usługa", "szt", "1", "40", 40, "23", "", false) },
+                IsChecked = true
+            };
+            Faktura_KSeF fv = Sale("FV/1/2024"), fk = Sale("FK/1/2024");
+            var doc = new KSeFFa2(new JPKHeader(), new List<Faktura_KSeF> { fv, fk });
+
+            // The reader the view kept at log-in sees the saves: FKUserView.ApplySettings/ApplySchemas(FakturyKSeFView2), ApplyDefDocSettings.
+            DocDefinitions defs = data.Definicje.Find(d => d.Year.ID == data.Years.Find(y => y.ID == reader.GetGeneralExportSettings().YearID).ID);
+            doc.ApplySettings(reader.GetExportSettings(), reader.GetDocTypeSchemas(Operation.Sell), defs, data.Rejestry, reader.GetGeneralExportSettings().ExportWg, true, Operation.Sell);
+            doc.ApplySchemas(reader.GetFASchemas());
+            doc.SetDocType(defs, data.Rejestry, reader.GetDocTypeSchemas(Operation.Sell), reader.GetFASchemas(), Operation.Sell);
+
+            Assert.Equal((11, 1, "Sprzedaż KSeF"), (fv.Definition.ID, fv.Rejestr.ID, fv.Description));
+            Assert.Equal((12, 2), (fk.Definition.ID, fk.Rejestr.ID));
+
+            string db = "settings-" + Guid.NewGuid();
+            Symfonia.Baza baza = Symfonia.Baza.Otworz(db);
+            baza.DodajKontrahenta(new Symfonia.Pola { ["skrot"] = "ACME", ["nazwa"] = "ACME", ["nip"] = "5260250274" });
+            var exporter = new JPKExporter(db, doc, reader.GetGeneralExportSettings(), ITG.ERP, reader.GetKontrahentBezNipSettings(), false);
+            Assert.True(await exporter.KSeFExport(fv));
+
+            Symfonia.Dokument dok = Assert.Single(baza.Dokumenty);
+            Assert.Equal(("7,BUFOR", "FVS", "Sprzedaż KSeF"), (dok.Bufor, (string)dok.Value["skrot"], (string)dok.Value["tresc"]));
+            Assert.Equal(new[] { ("731-2", "Towar"), ("731-2", "Usługa") }, dok.Grupy.Single().Zapisy.Skip(1).Take(2).Select(z => (z.Konto, (string)z.Value["opis"])));
         }
 
         [Fact]

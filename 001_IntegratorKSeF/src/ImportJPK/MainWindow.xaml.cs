@@ -107,7 +107,9 @@ namespace ImportJPK
 
         private void Settings_Click(object sender, RoutedEventArgs e)
         {
-            new DefaultValuesWindow(UserView.User.NIP, UserView.User.Data, UserView.CurrentYear.ID) { Owner = this }.ShowDialog();
+            // Okno zapisuje przez czytnik otwartego widoku, więc zmiany działają bez ponownego logowania.
+            new DefaultValuesWindow(UserView.Reader, UserView.User, UserView.CurrentYear.ID) { Owner = this }.ShowDialog();
+            UserView.CurrentYear = UserView.User.Data.Years.Find(y => y.ID == UserView.Reader.GetGeneralExportSettings().YearID) ?? UserView.CurrentYear;
         }
 
         private void CompanyDetails_Click(object sender, RoutedEventArgs e)

@@ -76,9 +76,9 @@ namespace ImportJPK.Views
             }
 
             string info = $"\nImportowanie plików z serwisu KSeF 2.0 \n\nŁącznie: {cnt} dokumentów przeznaczonych do wysyłki.";
-            // A definition entry for Exporter.Settings.YearID must exist. Find returns null
+            // A definition entry for the saved YearID must exist. Find returns null
             // otherwise, and reading Definitions then throws before anything is sent.
-            var result = WysylanieDokumentowDoBuforaWindow.Show("KSeF 2.0", cnt.ToString(), brutto, User.Data.Definicje.Find(d => d.Year.ID == Exporter.Settings.YearID).Definitions, User.Data.Rejestry, false);
+            var result = WysylanieDokumentowDoBuforaWindow.Show("KSeF 2.0", cnt.ToString(), brutto, User.Data.Definicje.Find(d => d.Year.ID == GetExportSettings().YearID).Definitions, User.Data.Rejestry, false);
 
             if (result.Result == MessageBoxResult.Yes)
             {
@@ -225,7 +225,7 @@ namespace ImportJPK.Views
             string info = $"\nImportowanie plików z serwisu fakturownia.pl \n\nŁącznie: {cnt} dokumentów przeznaczonych do wysyłki.";
             // As in the KSeF path, a definition entry must exist for the selected year or this
             // line throws.
-            var result = WysylanieDokumentowDoBuforaWindow.Show("fakturownia.pl", cnt.ToString(), brutto, User.Data.Definicje.Find(d => d.Year.ID == Exporter.Settings.YearID).Definitions, User.Data.Rejestry, false);
+            var result = WysylanieDokumentowDoBuforaWindow.Show("fakturownia.pl", cnt.ToString(), brutto, User.Data.Definicje.Find(d => d.Year.ID == GetExportSettings().YearID).Definitions, User.Data.Rejestry, false);
 
             if (result.Result == MessageBoxResult.Yes)
             {

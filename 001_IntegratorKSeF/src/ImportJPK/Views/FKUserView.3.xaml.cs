@@ -131,7 +131,7 @@ namespace ImportJPK.Views
             IJPKFileView fileView = XMLFileTC.SelectedContent as IJPKFileView;
             JPKDocument doc = fileView.GetDocument();
             bool checkedOnly = GetExportSettings().CheckedOnly;
-            var result = WysylanieDokumentowDoBuforaWindow.Show("plik JPK", fileView.GetCount(checkedOnly).ToString(), fileView.GetBrutto(checkedOnly), User.Data.Definicje.Find(d => d.Year.ID == Exporter.Settings.YearID).Definitions, User.Data.Rejestry, false);
+            var result = WysylanieDokumentowDoBuforaWindow.Show("plik JPK", fileView.GetCount(checkedOnly).ToString(), fileView.GetBrutto(checkedOnly), User.Data.Definicje.Find(d => d.Year.ID == GetExportSettings().YearID).Definitions, User.Data.Rejestry, false);
             if (result.Result != MessageBoxResult.Yes) return;
 
             JPKExporter exporter = new JPKExporter(User.GetDBSYM(), doc, GetExportSettings(), User.Company.ITG, Reader.GetKontrahentBezNipSettings(), DuplicatCheckedCheckBox.IsChecked.Value);

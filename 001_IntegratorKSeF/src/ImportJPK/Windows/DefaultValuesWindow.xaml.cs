@@ -1,14 +1,18 @@
 using ImportJPK.DataModels;
+using ImportJPK.DataModels.Dokumenty_JPK;
 using ImportJPK.DataModels.Dokumenty_JPK.Dokumenty;
 using ImportJPK.DataModels.Others;
+using ImportJPK.DataModels.User;
 using ImportJPK.DataModels.XMLDataModels;
 using ImportJPK.DataModels.XMLDataModels.AccSchemas;
 using ImportJPK.Tools;
+using ImportJPK.Views;
 using IntegratorKSeF.DataModels.KSeF2._0.Certificates;
 using IntegratorKSeF.Views;
 using LandaTro.Views;
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -27,10 +31,11 @@ namespace ImportJPK.Windows
         private readonly Dictionary<DefTypeOptionConfig, ExportSettings> DocConfigs = new Dictionary<DefTypeOptionConfig, ExportSettings>();
         private readonly List<DocRowJPK> MagRows = new List<DocRowJPK>();
 
-        public DefaultValuesWindow(string nip)
+        /// <param name="reader">Czytnik ustawień otwartego widoku firmy: zapisane zmiany widzi od razu.</param>
+        public DefaultValuesWindow(string nip, XMLReader reader)
         {
             InitializeComponent();
-            XMLReader reader = Reader = new XMLReader(nip);
+            Reader = reader;
             ServerCB.ItemsSource = Enum.GetValues(typeof(SerwerKsefType));
             ServerCB.SelectedItem = reader.GetSerwerKsefFromFile();
             AuthTypeCB.ItemsSource = Enum.GetValues(typeof(KSeFAuthorizationType)).Cast<KSeFAuthorizationType>().Select(a => a.ToDescription()).ToList();
@@ -49,8 +54,9 @@ namespace ImportJPK.Windows
         /// Ustawienia z domyślnymi typami dokumentów, rejestrami i schematami księgowania: definicje
         /// dokumentów roku yearId i rejestry VAT z bazy firmy.
         /// </summary>
-        public DefaultValuesWindow(string nip, FKUserData data, int yearId) : this(nip)
+        public DefaultValuesWindow(XMLReader reader, FKUser user, int yearId) : this(user.NIP, reader)
         {
+            FKUserData data = user.Data;
             foreach (FType type in new[] { FType.FAS, FType.FAZ, FType.V7S, FType.V7Z })
             {
                 ExportSettings settings = Reader.GetExportSettings(type);
@@ -67,6 +73,15 @@ namespace ImportJPK.Windows
                 MagDocsSP.Children.Add(row);
             }
             LoadSchemas();
+            LoadGeneral(data.Years);
+            List<DefinicjaDokumentu> definitions = data.Definicje.Find(d => d.Year.ID == yearId)?.Definitions;
+            LoadKSeFDocs(definitions, data.Rejestry);
+            LoadDocTypeSchemas(definitions, data.Rejestry);
+            LoadVatSchemas();
+            LoadRate();
+            SymfoniaKontrahenciWindow.User = user;
+            LoadKontrahentBezNip();
+            LoadFields();
         }
 
         private static readonly Dictionary<FType, string> DocHeaders = new Dictionary<FType, string>
@@ -137,6 +152,216 @@ namespace ImportJPK.Windows
             return true;
         }
 
+        private GeneralExportSettings General;
+
+        private void LoadGeneral(List<Year> years)
+        {
+            General = Reader.GetGeneralExportSettings();
+            YearCB.ItemsSource = years;
+            YearCB.SelectedValue = General.YearID;
+            DataWprowadzeniaDP.SelectedDate = General.DataWprowadzenia;
+            ExportWgCB.SelectedIndex = (int)General.ExportWg;
+            CheckedOnlyCB.IsChecked = General.CheckedOnly;
+            AlwaysCreateKontCB.IsChecked = General.AlwaysCreateKont;
+            ExportRejCB.IsChecked = General.ExportRej;
+        }
+
+        /// <summary>
+        /// Rok obrotowy z listy lat firmy; bez wyboru zostaje zapisany.
+        /// </summary>
+        private void SaveGeneral()
+        {
+            if (YearCB.SelectedValue is int yearId)
+                General.YearID = yearId;
+            General.DataWprowadzenia = DataWprowadzeniaDP.SelectedDate ?? General.DataWprowadzenia;
+            General.ExportWg = (ExportWg)ExportWgCB.SelectedIndex;
+            General.CheckedOnly = CheckedOnlyCB.IsChecked == true;
+            General.AlwaysCreateKont = AlwaysCreateKontCB.IsChecked == true;
+            General.ExportRej = ExportRejCB.IsChecked == true;
+            Reader.Edit(General);
+        }
+
+        private static readonly Dictionary<OkresVatWg, string> OkresLabels = new Dictionary<OkresVatWg, string>
+        {
+            { OkresVatWg.DatyWplywu, "Daty wpływu" }, { OkresVatWg.DatyWystawienia, "Daty wystawienia" }, { OkresVatWg.DatyOperacji, "Daty operacji" },
+        };
+
+        private List<ApiExportSettings> KSeFDocs;
+
+        /// <summary>
+        /// Ustawienia faktur KSeF, po jednym wierszu na rodzaj faktury: typ dokumentu (skrót
+        /// definicji), rejestr VAT (ID), okres VAT i treść, osobno dla sprzedaży i zakupu.
+        /// </summary>
+        private void LoadKSeFDocs(List<DefinicjaDokumentu> definitions, List<Rejestr> rejestry)
+        {
+            KSeFDocs = Reader.GetExportSettings();
+            KSeFSellDefCol.ItemsSource = KSeFBuyDefCol.ItemsSource = definitions;
+            KSeFSellRejCol.ItemsSource = KSeFBuyRejCol.ItemsSource = rejestry;
+            KSeFSellOkresCol.ItemsSource = KSeFBuyOkresCol.ItemsSource = OkresLabels;
+            // Te same ustawienia w obu siatkach, ale każda z własną listą (i własnym widokiem edycji).
+            KSeFSellDG.ItemsSource = KSeFDocs;
+            KSeFBuyDG.ItemsSource = KSeFDocs.ToList();
+        }
+
+        private void SaveKSeFDocs()
+        {
+            KSeFSellDG.CommitEdit(DataGridEditingUnit.Row, true);
+            KSeFBuyDG.CommitEdit(DataGridEditingUnit.Row, true);
+            foreach (ApiExportSettings settings in KSeFDocs)
+                Reader.Edit(settings);
+        }
+
+        // Wiersz z pliku -> jego stan w pliku (Edit i Remove szukają elementu po tym stanie).
+        private Dictionary<DocTypeSchema, DocTypeSchema> DocTypeOrigins;
+        private ObservableCollection<DocTypeSchema> DocTypeSchemas;
+
+        /// <summary>
+        /// Schematy typów dokumentów obu operacji. Zmiany trafiają do pliku przy zapisie: usunięte
+        /// przez Remove, zmienione przez Edit (po stanie z pliku), nowe przez Add.
+        /// </summary>
+        private void LoadDocTypeSchemas(List<DefinicjaDokumentu> definitions, List<Rejestr> rejestry)
+        {
+            DocTypeOrigins = Reader.GetDocTypeSchemas(Operation.Sell).Concat(Reader.GetDocTypeSchemas(Operation.Buy)).ToDictionary(s => DocTypeSchema.FromXElement(s.ToXElement()));
+            DocTypeSchemas = new ObservableCollection<DocTypeSchema>(DocTypeOrigins.Keys);
+            DocTypeOperationCol.ItemsSource = Enum.GetValues(typeof(Operation)).Cast<Operation>().ToDictionary(o => o, o => o.ToDescription());
+            DocTypeKindCol.ItemsSource = Constants.DocTypes;
+            DocTypeMagCol.ItemsSource = Constants.MagWewTypes;
+            DocTypeDefCol.ItemsSource = DocTypeDefCorrCol.ItemsSource = definitions;
+            DocTypeRejCol.ItemsSource = DocTypeRejCorrCol.ItemsSource = rejestry;
+            // Schemat domyślny wskazują nazwy, których szuka SetSchemaBaseOnDocType.
+            DocTypeSchemaCol.ItemsSource = DocTypeSchemaCorrCol.ItemsSource = Reader.GetFASchemas()
+                .Select(s => s.IsDefault ? (s.Operation == Operation.Sell ? "Schemat domyślny-sprzedaż" : "Schemat domyślny-zakup") : s.Name).ToList();
+            DocTypeSchemasDG.ItemsSource = DocTypeSchemas;
+        }
+
+        private void AddDocTypeSchema_Click(object sender, RoutedEventArgs e)
+        {
+            DocTypeSchemas.Add(new DocTypeSchema());
+        }
+
+        private void RemoveDocTypeSchema_Click(object sender, RoutedEventArgs e)
+        {
+            if (DocTypeSchemasDG.SelectedItem is DocTypeSchema schema)
+                DocTypeSchemas.Remove(schema);
+        }
+
+        private void SaveDocTypeSchemas()
+        {
+            DocTypeSchemasDG.CommitEdit(DataGridEditingUnit.Row, true);
+            foreach (var row in DocTypeOrigins)
+            {
+                if (DocTypeSchemas.Contains(row.Key))
+                    Reader.Edit(row.Value, row.Key);
+                else
+                    Reader.Remove(row.Value);
+            }
+            foreach (DocTypeSchema schema in DocTypeSchemas.Where(s => !DocTypeOrigins.ContainsKey(s)))
+                Reader.Add(schema);
+        }
+
+        private VATSchema SellVatOrigin;
+        private VATSchema BuyVatOrigin;
+
+        /// <summary>
+        /// Kontrolki schematów VAT zmieniają wczytany schemat; stan z pliku zostaje do Edit.
+        /// </summary>
+        private void LoadVatSchemas()
+        {
+            SellVatOrigin = Reader.GetVATSchema(Operation.Sell);
+            BuyVatOrigin = Reader.GetVATSchema(Operation.Buy);
+            SellVatGB.SetContent(Reader.GetVATSchema(Operation.Sell));
+            BuyVatGB.SetContent(Reader.GetVATSchema(Operation.Buy));
+        }
+
+        private void SaveVatSchemas()
+        {
+            Reader.Edit(SellVatOrigin, SellVatGB.GetSchema());
+            Reader.Edit(BuyVatOrigin, (VATSchema)BuyVatGB.GetSchema());
+        }
+
+        private RateSettings Rate;
+
+        private void LoadRate()
+        {
+            Rate = Reader.GetRateSettings();
+            RateTableCB.SelectedIndex = (int)Rate.Table;
+            RateValueFromCB.SelectedIndex = (int)Rate.ValueFrom;
+            RateDateFromCB.SelectedIndex = (int)Rate.DateFrom;
+        }
+
+        private void SaveRate()
+        {
+            Rate.Table = (NBPTable)RateTableCB.SelectedIndex;
+            Rate.ValueFrom = (NBPValueFrom)RateValueFromCB.SelectedIndex;
+            Rate.DateFrom = (NBPDateFrom)RateDateFromCB.SelectedIndex;
+            Reader.Edit(Rate);
+        }
+
+        private KontrahentBezNipSettings KontrahentBezNip;
+
+        private void LoadKontrahentBezNip()
+        {
+            KontrahentBezNip = Reader.GetKontrahentBezNipSettings();
+            UseKontrahentBezNipCB.IsChecked = KontrahentBezNip.UseKontrahentBezNip;
+            ShowKontrahentBezNip();
+        }
+
+        private void ShowKontrahentBezNip()
+        {
+            Kontrahent kont = KontrahentBezNip.Kontrahent;
+            KontrahentBezNipTB.Text = kont.Pozycja > 0 ? $"{kont.Kod} {kont.Nazwa} (pozycja {kont.Pozycja})" : "nie wybrano";
+        }
+
+        /// <summary>
+        /// Kontrahent z kartoteki Symfonii; eksport bierze jego pozycję.
+        /// </summary>
+        private void SelectKontrahentBezNip_Click(object sender, RoutedEventArgs e)
+        {
+            SymfoniaKontrahenciWindow window = new SymfoniaKontrahenciWindow(true, true) { Owner = this };
+            window.ShowDialog();
+            KontrahenciGridView view = (KontrahenciGridView)window.ContentControl.Content;
+            if (view.ContractorPoz.Content?.ToString() != "-1" && view.KontrahenciGrid.SelectedItem is Kontrahent kont)
+            {
+                KontrahentBezNip.Kontrahent = kont;
+                ShowKontrahentBezNip();
+            }
+        }
+
+        private void SaveKontrahentBezNip()
+        {
+            KontrahentBezNip.UseKontrahentBezNip = UseKontrahentBezNipCB.IsChecked == true;
+            Reader.Edit(KontrahentBezNip);
+        }
+
+        private List<FieldDef> Fields;
+        private List<string> FieldValues;
+
+        private void LoadFields()
+        {
+            Fields = Reader.GetFieldSettings().Fields;
+            FieldValues = Fields.Select(f => f.Value).ToList();
+            FieldsDG.ItemsSource = Fields;
+        }
+
+        /// <summary>
+        /// Jeden znacznik JPK nie może zasilać dwóch pól tego samego pliku i operacji; zapisywane
+        /// są tylko zmienione pola.
+        /// </summary>
+        private bool SaveFields()
+        {
+            FieldsDG.CommitEdit(DataGridEditingUnit.Row, true);
+            FieldDef duplicate = Fields.FirstOrDefault(f => Fields.Any(o => o.IsDuplicateOf(f)));
+            if (duplicate != null)
+            {
+                SettingsTC.SelectedItem = FieldsTab;
+                FieldsDG.SelectedItem = duplicate;
+                MessageWindow.Show($"Znacznik {duplicate.Value} jest przypisany do więcej niż jednego pola ({duplicate.JPKType}).");
+                return false;
+            }
+            Reader.Edit(Fields.Where((f, i) => f.Value != FieldValues[i]).ToList());
+            return true;
+        }
+
         private KSeFAuthorizationType SelectedAuthType => (KSeFAuthorizationType)AuthTypeCB.SelectedIndex;
 
         private IAuthConfigModule SelectedModule => SelectedAuthType == KSeFAuthorizationType.Certificate ? (IAuthConfigModule)CertificateConfiguration : TokenConfiguration;
@@ -179,6 +404,14 @@ namespace ImportJPK.Windows
                 MessageWindow.Show("Uzupełnij dane uwierzytelniania KSeF");
                 return;
             }
+            if (!SaveFields())
+                return;
+            SaveGeneral();
+            SaveKSeFDocs();
+            SaveDocTypeSchemas();
+            SaveVatSchemas();
+            SaveRate();
+            SaveKontrahentBezNip();
             SelectedModule.SaveChanges(GetSelectedServer());
             Close();
         }
