@@ -113,7 +113,17 @@ namespace IntegratorKSeF.Tests
         /// <summary>
         /// Certyfikat RSA (DER) i zaszyfrowany klucz PKCS#8 (PEM).
         /// </summary>
+        // Mono's CopyWithPrivateKey drops the private key of a few RSA keys in a hundred (the same key
+        // every time), so another key is made until the program's loader keeps it.
         (string, string) MakeCertificate(string subject)
+        {
+            (string certPath, string keyPath) = MakeCertificateOnce(subject);
+            while (!new IntegratorKSeF.DataModels.KSeF2._0.Certificates.CertificateLoader().LoadCertificateWithPkcs8(certPath, keyPath, KeyPassword).HasPrivateKey)
+                (certPath, keyPath) = MakeCertificateOnce(subject);
+            return (certPath, keyPath);
+        }
+
+        (string, string) MakeCertificateOnce(string subject)
         {
             var generator = new RsaKeyPairGenerator();
             generator.Init(new KeyGenerationParameters(new SecureRandom(), 2048));
