@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using ImportJPK.DataModels.Dokumenty_JPK;
 using ImportJPK.DataModels.Dokumenty_JPK.Dokumenty;
 using ImportJPK.DataModels.Dokumenty_JPK.Faktury;
+using ImportJPK.DataModels.Fakturownia;
 using ImportJPK.DataModels.Others;
 using ImportJPK.DataModels.XMLDataModels;
 using ImportJPK.DataModels.XMLDataModels.AccSchemas;
@@ -151,6 +152,34 @@ namespace IntegratorKSeF.Tests
             Dokument dokPz = baza.Dokumenty[1];
             Assert.Equal("PZ / FZ/7/2024 / Śruba M6", dokPz.Value["tresc"]);
             Assert.Equal(new List<(string, double, int)> { ("310-1", 100, 0), ("301-1", 60, 1), ("301-1", 40, 1) }, Zapisy(dokPz));
+        }
+
+        [Fact]
+        public async Task FakturowniaInvoicesExportWithPositionSchemaAndForeignRate()
+        {
+            string db = "fakturownia-" + Guid.NewGuid();
+            Baza baza = Baza.Otworz(db);
+            List<FakturowniaFaktura> faktury = FakturowniaTests.Read();
+            var (eur, pln) = (faktury[0], faktury[1]);
+            // A rate at which the VAT comes to whole grosze: FKUserView does not round the VAT in PLN it sums.
+            eur.exchange_rate = "4.3";
+            // Zapisy per VAT rate, as FKUserView builds them after the download (one position per rate here).
+            foreach (var f in faktury)
+            {
+                f.Zapisy = f.positions.Select(p => new Zapis(p.total_price_net_double, p.total_price_tax_double, p.total_price_tax_double * f.exchange_rate_den_double, p.tax, "")).ToList();
+                f.Definition = new DefinicjaDokumentu { ID = 1, Shortcut = "FVS" };
+            }
+            var doc = new FakturowniaFA(faktury);
+            doc.ApplySchemas(new List<FASchema> { FASchema.GetDefaultSchema(Operation.Sell), new FASchema("Książki", "Książka", "", "201-5", "203-5", "732", "221-1", Operation.Sell, false, null) });
+            var exporter = new JPKExporter(db, doc, Settings(), ITG.ERP, new KontrahentBezNipSettings(), false);
+
+            // The position with its own schema goes to that schema's net account.
+            Assert.True(await exporter.FakturowniaExport(pln));
+            Assert.Equal(new List<(string, double, int)> { ("201-3-1-1", 333, 0), ("731-2", 100, 1), ("732", 200, 1), ("221-1", 23, 1), ("221-1", 10, 1) }, Zapisy(baza.Dokumenty[0]));
+
+            // The EUR invoice with its rate and correct sums is sent at that rate.
+            Assert.True(await exporter.FakturowniaExport(eur));
+            Assert.Equal((FakturaStatus.Success, "EUR", 4.3, "203-3-1-2", 4300.0), (eur.ExportStatus, (string)baza.Dokumenty[1].Value["waluta"], (double)baza.Dokumenty[1].Value["kurs"], Zapisy(baza.Dokumenty[1])[0].Konto, Zapisy(baza.Dokumenty[1])[1].Kwota));
         }
 
         [Fact]

@@ -14,7 +14,7 @@ namespace IntegratorKSeF.Tests
 {
     public class FakturowniaTests
     {
-        private static List<FakturowniaFaktura> Read() => JsonConvert.DeserializeObject<List<FakturowniaFaktura>>(
+        internal static List<FakturowniaFaktura> Read() => JsonConvert.DeserializeObject<List<FakturowniaFaktura>>(
             File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Fakturownia", "invoices.json")));
 
         [Fact]

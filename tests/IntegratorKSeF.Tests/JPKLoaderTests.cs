@@ -27,7 +27,8 @@ namespace IntegratorKSeF.Tests
             Assert.Equal((Nip, 2, "JPK_FA (4)"), (fa.Header.JPKNIP, fa.Header.Count, fa.Header.SystemCode));
             var (pln, eur) = (fa.GetFaktury()[0], fa.GetFaktury()[1]);
 
-            Assert.Equal(("FV/1/2024", "PLN", new DateTime(2024, 1, 5)), (pln.Kod, pln.Waluta, pln.DataWystawienia.Value));
+            // Bez P_6 (dostawa w dniu wystawienia) datą operacji jest data wystawienia.
+            Assert.Equal(("FV/1/2024", "PLN", new DateTime(2024, 1, 5), (DateTime?)new DateTime(2024, 1, 5)), (pln.Kod, pln.Waluta, pln.DataWystawienia.Value, pln.DataOperacji));
             Assert.Equal(("ACME sp. z o.o.", "7740001454", "Warszawa", "00-950"), (pln.Kontrahent.Kod, pln.Kontrahent.NIP, pln.Kontrahent.Miejscowosc, pln.Kontrahent.KodPocztowy));
             Assert.Equal(new[] { ("23", 100.0, 23.0), ("5", 100.0, 5.0) }, pln.Zapisy.Select(z => (z.StawkaVAT, z.Netto, z.Vat)));
             Assert.Equal((200.0, 28.0, 28.0, 228.0), (pln.Netto, pln.Vat, pln.VatPLN, pln.Brutto));
@@ -57,7 +58,8 @@ namespace IntegratorKSeF.Tests
             var (sale, buy) = (v7.GetFaktury()[0], v7.GetFaktury()[1]);
 
             Assert.Equal((Operation.Sell, "FV/1/2024", 1, "ACME sp. z o.o.", "7740001454"), (sale.Operation, sale.Kod, sale.LP, sale.Kontrahent.Kod, sale.Kontrahent.NIP));
-            Assert.Equal((new DateTime(2024, 1, 5), new DateTime(2024, 1, 4)), (sale.DataWystawienia.Value, sale.DataOperacji.Value));
+            // Bez DataSprzedazy datą operacji jest data wystawienia.
+            Assert.Equal((new DateTime(2024, 1, 5), (DateTime?)new DateTime(2024, 1, 5)), (sale.DataWystawienia.Value, sale.DataOperacji));
             Assert.Equal(("23", 100.0, 23.0, 123.0), (sale.Zapisy.Single().StawkaVAT, sale.Netto, sale.Vat, sale.Brutto));
             Assert.Equal(("Tak", "Nie", "GTU_12", new DateTime(2024, 1, 5)), (sale.TP_details, sale.FP_details, sale.gtuString, sale.DataWystawieniaKSeF.Value));
 

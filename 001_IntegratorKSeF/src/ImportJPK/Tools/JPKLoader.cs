@@ -77,7 +77,7 @@ namespace ImportJPK.Tools
                     GetValue(fa, Tag(kh, "Kraj")), GetValue(fa, Tag(kh, "NIP")));
 
                 var faktura = new Faktura_FA(kod, waluta, GetZapisy(fa, amounts), GetAmount(fa, Tag(common, "Kwota brutto w walucie")), operation,
-                    GetDate(fa, Tag(common, "Data wystawienia")), GetDate(fa, Tag(common, "Data operacji")), null, kontrahent);
+                    GetDate(fa, Tag(common, "Data wystawienia")), GetDate(fa, Tag(common, "Data operacji")) ?? GetDate(fa, Tag(common, "Data wystawienia")), null, kontrahent);
                 faktura.Pozycje = wiersze.Where(w => GetValue(w, "P_2B") == kod).Select(w => new Pozycja(
                     GetValue(w, Tag(poz, "Nazwa pozycji")), GetValue(w, Tag(poz, "jm")), GetValue(w, Tag(poz, "Ilość")),
                     GetValue(w, Tag(poz, "Cena netto")), GetAmount(w, Tag(poz, "Wartość netto")),
@@ -109,7 +109,7 @@ namespace ImportJPK.Tools
                 // the constructor moves there.
                 var faktura = new Faktura_V7M(GetValue(wiersz, Tag(common, "Nr Dokumentu")), "PLN",
                     GetZapisy(wiersz, fieldSettings.GetFields(JPKType.V7, FieldSet.Header, operation)),
-                    GetDate(wiersz, Tag(common, "Data wystawienia")), GetDate(wiersz, Tag(common, "Data operacji")),
+                    GetDate(wiersz, Tag(common, "Data wystawienia")), GetDate(wiersz, Tag(common, "Data operacji")) ?? (operation == Operation.Sell ? GetDate(wiersz, Tag(common, "Data wystawienia")) : null),
                     GetDate(wiersz, Tag(common, "Termin płatności")), kontrahent, lp, operation,
                     GetValue(wiersz, "FP") == "1" ? "Tak" : "Nie", GetValue(wiersz, "TP") == "1" ? "Tak" : "Nie", GetValue(wiersz, "NrKSeF"));
                 faktura.GTUs = wiersz.Elements().Where(e => e.Name.LocalName.StartsWith("GTU_") && e.Value == "1").Select(e => e.Name.LocalName).ToList();

@@ -393,6 +393,7 @@ namespace ImportJPK.DataModels.Fakturownia
                 poz.Add(position.ToPozycja(exchange_rate_den_double));
             }
             fa.Pozycje = poz;
+            fa.Error = fa.SelfCheck();
             return fa;
         }
     }

@@ -335,6 +335,7 @@ namespace ImportJPK.DataModels.Fakturownia
                 Ilosc = quantity,
                 Opis = description,
                 Jednostka = quantity_unit,
+                Dekret = Dekret,
                 Zapis = new Zapis()
                 {
                     Netto = total_price_net_double,
