@@ -732,14 +732,15 @@ namespace IntegratorKSeF.Views
         }
 
         /// <summary>
-        /// Ticked: shows every invoice by removing the filter. Ticks are cleared first so the
-        /// totals match the new view.
+        /// Ticked: shows every invoice by removing the filter. Ticks are cleared first, then the
+        /// totals are taken again so they match the new view.
         /// </summary>
         private void ShowUniqesButton_Checked(object sender, RoutedEventArgs e)
         {
             this.CheckAll(false);
             this._fakturyView.Filter = null;
             this._fakturyView.Refresh();
+            this.SumUp(false);
         }
 
         public void ShowUniqesButton_Unchecked(object sender, RoutedEventArgs e)
@@ -752,6 +753,7 @@ namespace IntegratorKSeF.Views
                 return faktura != null && faktura.InFK == false;
             };
             _fakturyView.Refresh();
+            this.SumUp(false);
         }
 
         private void SearchPrhaseTextBox_KeyDown(object sender, KeyEventArgs e)
