@@ -161,12 +161,10 @@ namespace IntegratorKSeF.Tests
             Baza baza = Baza.Otworz(db);
             List<FakturowniaFaktura> faktury = FakturowniaTests.Read();
             var (eur, pln) = (faktury[0], faktury[1]);
-            // A rate at which the VAT comes to whole grosze: FKUserView does not round the VAT in PLN it sums.
-            eur.exchange_rate = "4.3";
             // Zapisy per VAT rate, as FKUserView builds them after the download (one position per rate here).
             foreach (var f in faktury)
             {
-                f.Zapisy = f.positions.Select(p => new Zapis(p.total_price_net_double, p.total_price_tax_double, p.total_price_tax_double * f.exchange_rate_den_double, p.tax, "")).ToList();
+                f.Zapisy = f.positions.Select(p => new Zapis(p.total_price_net_double, p.total_price_tax_double, Calculation.TwoDecimal(p.total_price_tax_double * f.exchange_rate_den_double), p.tax, "")).ToList();
                 f.Definition = new DefinicjaDokumentu { ID = 1, Shortcut = "FVS" };
             }
             var doc = new FakturowniaFA(faktury);
@@ -179,7 +177,7 @@ namespace IntegratorKSeF.Tests
 
             // The EUR invoice with its rate and correct sums is sent at that rate.
             Assert.True(await exporter.FakturowniaExport(eur));
-            Assert.Equal((FakturaStatus.Success, "EUR", 4.3, "203-3-1-2", 4300.0), (eur.ExportStatus, (string)baza.Dokumenty[1].Value["waluta"], (double)baza.Dokumenty[1].Value["kurs"], Zapisy(baza.Dokumenty[1])[0].Konto, Zapisy(baza.Dokumenty[1])[1].Kwota));
+            Assert.Equal((FakturaStatus.Success, "EUR", 4.3215, "203-3-1-2", 4321.5), (eur.ExportStatus, (string)baza.Dokumenty[1].Value["waluta"], (double)baza.Dokumenty[1].Value["kurs"], Zapisy(baza.Dokumenty[1])[0].Konto, Zapisy(baza.Dokumenty[1])[1].Kwota));
         }
 
         [Fact]

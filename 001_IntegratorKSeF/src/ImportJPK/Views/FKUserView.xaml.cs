@@ -859,21 +859,21 @@ namespace ImportJPK.Views
 
                         // Positions are summed per VAT rate string, so "23" and "23.0" count as
                         // different rates. The foreign-currency VAT is turned into PLN with the
-                        // invoice's exchange rate.
+                        // invoice's exchange rate and rounded to grosze.
                         foreach (var zapis in faktura.Zapisy)
                         {
                             if (zapis.StawkaVAT == pozycja.tax)
                             {
                                 zapis.Netto += pozycja.total_price_net_double;
                                 zapis.Vat += pozycja.total_price_tax_double;
-                                zapis.VatPLN += pozycja.total_price_tax_double * faktura.exchange_rate_den_double;
+                                zapis.VatPLN = Calculation.TwoDecimal(zapis.VatPLN + pozycja.total_price_tax_double * faktura.exchange_rate_den_double);
                                 utworzNowyZapis = false;
                             }
                         }
 
                         if (utworzNowyZapis)
                         {
-                            var nowyZapis = new Zapis(pozycja.total_price_net_double, pozycja.total_price_tax_double, pozycja.total_price_tax_double * faktura.exchange_rate_den_double, pozycja.tax, "");
+                            var nowyZapis = new Zapis(pozycja.total_price_net_double, pozycja.total_price_tax_double, Calculation.TwoDecimal(pozycja.total_price_tax_double * faktura.exchange_rate_den_double), pozycja.tax, "");
                             faktura.Zapisy.Add(nowyZapis);
                         }
                     }
