@@ -50,8 +50,15 @@ namespace ImportJPK
                 MessageWindow.Show("Nie udało się otworzyć firmy " + company.Name + ".\n" + ex.Message);
                 return;
             }
-            // Rok obrotowy z ustawień eksportu firmy, a bez niego najnowszy.
-            UserView.CurrentYear = UserView.User.Data.Years.Find(y => y.ID == UserView.Reader.GetGeneralExportSettings().YearID) ?? UserView.User.Data.Years.FirstOrDefault();
+            // Rok obrotowy z ustawień eksportu firmy, a bez niego najnowszy, zapisany w ustawieniach,
+            // bo wysyłka czyta rok z ustawień.
+            GeneralExportSettings general = UserView.Reader.GetGeneralExportSettings();
+            UserView.CurrentYear = UserView.User.Data.Years.Find(y => y.ID == general.YearID);
+            if (UserView.CurrentYear == null && (UserView.CurrentYear = UserView.User.Data.Years.FirstOrDefault()) != null)
+            {
+                general.YearID = UserView.CurrentYear.ID;
+                UserView.Reader.Edit(general);
+            }
             ShowUserView(true);
             if (UserView.Licence == null)
                 MessageWindow.Show("Brak licencji", "Nie znaleziono ważnej licencji programu dla licencji Symfonii tej firmy.", MessageBoxButton.OK, Windows.MessageBoxImage.Warning);

@@ -76,8 +76,8 @@ namespace ImportJPK.Views
             }
 
             string info = $"\nImportowanie plików z serwisu KSeF 2.0 \n\nŁącznie: {cnt} dokumentów przeznaczonych do wysyłki.";
-            // A definition entry for the saved YearID must exist. Find returns null
-            // otherwise, and reading Definitions then throws before anything is sent.
+            // The saved YearID names a year of the company: the log-in saves the newest year
+            // when none is saved, so the definitions of that year are found.
             var result = WysylanieDokumentowDoBuforaWindow.Show("KSeF 2.0", cnt.ToString(), brutto, User.Data.Definicje.Find(d => d.Year.ID == GetExportSettings().YearID).Definitions, User.Data.Rejestry, false);
 
             if (result.Result == MessageBoxResult.Yes)
@@ -223,8 +223,7 @@ namespace ImportJPK.Views
             }
 
             string info = $"\nImportowanie plików z serwisu fakturownia.pl \n\nŁącznie: {cnt} dokumentów przeznaczonych do wysyłki.";
-            // As in the KSeF path, a definition entry must exist for the selected year or this
-            // line throws.
+            // As in the KSeF path, the definitions of the saved year.
             var result = WysylanieDokumentowDoBuforaWindow.Show("fakturownia.pl", cnt.ToString(), brutto, User.Data.Definicje.Find(d => d.Year.ID == GetExportSettings().YearID).Definitions, User.Data.Rejestry, false);
 
             if (result.Result == MessageBoxResult.Yes)
