@@ -53,8 +53,8 @@ namespace ImportJPK
             // Rok obrotowy z ustawień eksportu firmy, a bez niego najnowszy, zapisany w ustawieniach,
             // bo wysyłka czyta rok z ustawień.
             GeneralExportSettings general = UserView.Reader.GetGeneralExportSettings();
-            UserView.CurrentYear = UserView.User.Data.Years.Find(y => y.ID == general.YearID);
-            if (UserView.CurrentYear == null && (UserView.CurrentYear = UserView.User.Data.Years.FirstOrDefault()) != null)
+            UserView.CurrentYear = UserView.User.Data.Years.Find(y => y.ID == general.YearID) ?? UserView.User.Data.Years.FirstOrDefault();
+            if (UserView.CurrentYear != null && UserView.CurrentYear.ID != general.YearID)
             {
                 general.YearID = UserView.CurrentYear.ID;
                 UserView.Reader.Edit(general);
