@@ -58,6 +58,7 @@ namespace DraneRo
 
 
                 cancelled = false;
+                CancellButton.IsEnabled = true;
                 webClient.DownloadFileAsync(new Uri(filePath), appName + ".zip");
             
 
