@@ -484,11 +484,11 @@ namespace ImportJPK.Views
                 {
                     string title = openFileDialog.SafeFileName;
                     // The tab title is the file name without its last extension. A name with no
-                    // dot gives index -1, and Remove then throws.
+                    // dot gives index -1 and is used whole.
                     int index = title.LastIndexOf('.');
                     TabItem xmlfile = new TabItem
                     {
-                        Header = title.Remove(index),
+                        Header = index < 0 ? title : title.Remove(index),
                         IsSelected = true,
                         Content = new FileLoadingView()
                     };
