@@ -12,7 +12,7 @@ namespace ImportJPK.Windows
     {
         /// <summary>
         /// One dialog is tracked at a time. Every Show overload replaces this reference, and
-        /// Button_Click closes and clears it.
+        /// Button_Click closes its own window and clears it.
         /// </summary>
         private static MessageWindow _messageBox;
         /// <summary>
@@ -346,7 +346,7 @@ namespace ImportJPK.Windows
             }
 
             // Closing ends ShowDialog, which lets the waiting Show overload return _result.
-            _messageBox.Close();
+            Close();
             _messageBox = null;
         }
         #endregion
