@@ -103,18 +103,18 @@ namespace ImportJPK.Windows
         {
             if (EditSchemaSP.Children.Count > 0)
             {
-                // Only FA and MAG produce a schema. Any other JPKType falls through and returns
-                // null.
+                // Only FA and MAG (with a chosen type) produce a schema. Anything else falls through
+                // and returns null.
                 if (JPKType == DataModels.Dokumenty_JPK.Dokumenty.JPKType.FA)
                 {
                     var schma = (EditSchemaSP.Children[0] as SchemaView).GetSchema() as DataModels.XMLDataModels.AccSchemas.FASchema;
                     return new DataModels.XMLDataModels.AccSchemas.FASchema(NameTB.Text, ph1TB.Text, ph2TB.Text, schma.WN, schma.WNZagr, schma.MA, schma.Vat, OperationConverter.ToOperation(DocTypesCB.Text), schma.Div, schma?.ParallelAcc);
                 }
-                if (JPKType == DataModels.Dokumenty_JPK.Dokumenty.JPKType.MAG)
+                if (JPKType == DataModels.Dokumenty_JPK.Dokumenty.JPKType.MAG && MAGTypeCB.SelectedValue != null)
                 {
                     var schma = (EditSchemaSP.Children[0] as SchemaView).GetSchema() as DataModels.XMLDataModels.AccSchemas.MAGSchema;
-                    // Missing editor values become empty strings. If MAGTypeCB has no selection,
-                    // SelectedValue is null and this line throws.
+                    // Missing editor values become empty strings. Without a MAGTypeCB selection no
+                    // schema is built, so confirming shows the incomplete-data message.
                     return new DataModels.XMLDataModels.AccSchemas.MAGSchema(NameTB.Text, ph1TB.Text, ph2TB.Text, schma?.WN ?? "", schma?.MA ?? "", (DataModels.Dokumenty_JPK.Dokumenty.MAG)Enum.Parse(typeof(DataModels.Dokumenty_JPK.Dokumenty.MAG), MAGTypeCB.SelectedValue.ToString()));
                 }
             }
