@@ -259,9 +259,11 @@ namespace IntegratorKSeF.Views
                     string certDestination = Path.Combine(certificateFolder, Path.GetFileName(certPicker.TxtFile.Text));
                     string keyDestination = Path.Combine(certificateFolder, Path.GetFileName(keyPicker.TxtFile.Text));
                     // Both files keep their source file names and overwrite any earlier copy of
-                    // the same name.
-                    File.Copy(certPicker.TxtFile.Text, certDestination, true);
-                    File.Copy(keyPicker.TxtFile.Text, keyDestination, true);
+                    // the same name. A picker that already points at its copy is not copied.
+                    if (certPicker.TxtFile.Text != certDestination)
+                        File.Copy(certPicker.TxtFile.Text, certDestination, true);
+                    if (keyPicker.TxtFile.Text != keyDestination)
+                        File.Copy(keyPicker.TxtFile.Text, keyDestination, true);
                     // The pickers are pointed at the copies so that SaveChanges stores paths
                     // inside the app's data folder rather than the user's originals.
                     certPicker.TxtFile.Text = certDestination;
