@@ -312,7 +312,7 @@ namespace ImportJPK.Views
             // Zoom changes in 5% steps: from 1.00, one click gives 1.05, which is shown as "105%".
             // Nothing bounds it, so repeated ZoomOut can reach zero or below.
             zoom += 0.05;
-            (FacturePreviewWeb.Document as mshtml.IHTMLDocument2).parentWindow.execScript($"window.document.body.style.zoom='{zoom * 100}%';", "JScript");
+            (FacturePreviewWeb.Document as mshtml.IHTMLDocument2).parentWindow.execScript($"window.document.body.style.zoom='{(zoom * 100).ToString(System.Globalization.CultureInfo.InvariantCulture)}%';", "JScript");
 
             ZoomValue.Text = (zoom * 100).ToString() + "%";
         }
@@ -320,7 +320,7 @@ namespace ImportJPK.Views
         private void ZoomOut(object o, EventArgs ea)
         {
             zoom -= 0.05;
-            (FacturePreviewWeb.Document as mshtml.IHTMLDocument2).parentWindow.execScript($"window.document.body.style.zoom='{zoom * 100}%';", "JScript");
+            (FacturePreviewWeb.Document as mshtml.IHTMLDocument2).parentWindow.execScript($"window.document.body.style.zoom='{(zoom * 100).ToString(System.Globalization.CultureInfo.InvariantCulture)}%';", "JScript");
             ZoomValue.Text = (zoom * 100).ToString() + "%";
         }
 

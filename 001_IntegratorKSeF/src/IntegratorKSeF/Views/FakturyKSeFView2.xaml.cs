@@ -571,14 +571,14 @@ namespace IntegratorKSeF.Views
             // Each click changes zoom by 5 percentage points, for example 1.10 becomes "110%". The
             // page is zoomed through script in the hosted browser document.
             zoom += 0.05;
-            (FacturePreviewWeb.Document as IHTMLDocument2).parentWindow.execScript(String.Format("window.document.body.style.zoom='{0}%';", zoom * 100),
+            (FacturePreviewWeb.Document as IHTMLDocument2).parentWindow.execScript(String.Format(System.Globalization.CultureInfo.InvariantCulture, "window.document.body.style.zoom='{0}%';", zoom * 100),
                 "JScript");
             ZoomValue.Text = (zoom * 100).ToString() + "%";
         }
         private void ZoomOut(object o, EventArgs ea)
         {
             zoom -= 0.05;
-            (FacturePreviewWeb.Document as IHTMLDocument2).parentWindow.execScript(String.Format("window.document.body.style.zoom='{0}%';", zoom * 100),
+            (FacturePreviewWeb.Document as IHTMLDocument2).parentWindow.execScript(String.Format(System.Globalization.CultureInfo.InvariantCulture, "window.document.body.style.zoom='{0}%';", zoom * 100),
                 "JScript");
             ZoomValue.Text = (zoom * 100).ToString() + "%";
         }
