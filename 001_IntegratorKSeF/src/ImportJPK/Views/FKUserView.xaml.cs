@@ -657,7 +657,7 @@ namespace ImportJPK.Views
 
                 FakturyKSeFView viewFa = new FakturyKSeFView(factureList, Owner, User.NIP, Licence, operation);
                 // The casts throw when a date is null. The tab is already added at that point and
-                // is left with empty content.
+                // is removed again below.
                 viewFa.Document.Header.DateFrom = (DateTime)startDate;
                 viewFa.Document.Header.DateTo = (DateTime)endDate;
 
@@ -671,6 +671,7 @@ namespace ImportJPK.Views
             {
                 MessageBox.Show("Błąd danych konfiguracyjnych lub połączenia z internetem. " + ex.Message);
                 xmlfile.Content = null;
+                XMLFileTC.Items.Remove(xmlfile);
                 return;
             }
         }
@@ -751,6 +752,7 @@ namespace ImportJPK.Views
             {
                 MessageBox.Show("Błąd danych konfiguracyjnych lub połączenia z internetem. " + err.Message);
                 xmlfile.Content = null;
+                XMLFileTC.Items.Remove(xmlfile);
                 return;
             }
         }
@@ -892,6 +894,7 @@ namespace ImportJPK.Views
             {
                 MessageBox.Show("Błąd danych konfiguracyjnych lub połączenia z internetem. " + ex.Message);
                 xmlfile.Content = null;
+                XMLFileTC.Items.Remove(xmlfile);
                 return;
             }
         }
