@@ -116,6 +116,9 @@ namespace IntegratorKSeF.Tests
             fa.ApplySchemas(new List<FASchema> { buyDefault, sellDefault, transport });
             Assert.Equal(("201-3-1-x", "732", "731-2"), (fa.Dekretacja.KontoBrutto, fa.Pozycje[0].Dekret.KontoNetto, fa.Pozycje[1].Dekret.KontoNetto));
             Assert.Equal(23, fa.Pozycje[0].Zapis.Vat, 2);
+            // Pozycja z kodem GTU (od netto i od brutto) jest oznaczona jako GTU.
+            var gtu = new[] { new Pozycja("Usługa", "szt", "1", "100", 100, "23", "GTU_12", false), new Pozycja("Usługa", "szt", "1", "123", 123, "23", "GTU_12", true) };
+            Assert.Equal((true, true, false), (gtu[0].Zapis.IsGtu, gtu[1].Zapis.IsGtu, fa.Pozycje[0].Zapis.IsGtu));
 
             // Ustawienia magazynu: PZ też bierze ujemne wartości jako korekty.
             var pz = new Magazyn(MAG.PZ, "PZ/1", "ACME", Day, Day, null, "", 10, new List<PozycjaMAG> { new PozycjaMAG { NazwaTowaru = "Towar", Wartosc = 10 } });

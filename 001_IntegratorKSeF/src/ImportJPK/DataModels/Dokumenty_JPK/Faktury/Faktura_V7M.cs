@@ -217,9 +217,8 @@ namespace ImportJPK.DataModels.Dokumenty_JPK.Faktury
                 GtuString = gtu;
                 IsGtu = true;
             }
-            // This line follows the block above, so IsGtu ends false even when a GTU code was
-            // given.
-            IsGtu = false;
+            else
+                IsGtu = false;
         }
         public Zapis(double brutto, string stawka, string gtu = "")
         {
@@ -235,7 +234,8 @@ namespace ImportJPK.DataModels.Dokumenty_JPK.Faktury
                 GtuString = gtu;
                 IsGtu = true;
             }
-            IsGtu = false;
+            else
+                IsGtu = false;
             // VAT is the rate's share of gross: 123 at 23 gives 123 * 23 / 123 = 23 VAT and 100
             // net.
             Vat = (brutto) * (valueVat / (100.0 + valueVat));
