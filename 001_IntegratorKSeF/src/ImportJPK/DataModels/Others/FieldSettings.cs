@@ -478,7 +478,7 @@ namespace ImportJPK.DataModels.Others
                 Set = FieldSet.Vat,
                 Suggestions = new List<string>()
                 {
-                    "P_14_1W", "P_14_2W", "P_14_3W", "P_14_4W", "P_14_5W", "P_14_6W","P_14_7"
+                    "P_14_1W", "P_14_2W", "P_14_3W", "P_14_4W", "P_14_5W", "P_14_6W","P_14_7W"
                 }
             },
             new FieldDef()
@@ -766,7 +766,7 @@ namespace ImportJPK.DataModels.Others
                 Set = FieldSet.Netto,
                 Suggestions = new List<string>()
                 {
-                    "P_13_1", "P_13_2", "P_13_3", "P_13_4", "P_13_5", "P_13_6", "P_13_7"
+                    "P_13_1", "P_13_2", "P_13_3", "P_13_4", "P_13_5", "P_13_6", "P_13_7", "P_13_8"
                 }
             },
             new FieldDef()
@@ -871,7 +871,7 @@ namespace ImportJPK.DataModels.Others
                 Set = FieldSet.Netto,
                 Suggestions = new List<string>()
                 {
-                    "P_13_1", "P_13_2", "P_13_3", "P_13_4", "P_13_5", "P_13_6", "P_13_7"
+                    "P_13_1", "P_13_2", "P_13_3", "P_13_4", "P_13_5", "P_13_6", "P_13_7", "P_13_8"
                 }
             },
             new FieldDef()
@@ -977,7 +977,7 @@ namespace ImportJPK.DataModels.Others
                 Set = FieldSet.Poz,
                 Suggestions = new List<string>()
                 {
-                    "P_12"
+                    "P_12_XII"
                 }
             },
 
