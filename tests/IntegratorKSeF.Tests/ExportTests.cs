@@ -140,6 +140,10 @@ namespace IntegratorKSeF.Tests
             pz.IsChecked = true;
             pz.Definition = new DefinicjaDokumentu { ID = 5, Shortcut = "PZ" };
             var magExporter = new JPKExporter(db, mag, Settings(), ITG.F50, new KontrahentBezNipSettings(), false);
+            // WZ/1/2024 without a posting schema fails and leaves nothing in the next entry.
+            mag.Zapisy[1].Definition = new DefinicjaDokumentu { ID = 6, Shortcut = "WZ" };
+            mag.Zapisy[1].Dekretacja = null;
+            Assert.False(await magExporter.MAGExport(mag.Zapisy[1]));
             foreach (Magazyn dokument in mag.GetChecked())
                 Assert.True(await magExporter.MAGExport(dokument));
 
@@ -152,6 +156,14 @@ namespace IntegratorKSeF.Tests
             Dokument dokPz = baza.Dokumenty[1];
             Assert.Equal("PZ / FZ/7/2024 / Śruba M6", dokPz.Value["tresc"]);
             Assert.Equal(new List<(string, double, int)> { ("310-1", 100, 0), ("301-1", 60, 1), ("301-1", 40, 1) }, Zapisy(dokPz));
+
+            // So does PZ with an item without one: sent again afterwards, it gives the same entry.
+            Dekretacja dekret = pz.Pozycje[1].Dekretacja;
+            pz.Pozycje[1].Dekretacja = null;
+            Assert.False(await magExporter.MAGExport(pz));
+            pz.Pozycje[1].Dekretacja = dekret;
+            Assert.True(await magExporter.MAGExport(pz));
+            Assert.Equal(Zapisy(dokPz), Zapisy(baza.Dokumenty[2]));
         }
 
         [Fact]

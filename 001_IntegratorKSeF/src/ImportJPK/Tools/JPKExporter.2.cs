@@ -66,7 +66,7 @@ namespace ImportJPK.Tools
                 DK.Grupa.Zapis.Value["kwota"] = (magazyn.Value < 0 && magazyn.NegVals ? -magazyn.Value : magazyn.Value).ToString();
                 DK.Grupa.Zapis.Value["zapisRownolegly"] = 0;
                 DK.Grupa.Zapis.Value["strona"] = stronaWn;
-                if (magazyn.Dekretacja == null) return false;
+                if (magazyn.Dekretacja == null) { DK.clear(); return false; }
                 // Every "x" in the gross account is replaced with the contractor position, which
                 // is always 0 here, so "202-x" becomes "202-0".
                 DK.Grupa.Zapis.Konto = magazyn.Dekretacja.KontoBrutto.Replace("x", pozKh.ToString());
@@ -140,6 +140,7 @@ namespace ImportJPK.Tools
             }
             catch (Exception ex)
             {
+                DK.clear();
                 magazyn.Errors = 0;
                 // Errors is set to 2 so that a critical failure reads as an error count.
                 magazyn.Errors += 2;
