@@ -144,7 +144,7 @@ namespace ImportJPK.Tools
                 magazyn.Errors = 0;
                 // Errors is set to 2 so that a critical failure reads as an error count.
                 magazyn.Errors += 2;
-                magazyn.SymfoniaExportErrorMessages = new List<SymfoniaError>() {new SymfoniaError("Blad krytyczny: " + ex.Message + "\n\t", 1)};
+                magazyn.SymfoniaExportErrorMessages = new List<SymfoniaError>() {new SymfoniaError("Blad krytyczny: " + ex.Message + "\n\t", 2)};
                 return false;
             }
         }
@@ -309,7 +309,7 @@ namespace ImportJPK.Tools
             {
                 DK.clear();
                 faktura.ExportStatus = FakturaStatus.Failed;
-                faktura.SymfoniaExportErrorMessages = new List<SymfoniaError>() { new SymfoniaError("Blad krytyczny: " + ex.Message + "\n\t", 1) };
+                faktura.SymfoniaExportErrorMessages = new List<SymfoniaError>() { new SymfoniaError("Blad krytyczny: " + ex.Message + "\n\t", 2) };
                 return false;
             }
         }
