@@ -59,7 +59,7 @@ namespace ImportJPK.Tools
 
             try
             {
-                SqlConnection sqlConnection = new SqlConnection(connectionString);
+                using SqlConnection sqlConnection = new SqlConnection(connectionString);
                 sqlConnection.Open();
                 // The "Databases" schema collection lists every database on the instance,
                 // including system ones, in its "database_name" column.
@@ -102,7 +102,7 @@ namespace ImportJPK.Tools
             string sql = "SELECT Name FROM SSCommon.STCompanyData";
             try
             {
-                SqlConnection sqlConnection = new SqlConnection(connectionString);
+                using SqlConnection sqlConnection = new SqlConnection(connectionString);
 
 
                 sqlConnection.Open();
@@ -144,7 +144,7 @@ namespace ImportJPK.Tools
             string sql = "SELECT ShortName FROM SSCommon.STCompanyData";
             try
             {
-                SqlConnection sqlConnection = new SqlConnection(connectionString);
+                using SqlConnection sqlConnection = new SqlConnection(connectionString);
 
 
                 sqlConnection.Open();
@@ -188,7 +188,7 @@ namespace ImportJPK.Tools
             string sql = "SELECT LoginName FROM SSCommon.STUsers";
             try
             {
-                SqlConnection sqlConnection = new SqlConnection(connectionString);
+                using SqlConnection sqlConnection = new SqlConnection(connectionString);
 
 
                 sqlConnection.Open();
