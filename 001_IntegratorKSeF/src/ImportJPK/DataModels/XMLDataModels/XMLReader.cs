@@ -646,13 +646,14 @@ namespace ImportJPK.DataModels.XMLDataModels
             if (!Directory.Exists(FolderPath)) return;
 
             // The pattern also matches files whose names merely contain "CompanySettings", not
-            // just the "CompanySettings-{nip}.xml" form.
+            // just the "CompanySettings-{nip}.xml" form; earlier copies are skipped.
             string[] files = Directory.GetFiles(FolderPath, "*CompanySettings*.xml");
             foreach (var file in files)
             {
                 string dir = Path.GetDirectoryName(file);
                 string fileNameWithoutExt = Path.GetFileNameWithoutExtension(file);
                 string ext = Path.GetExtension(file);
+                if (fileNameWithoutExt.EndsWith("-copy")) continue;
 
                 // Nowa ścieżka pliku kopii
                 string copyPath = Path.Combine(dir, fileNameWithoutExt + "-copy" + ext);
