@@ -66,7 +66,7 @@ namespace ImportJPK.Tools
                 DK.Grupa.Zapis.Value["kwota"] = (magazyn.Value < 0 && magazyn.NegVals ? -magazyn.Value : magazyn.Value).ToString();
                 DK.Grupa.Zapis.Value["zapisRownolegly"] = 0;
                 DK.Grupa.Zapis.Value["strona"] = stronaWn;
-                if (magazyn.Dekretacja == null) return false;
+                if (magazyn.Dekretacja == null) { DK.clear(); return false; }
                 // Every "x" in the gross account is replaced with the contractor position, which
                 // is always 0 here, so "202-x" becomes "202-0".
                 DK.Grupa.Zapis.Konto = magazyn.Dekretacja.KontoBrutto.Replace("x", pozKh.ToString());
@@ -140,10 +140,11 @@ namespace ImportJPK.Tools
             }
             catch (Exception ex)
             {
+                DK.clear();
                 magazyn.Errors = 0;
                 // Errors is set to 2 so that a critical failure reads as an error count.
                 magazyn.Errors += 2;
-                magazyn.SymfoniaExportErrorMessages = new List<SymfoniaError>() {new SymfoniaError("Blad krytyczny: " + ex.Message + "\n\t", 1)};
+                magazyn.SymfoniaExportErrorMessages = new List<SymfoniaError>() {new SymfoniaError("Blad krytyczny: " + ex.Message + "\n\t", 2)};
                 return false;
             }
         }
@@ -308,7 +309,7 @@ namespace ImportJPK.Tools
             {
                 DK.clear();
                 faktura.ExportStatus = FakturaStatus.Failed;
-                faktura.SymfoniaExportErrorMessages = new List<SymfoniaError>() { new SymfoniaError("Blad krytyczny: " + ex.Message + "\n\t", 1) };
+                faktura.SymfoniaExportErrorMessages = new List<SymfoniaError>() { new SymfoniaError("Blad krytyczny: " + ex.Message + "\n\t", 2) };
                 return false;
             }
         }
