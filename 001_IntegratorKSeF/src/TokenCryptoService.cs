@@ -77,7 +77,8 @@ public class TokenCryptoService
         try
         {
             Convert.FromBase64String(text);
-            return true;
+            // A plain value can be valid base64 too, so only text that decrypts under this key counts.
+            return text == "" || Decrypt(text) != text;
         }
         catch
         {

@@ -4,11 +4,13 @@ namespace IntegratorKSeF.Tests
 {
     public class TokenCryptoTests
     {
-        [Fact]
-        public void TokenIsStoredEncryptedAndReadBack()
+        // "Haslo123" is plain text that is also valid base64.
+        [Theory]
+        [InlineData("20251010-EC-1234567890-ABCDEF|nip-1234567890|0123456789abcdef")]
+        [InlineData("Haslo123")]
+        public void TokenIsStoredEncryptedAndReadBack(string token)
         {
             var crypto = new TokenCryptoService("klucz-firmy");
-            string token = "20251010-EC-1234567890-ABCDEF|nip-1234567890|0123456789abcdef";
 
             string stored = crypto.Encrypt(token);
 
