@@ -107,6 +107,12 @@ namespace KSeFApi
             lock (invoices) invoices.Add((ksefNumber, xml));
         }
 
+        /// <summary>Adds one export part, served by the older API's fetch path (FactureInitalizer.FetchAsyncFacture).</summary>
+        public void AddPart(string partReferenceNumber, byte[] data)
+        {
+            parts[partReferenceNumber] = data;
+        }
+
         public void Dispose()
         {
             listener.Close();
@@ -242,6 +248,8 @@ namespace KSeFApi
             }
             if (method == "GET" && path.StartsWith("/parts/") && parts.TryGetValue(path.Substring("/parts/".Length), out byte[] part))
                 return (200, part);
+            if (method == "GET" && path.StartsWith("/api/online/Query/Invoice/Async/Fetch/") && parts.TryGetValue(path.Substring(path.LastIndexOf('/') + 1), out byte[] fetched))
+                return (200, fetched);
             return Error(404, "Nieznany adres " + method + " " + path);
         }
 

@@ -110,6 +110,19 @@ namespace IntegratorKSeF.Tests
             Assert.Equal(Operation.Buy, faktura.Operation);
         }
 
+        [Fact]
+        public async Task DownloadedPartsFollowOneAnotherInOneFile()
+        {
+            server.AddPart("czesc-1", new byte[] { 1, 2 });
+            server.AddPart("czesc-2", new byte[] { 3 });
+            HttpRequest.baseUrl = server.Url;
+            string zipPath = Path.Combine(folder, "Faktury.zip.aes");
+
+            await new FactureInitalizer("sesja", null, null).DownloadZip(zipPath, "eksport", new List<PartList> { new PartList { partReferenceNumber = "czesc-1" }, new PartList { partReferenceNumber = "czesc-2" } });
+
+            Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(zipPath));
+        }
+
         /// <summary>
         /// Certyfikat RSA (DER) i zaszyfrowany klucz PKCS#8 (PEM).
         /// </summary>

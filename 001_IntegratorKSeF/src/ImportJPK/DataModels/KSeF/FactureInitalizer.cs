@@ -186,8 +186,8 @@ public async Task<string> GetQueryElementRefNum(AccSchemas.Operation operation)
         }
 
         /// <summary>
-        /// Each part is written to the same zipPath with FileMode.Create, so every part overwrites
-        /// the one before and only the last part is left on disk. Write errors are swallowed.
+        /// The first part creates zipPath anew and each later part is appended to it. A write
+        /// error is thrown to the caller.
         /// </summary>
         public async Task DownloadZip(string zipPath, string elementReferenceNumber, List<PartList> partList)
         {
@@ -203,7 +203,7 @@ public async Task<string> GetQueryElementRefNum(AccSchemas.Operation operation)
 
                     try
                     {
-                        using (FileStream fileStream = new FileStream(zipPath, FileMode.Create, FileAccess.Write, FileShare.Read))
+                        using (FileStream fileStream = new FileStream(zipPath, partNo == 1 ? FileMode.Create : FileMode.Append, FileAccess.Write, FileShare.Read))
                         {
                             resp.CopyTo(fileStream);
                             fileStream.Close();
@@ -211,7 +211,7 @@ public async Task<string> GetQueryElementRefNum(AccSchemas.Operation operation)
                     }
                     catch(Exception ex)
                     {
-                      
+                        throw;
                     }
                 }
             }
