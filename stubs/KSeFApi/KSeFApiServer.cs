@@ -44,6 +44,10 @@ namespace KSeFApi
         public string Url { get; }
         public string Nip { get; set; }
         public string Token { get; set; }
+        /// <summary>How many status queries of each sign-in are answered with 100 (in progress) first.</summary>
+        public int InProgressPolls { get; set; }
+        /// <summary>A path answered with 500, as when the service fails.</summary>
+        public string RefusedPath { get; set; }
 
         HttpListener listener;
         readonly AsymmetricCipherKeyPair keyPair;
@@ -59,7 +63,7 @@ namespace KSeFApi
         class AuthOperation
         {
             public string ReferenceNumber, AuthenticationToken, AccessToken, Nip, Method, Description;
-            public int Code;
+            public int Code, Polls;
             public bool Redeemed;
             public DateTime StartDate;
         }
@@ -159,6 +163,8 @@ namespace KSeFApi
 
         (int, object) Route(string method, string path, string body, string bearer)
         {
+            if (path == RefusedPath)
+                return Error(500, "Usługa chwilowo niedostępna");
             if (method == "POST" && path == "/v2/auth/challenge")
                 return Challenge(JObject.Parse(body));
             if (method == "GET" && path == "/v2/security/public-key-certificates")
@@ -217,7 +223,7 @@ namespace KSeFApi
                 {
                     startDate = operation.StartDate,
                     authenticationMethod = operation.Method,
-                    status = new { code = operation.Code, description = operation.Description },
+                    status = operation.Polls++ < InProgressPolls ? new { code = 100, description = "Uwierzytelnianie w toku" } : new { code = operation.Code, description = operation.Description },
                     isTokenRedeemed = operation.Redeemed
                 });
             }

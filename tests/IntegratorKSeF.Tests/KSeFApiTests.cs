@@ -64,6 +64,21 @@ namespace IntegratorKSeF.Tests
             Assert.True(await new KSeFAuthorizationv2(Token, Nip, SerwerKsefType.Test).TestConnection());
         }
 
+        [Fact]
+        public async Task TokenSignInWaitsWhileInProgressAndEndsEmptyWhenAStepFails()
+        {
+            server.InProgressPolls = 1;
+            Assert.StartsWith("access-", await new KSeFAuthorizationv2(Token, Nip, SerwerKsefType.Test).Authorize(CancellationToken.None));
+            Assert.True(await new KSeFAuthorizationv2(Token, Nip, SerwerKsefType.Test).TestConnection());
+
+            server.InProgressPolls = 0;
+            foreach (string path in new[] { "/v2/security/public-key-certificates", "/v2/auth/ksef-token", "/v2/auth/token/redeem" })
+            {
+                server.RefusedPath = path;
+                Assert.Equal("", await new KSeFAuthorizationv2(Token, Nip, SerwerKsefType.Test).Authorize(CancellationToken.None));
+            }
+        }
+
         // Mono has no ECDsa (ECDsa.Create throws NotImplementedException), so only an RSA key here.
         [Fact]
         public async Task CertificateSignInWithXadesSignedRequest()

@@ -81,6 +81,12 @@ namespace IntegratorKSeF.DataModels.KSeF
                 SessionObject = await GenerateSessionToken(cert.certificate);
                 Thread.Sleep(100);
                 TokenStatusResponse tokenStatus = await TokenValidation(SessionObject.referenceNumber, SessionObject.authenticationToken.token);
+                // Status 100 means authentication is still in progress, so the status is asked again.
+                while (tokenStatus?.status.code == 100)
+                {
+                    await Task.Delay(1000);
+                    tokenStatus = await TokenValidation(SessionObject.referenceNumber, SessionObject.authenticationToken.token);
+                }
                 Thread.Sleep(100);
                 if (tokenStatus != null && tokenStatus.status.code == 200)
                     return true;
@@ -186,6 +192,7 @@ namespace IntegratorKSeF.DataModels.KSeF
             }
             catch (Exception e)
             {
+                MessageBox.Show(e.Message);
                 return null;
             }
 
@@ -193,8 +200,8 @@ namespace IntegratorKSeF.DataModels.KSeF
         }
 
         /// <summary>
-        /// Static because the public key list does not depend on the user; it returns null on any
-        /// failure.
+        /// Static because the public key list does not depend on the user; it shows the reason and
+        /// returns null on any failure.
         /// </summary>
         public static async Task<List<CertificateResponse>> GetCerts()
         {
@@ -217,6 +224,7 @@ namespace IntegratorKSeF.DataModels.KSeF
             }
             catch (Exception e)
             {
+                MessageBox.Show(e.Message);
                 return null;
             }
         }
@@ -255,43 +263,56 @@ namespace IntegratorKSeF.DataModels.KSeF
 
 
         /// <summary>
-        /// Token-flow sign-in. It returns null on cancellation, an empty string when validation is
-        /// not 200, and the access token otherwise.
+        /// Token-flow sign-in. It returns null on cancellation, an empty string when a step fails or
+        /// validation is not 200, and the access token otherwise.
         /// </summary>
         public virtual async Task<string> Authorize(CancellationToken cancelToken)
         {
 
             ChallengeObject = await GenerateChallenge();
+            // GenerateChallenge has already shown why there is no challenge.
+            if (ChallengeObject == null)
+                return "";
 
             Thread.Sleep(300);
 
-            // Cancellation is checked only once, after the challenge; the later steps cannot be
-            // interrupted.
+            // Cancellation is checked after the challenge and while authentication is in
+            // progress; the other steps cannot be interrupted.
             if (cancelToken.IsCancellationRequested)
             {
                 MessageBox.Show("Proces został anulowany");
                 return null;
             }
 
-            // A null GetCerts or no matching key throws here, and this method does not catch it.
-            CertificateResponse cert = (await GetCerts()).Where(a => a.usage.Contains("KsefTokenEncryption")).FirstOrDefault();
+            // A failed GetCerts, no key marked for token encryption or a failed session init ends
+            // the sign-in with an empty string.
+            CertificateResponse cert = (await GetCerts())?.Where(a => a.usage.Contains("KsefTokenEncryption")).FirstOrDefault();
+            if (cert == null)
+                return "";
 
             Thread.Sleep(300);
 
             SessionObject = await GenerateSessionToken(cert.certificate);
+            if (SessionObject == null)
+                return "";
 
             Thread.Sleep(300);
 
             TokenStatusResponse tokenStatus = await TokenValidation(SessionObject.referenceNumber, SessionObject.authenticationToken.token);
 
-            // A single status check with no polling, unlike the certificate flow.
+            // Status 100 means authentication is still in progress, so the status is asked again.
+            while (tokenStatus?.status.code == 100 && !cancelToken.IsCancellationRequested)
+            {
+                await Task.Delay(1000);
+                tokenStatus = await TokenValidation(SessionObject.referenceNumber, SessionObject.authenticationToken.token);
+            }
             if (tokenStatus != null && tokenStatus.status.code == 200)
             {
                 Thread.Sleep(300);
                 AuthOperationStatusResponse = await GetTokenRedeem(SessionObject.authenticationToken.token);
 
-                // A failed redeem leaves the response null, so this line throws.
-                return AuthOperationStatusResponse.AccessToken.Token;
+                // A failed redeem gives an empty string.
+                return AuthOperationStatusResponse?.AccessToken.Token ?? "";
             }
             return "";
         }
