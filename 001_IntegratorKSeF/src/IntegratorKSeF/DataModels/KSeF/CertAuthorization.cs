@@ -127,6 +127,9 @@ namespace IntegratorKSeF.DataModels.KSeF
             try
             {
                 var resp = await HttpRequest.SendAsync(HttpMethod.Get, null);
+                // A failed poll throws with the service's text, which Authorize shows.
+                if (!resp.Item1)
+                    throw new Exception(resp.Item2);
                 response = resp.Item2;
             }
             catch (Exception e)
@@ -175,7 +178,7 @@ namespace IntegratorKSeF.DataModels.KSeF
                 InitTokenClass2 initTokenObj = JsonConvert.DeserializeObject<InitTokenClass2>(respStr);
                 CertificateValidationResponse certificateValidationResponseObj = null;
                 // Counts down only on an unrecognised status; codes 100, 0 or a null response keep
-                // the loop running regardless of the count.
+                // the loop running regardless of the count, until the process is cancelled.
                 int tryCount = 4;
                 do
                 {
@@ -199,7 +202,7 @@ namespace IntegratorKSeF.DataModels.KSeF
                         // be exchanged for an access token.
                         AuthOperationStatusResponse = await GetTokenRedeem(initTokenObj.authenticationToken.token);
 
-                        return AuthOperationStatusResponse.AccessToken.Token;
+                        return AuthOperationStatusResponse?.AccessToken.Token;
                     }
                     else
                     {
@@ -207,7 +210,7 @@ namespace IntegratorKSeF.DataModels.KSeF
                         await Task.Delay(5000);
                     }
                 }
-                while (certificateValidationResponseObj?.status?.code == 100 || certificateValidationResponseObj?.status?.code == 0 || certificateValidationResponseObj == null || --tryCount > 0);
+                while ((certificateValidationResponseObj?.status?.code == 100 || certificateValidationResponseObj?.status?.code == 0 || certificateValidationResponseObj == null || --tryCount > 0) && !cancelToken.IsCancellationRequested);
             }
             catch (Exception ex)
             {
@@ -215,9 +218,9 @@ namespace IntegratorKSeF.DataModels.KSeF
                 return null;
             }
 
-            // Reached only when the loop ends without a 200 or an error, and it returns the
-            // authentication token rather than an access token.
-            return JsonConvert.DeserializeObject<InitTokenClass2>(respStr).authenticationToken.token;
+            // Reached only when the loop ends without a 200 or an error (cancelled or out of
+            // tries), so there is no access token.
+            return null;
         }
 
     }
