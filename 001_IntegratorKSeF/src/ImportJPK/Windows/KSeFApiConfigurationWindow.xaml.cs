@@ -114,7 +114,7 @@ namespace ImportJPK.Windows
             StatusLab.Content = "Trwa autoryzacja";
             ProggresBar.IsIndeterminate = true;
             StatusLogAuth.BorderBrush = new SolidColorBrush(Colors.Yellow);
-            if (SessionToken != "")
+            if (!string.IsNullOrEmpty(SessionToken))
             {
                 MainWindow.SessionToken = SessionToken;
                 StatusLab.Content = "Udało się zautoryzować";
@@ -147,8 +147,8 @@ namespace ImportJPK.Windows
             }
         }
         /// <summary>
-        /// Returns an empty list if any step throws, if the export never reaches status 200, or if
-        /// it has no parts. When Constants.ProcessLocalfiles is set, it skips the service and only
+        /// Returns an empty list if any step throws, if the export never reaches status 200, if the
+        /// download is cancelled, or if it has no parts. When Constants.ProcessLocalfiles is set, it skips the service and only
         /// reads the existing invoicesOutputPath.
         /// </summary>
         private async Task<List<Faktura_KSeF>> LoadFactures2(CancellationToken cancelToken)
@@ -183,9 +183,9 @@ namespace ImportJPK.Windows
                     var c = await FactureInitalizer.ExportInvoiceAsync(req);
                     ExportInvoicesResponse response = c;
 
-                    // Polls on a worker thread every 5 seconds until the status is 200 or
-                    // cancellation is seen. Cancellation is checked only after a status call, so
-                    // one more request can follow a cancel.
+                    // Polls on a worker thread every 5 seconds while the status is 100 (in progress),
+                    // until cancellation is seen. Cancellation is checked only after a status call,
+                    // so one more request can follow a cancel.
                     await Task.Factory.StartNew(() => {
                         do
                         {
@@ -205,7 +205,7 @@ namespace ImportJPK.Windows
 
                             Constants.requestStatusCount++;
                         }
-                        while (InvoiceExportStatusResponse.Status.code != 200);
+                        while (InvoiceExportStatusResponse.Status.code == 100);
                      });
 
                     ProggresBar.Value = 100;
@@ -221,7 +221,7 @@ namespace ImportJPK.Windows
                     {
                         // All parts go into one file and are decrypted as a single stream, so they
                         // must be written in OrdinalNumber order.
-                        FileStream output = File.Create(zipPath);
+                        using (FileStream output = File.Create(zipPath))
                         foreach (InvoicePackagePart part in InvoiceExportStatusResponse.Package.Parts.OrderBy(p => p.OrdinalNumber))
                         {
                             StatusLab.Content = $"Pobieram część {part.OrdinalNumber} z {InvoiceExportStatusResponse.Package.Parts.Count}";
@@ -232,15 +232,14 @@ namespace ImportJPK.Windows
                             var data = await HttpRequest.client.GetByteArrayAsync(part.Url);
                             output.Write(data, 0, data.Length);
                           
-                            // After a cancel, the parts already written are still closed,
-                            // decrypted and read.
+                            // After a cancel, the parts already written are closed and nothing
+                            // is decrypted or read.
                             if (cancelToken.IsCancellationRequested)
                             {
                                 MessageBox.Show("Proces został anulowany");
-                                break;
+                                return new List<Faktura_KSeF>();
                             }
                         }
-                        output.Close();
                         cryptoService.DecryptAesFile(zipPath, invoicesOutputPath, encryptionData.CipherKey, encryptionData.CipherIv);
                         StatusLab.Content = "Pobrano faktury z systemu KSeF, trwa synchronizacja danych ...";
                         ProggresBar.IsIndeterminate = true;
