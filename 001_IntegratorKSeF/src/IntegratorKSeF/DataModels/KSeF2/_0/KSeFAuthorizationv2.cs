@@ -71,7 +71,7 @@ namespace IntegratorKSeF.DataModels.KSeF2._0
             DateTime value,
             System.Text.Json.JsonSerializerOptions options)
         {
-            writer.WriteStringValue(value.ToString("yyyy-MM-dd HH:mm:ss"));
+            writer.WriteStringValue(value.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture));
         }
     }
 }
