@@ -31,6 +31,7 @@ namespace KSeF.Tools
             process.Start();
             var result = process.StandardOutput.ReadToEnd();
             process.WaitForExit();
+            process.Dispose();
             return result;
         }
 
