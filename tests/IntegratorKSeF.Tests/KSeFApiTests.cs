@@ -64,6 +64,21 @@ namespace IntegratorKSeF.Tests
             Assert.True(await new KSeFAuthorizationv2(Token, Nip, SerwerKsefType.Test).TestConnection());
         }
 
+        [Fact]
+        public async Task TokenSignInWaitsWhileInProgressAndEndsEmptyWhenAStepFails()
+        {
+            server.InProgressPolls = 1;
+            Assert.StartsWith("access-", await new KSeFAuthorizationv2(Token, Nip, SerwerKsefType.Test).Authorize(CancellationToken.None));
+            Assert.True(await new KSeFAuthorizationv2(Token, Nip, SerwerKsefType.Test).TestConnection());
+
+            server.InProgressPolls = 0;
+            foreach (string path in new[] { "/v2/security/public-key-certificates", "/v2/auth/ksef-token", "/v2/auth/token/redeem" })
+            {
+                server.RefusedPath = path;
+                Assert.Equal("", await new KSeFAuthorizationv2(Token, Nip, SerwerKsefType.Test).Authorize(CancellationToken.None));
+            }
+        }
+
         // Mono has no ECDsa (ECDsa.Create throws NotImplementedException), so only an RSA key here.
         [Fact]
         public async Task CertificateSignInWithXadesSignedRequest()
@@ -108,6 +123,19 @@ namespace IntegratorKSeF.Tests
             Assert.Equal("5261040828-20250715-0100A0B1C2D3-4E", faktura.KSeFNr);
             Assert.Equal(197.00, faktura.Brutto, 2);
             Assert.Equal(Operation.Buy, faktura.Operation);
+        }
+
+        [Fact]
+        public async Task DownloadedPartsFollowOneAnotherInOneFile()
+        {
+            server.AddPart("czesc-1", new byte[] { 1, 2 });
+            server.AddPart("czesc-2", new byte[] { 3 });
+            HttpRequest.baseUrl = server.Url;
+            string zipPath = Path.Combine(folder, "Faktury.zip.aes");
+
+            await new FactureInitalizer("sesja", null, null).DownloadZip(zipPath, "eksport", new List<PartList> { new PartList { partReferenceNumber = "czesc-1" }, new PartList { partReferenceNumber = "czesc-2" } });
+
+            Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(zipPath));
         }
 
         /// <summary>
