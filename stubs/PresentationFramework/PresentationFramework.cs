@@ -10,13 +10,19 @@ namespace System.Windows
     public enum MessageBoxResult { None = 0, OK = 1, Cancel = 2, Yes = 6, No = 7 }
     public enum MessageBoxButton { OK = 0, OKCancel = 1, YesNoCancel = 3, YesNo = 4 }
 
-    // HtmlFileCreator reports a template it cannot read; here the text goes to the error output.
+    // HtmlFileCreator reports a template it cannot read, MyFile.readZipFile the archive entries it
+    // cannot read; here the text goes to the error output.
     public static class MessageBox
     {
         public static MessageBoxResult Show(string messageBoxText)
         {
             Console.Error.WriteLine(messageBoxText);
             return MessageBoxResult.OK;
+        }
+
+        public static MessageBoxResult Show(string messageBoxText, string caption)
+        {
+            return Show(caption + ": " + messageBoxText);
         }
     }
 }

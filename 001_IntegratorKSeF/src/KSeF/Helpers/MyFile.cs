@@ -98,8 +98,9 @@ namespace KSeF.Helpers
 
         /// <summary>
         /// Legacy importer: every archive entry is expected to be one FA (2) invoice XML, named
-        /// after its KSeF number. Any exception in the whole pass is swallowed, and the invoices
-        /// read so far are returned.
+        /// after its KSeF number. An entry that cannot be read as an invoice is listed as
+        /// unsupported; an error in the archive itself is shown, and the invoices read so far are
+        /// returned.
         /// </summary>
         public static List<Faktura> readZipFile(string zipPath, Operation operation)
         {
@@ -113,10 +114,9 @@ namespace KSeF.Helpers
                     {
                         foreach (var entry in archive.Entries)
                         {
-                            // The entry is looked up again by its bare Name. For entries inside
-                            // folders this may return null or a different entry, since GetEntry
-                            // matches the full path.
-                            var fileInArchive = archive.GetEntry(entry.Name);
+                            // The entry is looked up again by its full path, so entries inside
+                            // folders are found as well.
+                            var fileInArchive = archive.GetEntry(entry.FullName);
                             using (StreamReader streamReader = new StreamReader(fileInArchive.Open()))
                             {
                                 Faktura faktura = new Faktura();
@@ -124,79 +124,78 @@ namespace KSeF.Helpers
                                 try
                                 {
                                     faktura = XmlHelper.FromXml<Faktura>(xml);
+                                    // Advance, settlement and simplified invoices, and their
+                                    // corrections, are skipped, so they never reach the result.
+                                    if (faktura.Fa.RodzajFaktury == "ZAL" || faktura.Fa.RodzajFaktury == "ROZ" ||
+                                        faktura.Fa.RodzajFaktury == "UPR" || faktura.Fa.RodzajFaktury == "KOR_ZAL" ||
+                                        faktura.Fa.RodzajFaktury == "KOR_ROZ")
+                                    {
+                                        continue;
+                                    }
+                                    // CalculateCost runs before the counterparty and rate are filled
+                                    // in, so it can rely only on the deserialized Fa data.
+                                    faktura.CalculateCost();
+                                    faktura.NrKsef = entry.Name;
+                                    faktura.Operation = operation;
+                                    // For a sale the counterparty is the buyer (Podmiot2). Otherwise
+                                    // it is the seller (Podmiot1).
+                                    if (faktura.Operation == Operation.Sell)
+                                    {
+                                        faktura.Kontrahent.NIP = faktura.Podmiot2?.DaneIdentyfikacyjne.NIP;
+                                        faktura.Kontrahent.Kraj = faktura.Podmiot2?.Adres?.KodKraju;
+                                        faktura.Kontrahent.Kod = faktura.Podmiot2?.DaneIdentyfikacyjne.Nazwa;
+                                        faktura.Kontrahent.Adres = faktura.Podmiot2?.Adres?.AdresL1;
+                                    }
+                                    else
+                                    {
+                                        faktura.Kontrahent.NIP = faktura.Podmiot1?.DaneIdentyfikacyjne.NIP;
+                                        faktura.Kontrahent.Kraj = faktura.Podmiot1?.Adres?.KodKraju;
+                                        faktura.Kontrahent.Kod = faktura.Podmiot1?.DaneIdentyfikacyjne.Nazwa;
+                                        faktura.Kontrahent.Adres = faktura.Podmiot1?.Adres?.AdresL1;
+                                    }
+                                    faktura.Kontrahent.SplitAddress();
+                                    // With no name, the NIP is used as the accounting code.
+                                    if (faktura.Kontrahent.Kod == "" || faktura.Kontrahent.Kod == null) faktura.Kontrahent.SymfoniaKod = faktura.Kontrahent.NIP;
+                                    faktura.Xml = xml;
+                                    // The rate is taken, in order, from KursWalutyZ, then
+                                    // KursWalutyZK, then the first line's KursWaluty. If all are zero,
+                                    // Rate keeps its earlier value. PLN always gets a rate of 1.
+                                    if (faktura.Fa.KodWaluty != "PLN")
+                                    {
+                                        if (faktura.Fa.KursWalutyZ != 0)
+                                        {
+                                            faktura.Rate.Value = faktura.Fa.KursWalutyZ;
+                                        }
+                                        else if (faktura.Fa.KursWalutyZK != 0)
+                                        {
+                                            faktura.Rate.Value = faktura.Fa.KursWalutyZK;
+                                        }
+                                        else if ((faktura.Fa.FaWiersz?.FirstOrDefault()?.KursWaluty ?? 0) != 0)
+                                        {
+                                            faktura.Rate.Value = faktura.Fa.FaWiersz[0].KursWaluty;
+                                        }
+                                    }
+                                    else
+                                    {
+                                        faktura.Rate.Value = 1;
+                                    }
+                                    // For KOR invoices the line quantity and net value are negated,
+                                    // e.g. P_11 of 100 becomes -100, so the corrections post as
+                                    // reversals.
+                                    if (faktura.Fa.RodzajFaktury == "KOR")
+                                    {
+                                        foreach (var item in faktura.Fa.FaWiersz)
+                                        {
+                                            item.P_9A *= -1;
+                                            item.P_11 *= -1;
+                                        }
+                                    }
+                                    result.Add(faktura);
                                 }
-                                catch (System.InvalidOperationException e)
+                                catch (Exception)
                                 {
                                     unsupportedFiles.Add(entry.Name);
-                                    continue;
                                 }
-                                // Advance, settlement and simplified invoices, and their
-                                // corrections, are skipped, so they never reach the result.
-                                if (faktura.Fa.RodzajFaktury == "ZAL" || faktura.Fa.RodzajFaktury == "ROZ" ||
-                                    faktura.Fa.RodzajFaktury == "UPR" || faktura.Fa.RodzajFaktury == "KOR_ZAL" ||
-                                    faktura.Fa.RodzajFaktury == "KOR_ROZ")
-                                {
-                                    continue;
-                                }
-                                // CalculateCost runs before the counterparty and rate are filled
-                                // in, so it can rely only on the deserialized Fa data.
-                                faktura.CalculateCost();
-                                faktura.NrKsef = entry.Name;
-                                faktura.Operation = operation;
-                                // For a sale the counterparty is the buyer (Podmiot2). Otherwise
-                                // it is the seller (Podmiot1).
-                                if (faktura.Operation == Operation.Sell)
-                                {
-                                    faktura.Kontrahent.NIP = faktura.Podmiot2?.DaneIdentyfikacyjne.NIP;
-                                    faktura.Kontrahent.Kraj = faktura.Podmiot2?.Adres?.KodKraju;
-                                    faktura.Kontrahent.Kod = faktura.Podmiot2?.DaneIdentyfikacyjne.Nazwa;
-                                    faktura.Kontrahent.Adres = faktura.Podmiot2?.Adres?.AdresL1;
-                                }
-                                else
-                                {
-                                    faktura.Kontrahent.NIP = faktura.Podmiot1?.DaneIdentyfikacyjne.NIP;
-                                    faktura.Kontrahent.Kraj = faktura.Podmiot1?.Adres?.KodKraju;
-                                    faktura.Kontrahent.Kod = faktura.Podmiot1?.DaneIdentyfikacyjne.Nazwa;
-                                    faktura.Kontrahent.Adres = faktura.Podmiot1?.Adres?.AdresL1;
-                                }
-                                faktura.Kontrahent.SplitAddress();
-                                // With no name, the NIP is used as the accounting code.
-                                if (faktura.Kontrahent.Kod == "" || faktura.Kontrahent.Kod == null) faktura.Kontrahent.SymfoniaKod = faktura.Kontrahent.NIP;
-                                faktura.Xml = xml;
-                                // The rate is taken, in order, from KursWalutyZ, then
-                                // KursWalutyZK, then the first line's KursWaluty. If all are zero,
-                                // Rate keeps its earlier value. PLN always gets a rate of 1.
-                                if (faktura.Fa.KodWaluty != "PLN")
-                                {
-                                    if (faktura.Fa.KursWalutyZ != 0)
-                                    {
-                                        faktura.Rate.Value = faktura.Fa.KursWalutyZ;
-                                    }
-                                    else if (faktura.Fa.KursWalutyZK != 0)
-                                    {
-                                        faktura.Rate.Value = faktura.Fa.KursWalutyZK;
-                                    }
-                                    else if (faktura?.Fa?.FaWiersz?[0]?.KursWaluty != 0)
-                                    {
-                                        faktura.Rate.Value = faktura.Fa.FaWiersz[0].KursWaluty;
-                                    }
-                                }
-                                else
-                                {
-                                    faktura.Rate.Value = 1;
-                                }
-                                // For KOR invoices the line quantity and net value are negated,
-                                // e.g. P_11 of 100 becomes -100, so the corrections post as
-                                // reversals.
-                                if (faktura.Fa.RodzajFaktury == "KOR")
-                                {
-                                    foreach (var item in faktura.Fa.FaWiersz)
-                                    {
-                                        item.P_9A *= -1;
-                                        item.P_11 *= -1;
-                                    }
-                                }
-                                result.Add(faktura);
                             }
                         }
                     }
@@ -208,8 +207,9 @@ namespace KSeF.Helpers
                 }
                 return result;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, "Błąd odczytu archiwum");
                 return result;
             }
         }
@@ -318,8 +318,9 @@ namespace KSeF.Helpers
 
                 return result;
             }
-            catch
+            catch (Exception ex)
             {
+                MessageWindow.Show("Błąd odczytu archiwum", ex.Message);
                 return result;
             }
         }

@@ -48,7 +48,7 @@ namespace ImportJPK.DataModels.KSeF {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
         }
 
-        public List<SymfoniaError> SymfoniaExportErrorMessages { get; set; }
+        [XmlIgnore] public List<SymfoniaError> SymfoniaExportErrorMessages { get; set; }
 
         /// <summary>
         /// Treats a missing error list as zero errors, so callers need no null check.

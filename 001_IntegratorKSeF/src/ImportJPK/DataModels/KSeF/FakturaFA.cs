@@ -1380,8 +1380,9 @@ public class FakturaFAAdnotacjePMarzy {
             }
             set {
                 // Exact, case-sensitive matches on the three codes are stored unchanged. "ZW" does
-                // not match and becomes "ZW%".
+                // not match and becomes "ZW%". An empty rate is stored as null, like a missing one.
                 if (value == "zw" || value == "np" || value == "bp") this.p_12Field = value;
+                else if (string.IsNullOrEmpty(value)) this.p_12Field = null;
                 else if (value.Last() == '%') this.p_12Field = value;
                 else this.p_12Field = value + "%";
             }
