@@ -88,15 +88,15 @@ namespace KSeF.Models
                 schemaDocument.GetElementbyId("@nrKSeF").InnerHtml = Encode(ksefnumber);
         }
         private void ModifySubjects(FakturaPodmiot1 podmiot1, FakturaPodmiot2 podmiot2) {
-            // In this overload Podmiot2 fills the seller fields and Podmiot1 the buyer fields. The
-            // country is always written as Polska.
-            schemaDocument.GetElementbyId("@nipSprzedawcy").InnerHtml =  Encode(podmiot2?.DaneIdentyfikacyjne.NIP);
-            schemaDocument.GetElementbyId("@nazwaSprzedawcy").InnerHtml = Encode(podmiot2?.DaneIdentyfikacyjne.Nazwa?? "");
-            schemaDocument.GetElementbyId("@adresSprzedawcy").InnerHtml = Encode(podmiot2?.Adres.AdresL1 ?? "");
+            // Podmiot1 (the seller in the schema) fills the seller fields and Podmiot2 the buyer
+            // fields. The country is always written as Polska.
+            schemaDocument.GetElementbyId("@nipSprzedawcy").InnerHtml =  Encode(podmiot1?.DaneIdentyfikacyjne.NIP);
+            schemaDocument.GetElementbyId("@nazwaSprzedawcy").InnerHtml = Encode(podmiot1?.DaneIdentyfikacyjne.Nazwa?? "");
+            schemaDocument.GetElementbyId("@adresSprzedawcy").InnerHtml = Encode(podmiot1?.Adres.AdresL1 ?? "");
             schemaDocument.GetElementbyId("@krajSprzedawcy").InnerHtml = "Polska";
-            schemaDocument.GetElementbyId("@nipNabywcy").InnerHtml = Encode(podmiot1.DaneIdentyfikacyjne?.NIP ?? "");
-            schemaDocument.GetElementbyId("@nazwaNabywcy").InnerHtml = Encode(podmiot1.DaneIdentyfikacyjne?.Nazwa ?? "");
-            schemaDocument.GetElementbyId("@adresNabywcy").InnerHtml = Encode(podmiot1.Adres?.AdresL1 ?? "");
+            schemaDocument.GetElementbyId("@nipNabywcy").InnerHtml = Encode(podmiot2.DaneIdentyfikacyjne?.NIP ?? "");
+            schemaDocument.GetElementbyId("@nazwaNabywcy").InnerHtml = Encode(podmiot2.DaneIdentyfikacyjne?.Nazwa ?? "");
+            schemaDocument.GetElementbyId("@adresNabywcy").InnerHtml = Encode(podmiot2.Adres?.AdresL1 ?? "");
             schemaDocument.GetElementbyId("@krajNabywcy").InnerHtml = "Polska";
         }
         /// <summary>
@@ -104,7 +104,7 @@ namespace KSeF.Models
         /// Callers swap the arguments by operation.
         /// </summary>
         private void ModifySubjects(Kontrahent podmiot1, Kontrahent podmiot2) {
-            schemaDocument.GetElementbyId("@nipSprzedawcy").InnerHtml =    Encode(podmiot1?.NIP) ;
+            schemaDocument.GetElementbyId("@nipSprzedawcy").InnerHtml =    Encode(podmiot1?.NIP ?? "") ;
             schemaDocument.GetElementbyId("@nazwaSprzedawcy").InnerHtml = Encode(podmiot1?.Kod??"");
             schemaDocument.GetElementbyId("@adresSprzedawcy").InnerHtml = Encode(podmiot1?.Adres??"");
             schemaDocument.GetElementbyId("@krajSprzedawcy").InnerHtml = Encode(podmiot1?.Kraj);
@@ -235,8 +235,9 @@ namespace KSeF.Models
             HtmlNode taxPercentageTable = schemaDocument.GetElementbyId("@stawkiPodatku");
             ModifyFactureHeader(faktura.Fa.P_2,faktura.NrKsef);
             ModifySubjects(faktura.Podmiot1, faktura.Podmiot2);
-            // The issue place is fixed to Poznań and no due date is passed.
-            ModifyDetails(faktura.Naglowek.DataWytworzeniaFa.ToString("dd-MM-yyyy"), "Poznań", faktura.Fa.P_1.ToString("dd-MM-yyyy"), "");
+            // The issue place is fixed to Poznań and no due date is passed. Without a delivery date
+            // P_6 the issue date P_1 is shown as the delivery date.
+            ModifyDetails(faktura.Fa.P_1.ToString("dd-MM-yyyy"), "Poznań", (faktura.Fa.P_6 == DateTime.MinValue ? faktura.Fa.P_1 : faktura.Fa.P_6).ToString("dd-MM-yyyy"), "");
             ModifyPositions(faktura.Fa.FaWiersz);
             ModifyMainPrice(faktura.Fa.P_15.ToString("C"));
             CreateSummPos(taxPercentageTable, faktura.Fa);
