@@ -1088,7 +1088,7 @@ namespace SchemaFa3 {
             
             private FakturaBlokDanychTabelaKol[] tNaglowekField;
             
-            private string[] wierszField;
+            private FakturaBlokDanychTabelaWiersz[] wierszField;
             
             private string[] sumaField;
             
@@ -1126,8 +1126,8 @@ namespace SchemaFa3 {
             }
             
             /// <remarks/>
-            [System.Xml.Serialization.XmlArrayItemAttribute("WKom", typeof(string), DataType="token", IsNullable=false)]
-            public string[] Wiersz {
+            [System.Xml.Serialization.XmlElementAttribute("Wiersz")]
+            public FakturaBlokDanychTabelaWiersz[] Wiersz {
                 get {
                     return this.wierszField;
                 }
@@ -1144,6 +1144,29 @@ namespace SchemaFa3 {
                 }
                 set {
                     this.sumaField = value;
+                }
+            }
+        }
+        
+        /// <remarks/>
+        [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.8.3928.0")]
+        [System.SerializableAttribute()]
+        [System.Diagnostics.DebuggerStepThroughAttribute()]
+        [System.ComponentModel.DesignerCategoryAttribute("code")]
+        [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace=
+                "http://crd.gov.pl/wzor/2025/06/25/13775/")]
+        public partial class FakturaBlokDanychTabelaWiersz {
+            
+            private string[] wKomField;
+            
+            /// <remarks/>
+            [System.Xml.Serialization.XmlElementAttribute("WKom", DataType="token")]
+            public string[] WKom {
+                get {
+                    return this.wKomField;
+                }
+                set {
+                    this.wKomField = value;
                 }
             }
         }

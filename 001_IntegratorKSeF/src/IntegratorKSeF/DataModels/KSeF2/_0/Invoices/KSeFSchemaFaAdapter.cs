@@ -18,11 +18,11 @@ namespace IntegratorKSeF.DataModels.KSeF2._0.Invoices
             // Skips the pair when either amount is zero, so zero-VAT rates add nothing here.
             if (p13 == 0 || p14 == 0) return;
 
-            // For foreign currency the PLN value is net times KursWalutyZ, e.g. net 100 at rate
-            // 4.30 gives 430.
+            // For foreign currency the PLN value is VAT times KursWalutyZ, e.g. VAT 23 at rate
+            // 4.30 gives 98.90.
             double vatPLN = fa.KodWaluty == TKodWaluty.PLN
                                 ? (double)p14
-                                : (double)(p13 * fa.KursWalutyZ);
+                                : (double)(p14 * fa.KursWalutyZ);
 
             zapisy.Add(new Zapis((double)p13, (double)p14, vatPLN, stawka, ""));
         }
