@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Text.RegularExpressions;
 using ImportJPK.DataModels.Dokumenty_JPK;
 using ImportJPK.DataModels.Dokumenty_JPK.Dokumenty;
 using ImportJPK.DataModels.Dokumenty_JPK.Faktury;
@@ -13,6 +14,7 @@ using IntegratorKSeF.DataModels.KSeF2._0.Invoices;
 using IntegratorKSeF.DataModels.KSeF2._0.Invoices.Types;
 using KSeF.Helpers;
 using KSeF.Models;
+using KSeF.Tools;
 using Xunit;
 
 namespace IntegratorKSeF.Tests
@@ -194,6 +196,55 @@ namespace IntegratorKSeF.Tests
             string page = File.ReadAllText(HtmlFileCreator.defaultSavePath);
             foreach (string text in new[] { "FS/7/2024", "Hurtownia Alfa", "5261040828", "Sklep Beta", "7010002137", "Kawa ziarnista", "246" })
                 Assert.Contains(text, page);
+
+            // Zakup od osoby prywatnej: sprzedawca bez NIP-u.
+            var prywatny = new Faktura_FA("R/1/2024", "PLN", new List<Zapis> { new Zapis(100, 23, "23") }, 123, Operation.Buy, day, day, day,
+                new Kontrahent { Kod = "Jan Kowalski", Adres = "ul. Polna 3", NIP = null }, jpk.Kontrahent2);
+            new HtmlFileCreator(prywatny);
+            Assert.Contains("Jan Kowalski", File.ReadAllText(HtmlFileCreator.defaultSavePath));
+        }
+
+        [Fact]
+        public void LegacyImportReadsEveryInvoiceOfTheArchiveAndItsPreviewShowsSellerAndBuyer()
+        {
+            string xml = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "KSeF", NrFa2 + ".xml"));
+            string zipPath = Path.Combine(temp, "legacy.zip");
+            using (ZipArchive zip = ZipFile.Open(zipPath, ZipArchiveMode.Create))
+                foreach (var (name, text) in new[] {
+                    ("opis.txt", "Faktury z KSeF"),
+                    ("faktury/" + NrFa2 + ".xml", xml),
+                    ("faktury/bez-pozycji.xml", Regex.Replace(xml, "<FaWiersz>.*</FaWiersz>", "", RegexOptions.Singleline)),
+                    ("faktury/pusta-stawka.xml", xml.Replace("<P_12>np</P_12>", "<P_12></P_12>")) })
+                    using (var writer = new StreamWriter(zip.CreateEntry(name).Open()))
+                        writer.Write(text);
+
+            // Plik, który nie jest fakturą, jest pomijany; faktury w folderze są czytane dalej.
+            var faktury = MyFile.readZipFile(zipPath, Operation.Buy);
+            Assert.Equal(new[] { NrFa2 + ".xml", "bez-pozycji.xml", "pusta-stawka.xml" }, faktury.Select(f => f.NrKsef));
+            Assert.Equal(4.3, faktury[0].Rate.Value, 4);
+            Assert.Equal("bp", faktury[2].Fa.FaWiersz[1].P_12);
+
+            // Podgląd: Podmiot1 to sprzedawca, Podmiot2 nabywca.
+            HtmlFileCreator.defaultSavePath = Path.Combine(temp, "SchemaHtml.html");
+            new HtmlFileCreator(faktury[0]);
+            var page = new HtmlAgilityPack.HtmlDocument();
+            page.Load(HtmlFileCreator.defaultSavePath);
+            Assert.Equal("7010002137", page.GetElementbyId("@nipSprzedawcy").InnerText);
+            Assert.Equal("Jan Kowalski", page.GetElementbyId("@nazwaNabywcy").InnerText);
+        }
+
+        [Fact]
+        public void Fa3AttachmentTableKeepsEveryRowAndForeignVatGoesToPlnAtTheInvoiceRate()
+        {
+            string xml = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "KSeF", NrVat + ".xml")).Replace("</Faktura>",
+                "<Zalacznik><BlokDanych><Tabela><TNaglowek><Kol Typ=\"txt\"><NKom>Towar</NKom></Kol></TNaglowek>" +
+                "<Wiersz><WKom>Kawa</WKom></Wiersz><Wiersz><WKom>Herbata</WKom></Wiersz></Tabela></BlokDanych></Zalacznik></Faktura>");
+            SchemaFa3.FakturaBlokDanychTabela tabela = XmlHelper.FromXml<SchemaFa3.Faktura>(xml).Zalacznik[0].Tabela[0];
+            Assert.Equal(new[] { "Kawa", "Herbata" }, tabela.Wiersz.Select(w => Assert.Single(w.WKom)));
+
+            var zapisy = new List<Zapis>();
+            new KSeFSchemaFaAdapter().DodajZapis(100m, 23m, "23", new SchemaFa3.FakturaFA { KodWaluty = SchemaFa3.TKodWaluty.EUR, KursWalutyZ = 4.3m }, zapisy);
+            Assert.Equal(98.9, Assert.Single(zapisy).VatPLN, 2);
         }
     }
 }
