@@ -81,12 +81,6 @@ namespace IntegratorKSeF.DataModels.KSeF
                 SessionObject = await GenerateSessionToken(cert.certificate);
                 Thread.Sleep(100);
                 TokenStatusResponse tokenStatus = await TokenValidation(SessionObject.referenceNumber, SessionObject.authenticationToken.token);
-                // Status 100 means authentication is still in progress, so the status is asked again.
-                while (tokenStatus?.status.code == 100)
-                {
-                    await Task.Delay(1000);
-                    tokenStatus = await TokenValidation(SessionObject.referenceNumber, SessionObject.authenticationToken.token);
-                }
                 Thread.Sleep(100);
                 if (tokenStatus != null && tokenStatus.status.code == 200)
                     return true;
@@ -139,7 +133,7 @@ namespace IntegratorKSeF.DataModels.KSeF
             return JsonConvert.DeserializeObject<InitTokenClass2>(response);
         }
 
-        private async Task<TokenStatusResponse> TokenValidation(string referenceNr, string token)
+        private async Task<TokenStatusResponse> TokenValidation(string referenceNr, string token, CancellationToken cancelToken = default)
         {
             HttpRequest.Create(Endpointsv2.VerifyToken + "/" + referenceNr, "application/json", "", "", token);
 
@@ -160,7 +154,15 @@ namespace IntegratorKSeF.DataModels.KSeF
                 return null;
             }
 
-            return JsonConvert.DeserializeObject<TokenStatusResponse>(response);
+            TokenStatusResponse status = JsonConvert.DeserializeObject<TokenStatusResponse>(response);
+            // Status 100 means authentication is still in progress, so the status is asked again a
+            // second later, until it changes or the sign-in is cancelled.
+            if (status?.status.code == 100 && !cancelToken.IsCancellationRequested)
+            {
+                await Task.Delay(1000);
+                return await TokenValidation(referenceNr, token, cancelToken);
+            }
+            return status;
         }
 
 
@@ -298,14 +300,8 @@ namespace IntegratorKSeF.DataModels.KSeF
 
             Thread.Sleep(300);
 
-            TokenStatusResponse tokenStatus = await TokenValidation(SessionObject.referenceNumber, SessionObject.authenticationToken.token);
+            TokenStatusResponse tokenStatus = await TokenValidation(SessionObject.referenceNumber, SessionObject.authenticationToken.token, cancelToken);
 
-            // Status 100 means authentication is still in progress, so the status is asked again.
-            while (tokenStatus?.status.code == 100 && !cancelToken.IsCancellationRequested)
-            {
-                await Task.Delay(1000);
-                tokenStatus = await TokenValidation(SessionObject.referenceNumber, SessionObject.authenticationToken.token);
-            }
             if (tokenStatus != null && tokenStatus.status.code == 200)
             {
                 Thread.Sleep(300);
