@@ -29,7 +29,7 @@ namespace DraneRo
         bool isFinished = false;
         WebClient webClient;
         
-        static String privelageErro = "UWAGA: Brak dostępu administracyjnego do katalogu z zainstalowanym programem. Aby wykonać uaktualnienie, uruchom program z uprawnieniami administracyjnymi. (Uruchom jako administrator)";
+        static String privilegeError = "UWAGA: Brak dostępu administracyjnego do katalogu z zainstalowanym programem. Aby wykonać uaktualnienie, uruchom program z uprawnieniami administracyjnymi. (Uruchom jako administrator)";
         static String successMessage = "Gratulacje. Aktualizacja przebiegła poprawnie.";
 
         public MainWindow()
@@ -58,8 +58,8 @@ namespace DraneRo
 
 
                 cancelled = false;
-                CancellButton.IsEnabled = true;
-                webClient.DownloadFileAsync(new Uri(filePath), appName + ".zip");
+                CancelButton.IsEnabled = true;
+                webClient.DownloadFileAsync(new Uri(filePath), zipPath);
             
 
             
@@ -78,16 +78,16 @@ namespace DraneRo
 
             try
             {
-                double bytesReceived = double.Parse(e.BytesReceived.ToString());
-                double totalBytes = double.Parse(e.TotalBytesToReceive.ToString());
+                double bytesReceived = e.BytesReceived;
+                double totalBytes = e.TotalBytesToReceive;
                 int percentage = (int)((bytesReceived / totalBytes) * 100);
-                ProgresDescription.Text = string.Format("Pobieranie pliku {0}KB z {1}KB",bytesReceived/1000,totalBytes/1000);
-                ProggressText.Text = (percentage*0.75).ToString();
+                ProgressDescription.Text = string.Format("Pobieranie pliku {0}KB z {1}KB",bytesReceived/1000,totalBytes/1000);
+                ProgressText.Text = (percentage*0.75).ToString();
 
             
 
 
-                ProggressBar.Value = percentage * 0.75;
+                ProgressBar.Value = percentage * 0.75;
 
             }
             catch (Exception ex)
@@ -113,14 +113,14 @@ namespace DraneRo
             {
                 try
                 {
-                    ProgresDescription.Text = "Zamykanie aplikacji LandaTro";
+                    ProgressDescription.Text = "Zamykanie aplikacji LandaTro";
                     CloseOriginalApp();
 
 
-                ProggressBar.Value = 85;
-                ProggressText.Text = "85%";
+                ProgressBar.Value = 85;
+                ProgressText.Text = "85%";
 
-                ProgresDescription.Text = "Rozpakowywanie";
+                ProgressDescription.Text = "Rozpakowywanie";
 
 
                     UnpackZip();
@@ -134,16 +134,16 @@ namespace DraneRo
             
           
         }
-        private void CancellButton_Click(object sender, RoutedEventArgs e)
+        private void CancelButton_Click(object sender, RoutedEventArgs e)
         {
 
-            if (ProggressBar.Value == 0 || isFinished)
+            if (ProgressBar.Value == 0 || isFinished)
                 Close();
             
             cancelled = true;
             webClient.CancelAsync();
 
-            CancellButton.IsEnabled = false;
+            CancelButton.IsEnabled = false;
 
             UpdateButton.IsEnabled = true;
             UpdateButton.Background = new SolidColorBrush(Colors.DarkGray);
@@ -159,9 +159,7 @@ namespace DraneRo
                 {
                     if (cancelled)
                         return;
-                   string processName =process.ProcessName;
-
-                    if (processName == appName)
+                    if (process.ProcessName == appName)
                         process.Kill();
 
                 }
@@ -180,7 +178,7 @@ namespace DraneRo
         {
             try
             {
-                int percentage = (int)ProggressBar.Value;
+                int percentage = (int)ProgressBar.Value;
 
                 using (ZipArchive archive = ZipFile.OpenRead(zipPath))
                 {
@@ -226,30 +224,30 @@ namespace DraneRo
                         }
                         currentLength += entry.Length;
 
-                        ProgresDescription.Text = string.Format($"Rozpakowywanie nowej wersji {currentLength}B z {totalLength}B");
-                        ProggressText.Text = string.Format("{0}%", percentage + (int)((double)(currentLength) / (double)(totalLength) * 100) * 0.15);
+                        ProgressDescription.Text = $"Rozpakowywanie nowej wersji {currentLength}B z {totalLength}B";
+                        ProgressText.Text = string.Format("{0}%", percentage + (int)((double)currentLength / totalLength * 100) * 0.15);
 
-                        ProggressBar.Value = percentage + (int)((double)(currentLength) / (double)(totalLength) * 100) * 0.15;
+                        ProgressBar.Value = percentage + (int)((double)currentLength / totalLength * 100) * 0.15;
 
                     }
                 }
-                ProggressBar.Value = 100;
-                RunProggramButt.Visibility = Visibility.Visible;
+                ProgressBar.Value = 100;
+                RunProgramButton.Visibility = Visibility.Visible;
 
-                ProggressText.Text = "100%";
+                ProgressText.Text = "100%";
 
-                ProgresDescription.Text = "Poprawnie udało się zainstalować aktualizację";
+                ProgressDescription.Text = "Poprawnie udało się zainstalować aktualizację";
 
-                if (File.Exists("./" + appName + ".zip"))
-                    File.Delete("./" + appName + ".zip");
+                if (File.Exists(zipPath))
+                    File.Delete(zipPath);
 
 
 
-                ProgresDescription.Foreground = new SolidColorBrush(Colors.Green);
-                ProgresDescription.Text = successMessage;
+                ProgressDescription.Foreground = new SolidColorBrush(Colors.Green);
+                ProgressDescription.Text = successMessage;
 
                 isFinished = true;
-                CancellButton.Content = "Zamknij";
+                CancelButton.Content = "Zamknij";
             }
             catch (Exception)
             {
@@ -304,7 +302,7 @@ namespace DraneRo
             }
         }
 
-        private void RunProggramButt_Click(object sender, RoutedEventArgs e)
+        private void RunProgramButton_Click(object sender, RoutedEventArgs e)
         {
             try
             {

@@ -26,8 +26,8 @@ namespace GalbeLor.Properties {
         internal static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if ((resourceMan == null)) {
-                    global::System.Resources.ResourceManager temCat = new global::System.Resources.ResourceManager("GalbeLor.Properties.Resources", typeof(Resources).Assembly);
-                    resourceMan = temCat;
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("GalbeLor.Properties.Resources", typeof(Resources).Assembly);
+                    resourceMan = temp;
                 }
                 return resourceMan;
             }
