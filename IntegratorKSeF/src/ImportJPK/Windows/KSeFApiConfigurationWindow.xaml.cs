@@ -57,7 +57,7 @@ namespace ImportJPK.Windows
         public KSeFApiConfigurationWindow(string nip, SerwerKsefType serverType, Operation operation, KSeFAuthorizationType authType)
         {
             InitializeComponent();
-            SerwerTypeTB.Text = serverType.ToDescription().ToString();
+            SerwerTypeTB.Text = serverType.ToDescription();
             // The default range runs from two months back to today.
             StartDate.SelectedDate = DateTime.Now.AddMonths(-2);
             EndDate.SelectedDate = DateTime.Now;
@@ -180,8 +180,7 @@ namespace ImportJPK.Windows
                     };
                     Constants.requestBathCount++;
 
-                    var c = await FactureInitalizer.ExportInvoiceAsync(req);
-                    ExportInvoicesResponse response = c;
+                    ExportInvoicesResponse response = await FactureInitalizer.ExportInvoiceAsync(req);
 
                     // Polls on a worker thread every 5 seconds while the status is 100 (in progress),
                     // until cancellation is seen. Cancellation is checked only after a status call,
@@ -247,8 +246,7 @@ namespace ImportJPK.Windows
                     else
                         return new List<Faktura_KSeF>();
                 }
-                List<Faktura_KSeF> faktury = MyFile.readZipFile2(invoicesOutputPath, Operation);
-                return faktury;
+                return MyFile.readZipFile2(invoicesOutputPath, Operation);
             }
             catch (Exception e)
             {
@@ -260,13 +258,13 @@ namespace ImportJPK.Windows
         /// Closes the window if the service returns an empty or null token, or if authorisation
         /// throws.
         /// </summary>
-        private async Task Authenticate(CancellationToken cancelltoken)
+        private async Task Authenticate(CancellationToken cancelToken)
         {
             StatusLogAuth.BorderBrush = new SolidColorBrush(Colors.Yellow);
 
             try
             {
-                SessionToken = await authorization.Authorize(cancelltoken);
+                SessionToken = await authorization.Authorize(cancelToken);
                 MainWindow.SessionToken = SessionToken;
                 if (SessionToken == "" || SessionToken == null)
                     Close();
