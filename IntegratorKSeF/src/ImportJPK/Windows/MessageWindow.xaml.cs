@@ -324,19 +324,19 @@ namespace ImportJPK.Windows
         {
             // The sender is compared by reference. A sender that is none of the four buttons
             // stores None.
-            if (sender == (object)btnOk)
+            if (sender == btnOk)
             {
                 _result = MessageBoxResult.OK;
             }
-            else if (sender == (object)btnYes)
+            else if (sender == btnYes)
             {
                 _result = MessageBoxResult.Yes;
             }
-            else if (sender == (object)btnNo)
+            else if (sender == btnNo)
             {
                 _result = MessageBoxResult.No;
             }
-            else if (sender == (object)btnCancel)
+            else if (sender == btnCancel)
             {
                 _result = MessageBoxResult.Cancel;
             }
