@@ -107,15 +107,15 @@ namespace ImportJPK.Windows
                 // and returns null.
                 if (JPKType == DataModels.Dokumenty_JPK.Dokumenty.JPKType.FA)
                 {
-                    var schma = (EditSchemaSP.Children[0] as SchemaView).GetSchema() as DataModels.XMLDataModels.AccSchemas.FASchema;
-                    return new DataModels.XMLDataModels.AccSchemas.FASchema(NameTB.Text, ph1TB.Text, ph2TB.Text, schma.WN, schma.WNZagr, schma.MA, schma.Vat, OperationConverter.ToOperation(DocTypesCB.Text), schma.Div, schma?.ParallelAcc);
+                    var edited = (EditSchemaSP.Children[0] as SchemaView).GetSchema() as DataModels.XMLDataModels.AccSchemas.FASchema;
+                    return new DataModels.XMLDataModels.AccSchemas.FASchema(NameTB.Text, ph1TB.Text, ph2TB.Text, edited.WN, edited.WNZagr, edited.MA, edited.Vat, OperationConverter.ToOperation(DocTypesCB.Text), edited.Div, edited?.ParallelAcc);
                 }
                 if (JPKType == DataModels.Dokumenty_JPK.Dokumenty.JPKType.MAG && MAGTypeCB.SelectedValue != null)
                 {
-                    var schma = (EditSchemaSP.Children[0] as SchemaView).GetSchema() as DataModels.XMLDataModels.AccSchemas.MAGSchema;
+                    var edited = (EditSchemaSP.Children[0] as SchemaView).GetSchema() as DataModels.XMLDataModels.AccSchemas.MAGSchema;
                     // Missing editor values become empty strings. Without a MAGTypeCB selection no
                     // schema is built, so confirming shows the incomplete-data message.
-                    return new DataModels.XMLDataModels.AccSchemas.MAGSchema(NameTB.Text, ph1TB.Text, ph2TB.Text, schma?.WN ?? "", schma?.MA ?? "", (DataModels.Dokumenty_JPK.Dokumenty.MAG)Enum.Parse(typeof(DataModels.Dokumenty_JPK.Dokumenty.MAG), MAGTypeCB.SelectedValue.ToString()));
+                    return new DataModels.XMLDataModels.AccSchemas.MAGSchema(NameTB.Text, ph1TB.Text, ph2TB.Text, edited?.WN ?? "", edited?.MA ?? "", (DataModels.Dokumenty_JPK.Dokumenty.MAG)Enum.Parse(typeof(DataModels.Dokumenty_JPK.Dokumenty.MAG), MAGTypeCB.SelectedValue.ToString()));
                 }
             }
             return null;
@@ -125,17 +125,17 @@ namespace ImportJPK.Windows
             // The schema is built once here for validation. It is built again for the event, so
             // the caller receives a separate instance from the one that was checked.
             var schema = GetSchema();
-            var validate = false;
+            var isValid = false;
             if (JPKType == DataModels.Dokumenty_JPK.Dokumenty.JPKType.FA)
             {
-                validate = (schema as DataModels.XMLDataModels.AccSchemas.FASchema)?.VerifySelf() ?? false;
+                isValid = (schema as DataModels.XMLDataModels.AccSchemas.FASchema)?.VerifySelf() ?? false;
 
             }
             else if (JPKType == DataModels.Dokumenty_JPK.Dokumenty.JPKType.MAG)
             {
-                validate = (schema as DataModels.XMLDataModels.AccSchemas.MAGSchema)?.VerifySelf() ?? false;
+                isValid = (schema as DataModels.XMLDataModels.AccSchemas.MAGSchema)?.VerifySelf() ?? false;
             }
-            if (validate)
+            if (isValid)
             {
                 SaveSchemaEvent(GetSchema());
                 Close();
