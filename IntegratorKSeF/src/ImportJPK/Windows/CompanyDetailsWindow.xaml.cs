@@ -161,8 +161,7 @@ namespace ImportJPK.Windows
                 // These three queries run synchronously on the UI thread.
                 NameTextBox.Text = SQLHandler.GetCompanyName(server, database, GetSQLAutho());
 
-                string shortcut = SQLHandler.GetCompanyShortcut(server, database, GetSQLAutho());
-                ShortcutTextBox.Text = shortcut;
+                ShortcutTextBox.Text = SQLHandler.GetCompanyShortcut(server, database, GetSQLAutho());
                 //Uzytkownicy
                 UserComboBox.ItemsSource = SQLHandler.GetUsers(server, database, GetSQLAutho()); ;
                 UserComboBox.Text = "Admin";
