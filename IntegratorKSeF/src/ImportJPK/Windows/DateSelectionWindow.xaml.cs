@@ -20,11 +20,11 @@ namespace ImportJPK.Windows
         /// </summary>
         public double SumaBruttoFaktur { get; set; }
 
-        public DateSelectionWindow(string Path, JPK_FA fas)
+        public DateSelectionWindow(string path, JPK_FA fas)
         {
             InitializeComponent();
 
-            this.Path.Text = Path;
+            this.Path.Text = path;
             this.DataContext = fas;
 
             StartDate.SelectedDate = DateTime.Now;
@@ -41,11 +41,11 @@ namespace ImportJPK.Windows
             SumWartoscBrutto.DataContext = this;
             FKImportDateFilters.IsFirsFiltration = true;
         }
-        public DateSelectionWindow(string Path, JPK_V7M v7)
+        public DateSelectionWindow(string path, JPK_V7M v7)
         {
             InitializeComponent();
 
-            this.Path.Text = Path;
+            this.Path.Text = path;
             this.DataContext = v7;
 
             StartDate.SelectedDate = DateTime.Now;
