@@ -93,18 +93,17 @@ public async Task<string> GetQueryElementRefNum(AccSchemas.Operation operation)
                     }
                 }
             };
-            var s = Newtonsoft.Json.JsonConvert.SerializeObject(result);
-
             return result;
         }
 
 
         /// <summary>
-        /// arg1 is the query reference number; it goes into the path without escaping.
+        /// elementReferenceNumber is the query's element reference number; it goes into the path
+        /// without escaping.
         /// </summary>
-        public async Task<FactureAsyncRequest> GetPartElementReferenceNumber(string arg1)
+        public async Task<FactureAsyncRequest> GetPartElementReferenceNumber(string elementReferenceNumber)
         {
-            HttpRequest.Create(Endpoints.FactureAsyncStatusEndpoint + "/" + arg1, "application/json", SessionToken, "", "");
+            HttpRequest.Create(Endpoints.FactureAsyncStatusEndpoint + "/" + elementReferenceNumber, "application/json", SessionToken, "", "");
             (bool success, var response) = await HttpRequest.SendAsync(HttpMethod.Get, null);
             if (!success)
             {
@@ -112,8 +111,7 @@ public async Task<string> GetQueryElementRefNum(AccSchemas.Operation operation)
                 return null;
 
             }
-            var result = Newtonsoft.Json.JsonConvert.DeserializeObject<FactureAsyncRequest>(response);
-            return result;
+            return Newtonsoft.Json.JsonConvert.DeserializeObject<FactureAsyncRequest>(response);
         }
 
 
@@ -135,10 +133,7 @@ public async Task<string> GetQueryElementRefNum(AccSchemas.Operation operation)
                 return null;
             }
 
-            var result = Newtonsoft.Json.JsonConvert.DeserializeObject<InvoiceExportStatusResponse>(response);
-
-           
-            return result;
+            return Newtonsoft.Json.JsonConvert.DeserializeObject<InvoiceExportStatusResponse>(response);
         }
 
 
@@ -159,10 +154,7 @@ public async Task<string> GetQueryElementRefNum(AccSchemas.Operation operation)
                 return null;
 
             }
-            var result = Newtonsoft.Json.JsonConvert.DeserializeObject<ExportInvoicesResponse>(response);
-
-
-            return result;
+            return Newtonsoft.Json.JsonConvert.DeserializeObject<ExportInvoicesResponse>(response);
         }
 
 
@@ -180,9 +172,7 @@ public async Task<string> GetQueryElementRefNum(AccSchemas.Operation operation)
             var address = Endpoints.FactureAsyncFetch + "/" + elementReferenceNumber + "/" + partReferenceNumber;
             HttpRequest.Create(address, "application/octet-stream", SessionToken, "", "");
             // Asks for a binary body; the caller rewinds the returned stream before reading it.
-            var response = await HttpRequest.SendAsyncWithFileResponse(HttpMethod.Get, null, "application/json");
-
-            return response;
+            return await HttpRequest.SendAsyncWithFileResponse(HttpMethod.Get, null, "application/json");
         }
 
         /// <summary>
@@ -194,10 +184,10 @@ public async Task<string> GetQueryElementRefNum(AccSchemas.Operation operation)
             using (SHA256 sha256 = SHA256.Create())
             {
                 int partNo = 0;
-                foreach (var itm in partList)
+                foreach (var part in partList)
                 {
                     partNo++;
-                    var resp = await FetchAsyncFacture(elementReferenceNumber, itm.partReferenceNumber);
+                    var resp = await FetchAsyncFacture(elementReferenceNumber, part.partReferenceNumber);
                     // The stream has to be rewound to the start, or CopyTo writes nothing.
                     resp.Position = 0;
 
