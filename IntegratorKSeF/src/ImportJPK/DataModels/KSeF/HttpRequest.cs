@@ -23,7 +23,7 @@ namespace ImportJPK.DataModels.KSeF
         };
         public static string Address { get; set; }
 
-        public static void Create(string endpoint, string accept = "application/json", string authorizationKey = "", string baseUrll = "", string bearerToken = "")
+        public static void Create(string endpoint, string accept = "application/json", string authorizationKey = "", string baseUrlOverride = "", string bearerToken = "")
         {
             // A client is built here only when none exists; KSeFAuthorization's constructors
             // replace it.
@@ -41,10 +41,10 @@ namespace ImportJPK.DataModels.KSeF
             
             // The endpoint is appended with no separator, so the base or the endpoint must carry
             // the slash.
-            if (baseUrll == "")
+            if (baseUrlOverride == "")
                 Address = baseUrl + endpoint;
             else
-                Address = baseUrll + endpoint;
+                Address = baseUrlOverride + endpoint;
 
             client.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue(accept));
         }
@@ -73,11 +73,11 @@ namespace ImportJPK.DataModels.KSeF
             return (response.IsSuccessStatusCode, responseContent);
         }
         //request handler do zwracania plików
-        public static async System.Threading.Tasks.Task<System.IO.Stream> SendAsyncWithFileResponse(HttpMethod requestMethod, HttpContent body = null, string ContentType = "application/json")
+        public static async System.Threading.Tasks.Task<System.IO.Stream> SendAsyncWithFileResponse(HttpMethod requestMethod, HttpContent body = null, string contentType = "application/json")
         {
             HttpResponseMessage response = null;
             if (body != null)
-                body.Headers.ContentType = new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue(ContentType);
+                body.Headers.ContentType = new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue(contentType);
 
             if (requestMethod.Method == HttpMethod.Post.Method)
             {

@@ -81,7 +81,7 @@ namespace ImportJPK.DataModels.KSeF
         {
             try
             {
-                HttpRequest.Create($"{Endpoints.SessionAsyncStatus}",
+                HttpRequest.Create(Endpoints.SessionAsyncStatus,
                         authorizationKey: MainWindow.SessionToken);
                 // Only 200 counts as active; any other status, other 2xx included, or an exception
                 // gives false.
