@@ -17,14 +17,14 @@ namespace ImportJPK.DataModels.KSeF
     public class InitTokenClass2
     {
         public string referenceNumber { get; set; }
-        public SessionToken2 authenticationToken { get; set; }
+        public AuthenticationToken authenticationToken { get; set; }
     }
     public class SessionToken
     {
         public string token { get; set; }
         public Context context { get; set; }
     }
-    public class SessionToken2
+    public class AuthenticationToken
     {
         public string token { get; set; }
         public DateTime validUntil { get; set; }

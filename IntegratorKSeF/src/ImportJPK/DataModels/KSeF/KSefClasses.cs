@@ -123,13 +123,11 @@ namespace ImportJPK.DataModels.KSeF
 
             // ServerType is left at its default here. The caller has to set it from the node name
             // if it needs it.
-            KSeFApiSettings settings = new KSeFApiSettings
+            return new KSeFApiSettings
             {
                 Token = tokenToRead,
                 Nip = node.Attribute("nip")?.Value.Replace("-", "") ?? string.Empty
             };
-
-            return settings;
         }
 
         public KSeFApiSettings() 
