@@ -77,7 +77,7 @@ namespace KSeF.Helpers
             // The writer has left the position at the end, so it is reset here. Without this the
             // caller would read zero bytes.
             memoryStream.Position = 0;
-            return (Stream)memoryStream;
+            return memoryStream;
         }
 
         /// <summary>
@@ -274,7 +274,7 @@ namespace KSeF.Helpers
                                     // The trimmed document is deserialized here. FA (2) below uses
                                     // the raw xml, while both keep the untouched original in Xml.
                                     SchemaFa3.Faktura fa3 = XmlHelper.FromXml<SchemaFa3.Faktura>(doc.ToString());
-                                    fa3.SchemaType = fileSchemaVersion == "FA (3)" ? SchemaType.FA3 : SchemaType.FA2;
+                                    fa3.SchemaType = SchemaType.FA3;
                                     // The KSeF number is the entry file name without its
                                     // extension.
                                     fa3.KSeFNr = Path.GetFileNameWithoutExtension(entry.FullName);

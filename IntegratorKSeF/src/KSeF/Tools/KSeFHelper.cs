@@ -19,9 +19,9 @@ namespace KSeF.Tools
         /// and returns its raw standard output. Stdout is read to the end before WaitForExit, so a
         /// full pipe cannot deadlock.
         /// </summary>
-        public static string GetEncryptedToken(string nctoken, DateTimeOffset challengeTimeStamp)
+        public static string GetEncryptedToken(string token, DateTimeOffset challengeTimeStamp)
         {
-            var text = nctoken + "|" + challengeTimeStamp.ToUnixTimeMilliseconds().ToString();
+            var text = token + "|" + challengeTimeStamp.ToUnixTimeMilliseconds().ToString();
             Process process = new Process();
             process.StartInfo.FileName = "./Integrator/AutohrizeApp.exe";
             process.StartInfo.Arguments = QuoteArgument(text) + " " + QuoteArgument(publicKey);
@@ -48,9 +48,9 @@ namespace KSeF.Tools
         /// Same "token|timestamp" payload, e.g. "abc|1700000000000", encrypted in-process with the
         /// given Base64 certificate and returned as Base64.
         /// </summary>
-        public static string GetEncryptedToken2(string nctoken, DateTimeOffset challengeTimeStamp, string certificate64)
+        public static string GetEncryptedToken2(string token, DateTimeOffset challengeTimeStamp, string certificate64)
         {
-            var text = nctoken + "|" + challengeTimeStamp.ToUnixTimeMilliseconds().ToString();
+            var text = token + "|" + challengeTimeStamp.ToUnixTimeMilliseconds().ToString();
 
             var bytes = System.Text.Encoding.UTF8.GetBytes(text);
             return EncryptWithCertificateBase64(certificate64, bytes);
