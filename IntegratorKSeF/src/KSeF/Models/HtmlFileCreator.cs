@@ -130,15 +130,15 @@ namespace KSeF.Models
         private void ModifyPositions(List<Pozycja> positions)
         {
             HtmlNode table = schemaDocument.GetElementbyId("@pozycje");
-            int indexer = 0;
+            int lp = 0;
             foreach (var item in positions)
-                this.CreatePosition(table, (++indexer).ToString(), item.Opis, item.Cena, item.Ilosc, item.Jednostka, item.Zapis.StawkaVAT, item.Zapis.Netto.ToString("C"));
+                this.CreatePosition(table, (++lp).ToString(), item.Opis, item.Cena, item.Ilosc, item.Jednostka, item.Zapis.StawkaVAT, item.Zapis.Netto.ToString("C"));
         }
-        private void CreatePosition(HtmlNode table, string lp, string name, string netto, string ilosc, string jedn, string taxPercentage,string sellNetto) {
+        private void CreatePosition(HtmlNode table, string lp, string name, string cena, string ilosc, string jedn, string taxPercentage,string sellNetto) {
             HtmlNode newPosition = HtmlNode.CreateNode("<tr>" +
                                                         $"<td class=\"table-basic__cell\">{Encode(lp)}</td>" +
                                                         $"<td class=\"table-basic__cell\">{Encode(name)}</td>" +
-                                                        $"<td class=\"table-basic__cell table-basic__cell--to-right\">{Encode(netto)}</td>" +
+                                                        $"<td class=\"table-basic__cell table-basic__cell--to-right\">{Encode(cena)}</td>" +
                                                         $"<td class=\"table-basic__cell table-basic__cell--to-right\">{Encode(ilosc)}</td>" +
                                                         $"<td class=\"table-basic__cell\">{Encode(jedn)}</td>" +
                                                         $"<td class=\"table-basic__cell\">{Encode(taxPercentage)}</td>" +
@@ -153,11 +153,11 @@ namespace KSeF.Models
         /// gross equals its net.
         /// </summary>
         private void CreateSummPos(HtmlNode table, FakturaFA faktura) {
-            int itterator = 0;
+            int rowNumber = 0;
             if (faktura.P_13_1 > 0) {
-                itterator++;
+                rowNumber++;
                 HtmlNode newPosition = HtmlNode.CreateNode("<tr>"+
-                                                            $"<td class=\"table-basic__cell\">{itterator}</td>"+
+                                                            $"<td class=\"table-basic__cell\">{rowNumber}</td>"+
                                                             $"<td class=\"table-basic__cell\">23% lub 22%</td>" +
                                                             $"<td class=\"table-basic__cell table-basic__cell--to-right\">{faktura.P_13_1.ToString("C")}</td>" +
                                                             $"<td class=\"table-basic__cell table-basic__cell--to-right\">{faktura.P_14_1.ToString("C")}</td>" +
@@ -166,9 +166,9 @@ namespace KSeF.Models
                 table.AppendChild(newPosition);
             }
             if (faktura.P_13_2 > 0) {
-                itterator++;
+                rowNumber++;
                 HtmlNode newPosition = HtmlNode.CreateNode("<tr>" +
-                                                            $"<td class=\"table-basic__cell\">{itterator}</td>" +
+                                                            $"<td class=\"table-basic__cell\">{rowNumber}</td>" +
                                                             $"<td class=\"table-basic__cell\">8% lub 7%</td>" +
                                                             $"<td class=\"table-basic__cell table-basic__cell--to-right\">{faktura.P_13_2.ToString("C")}</td>" +
                                                             $"<td class=\"table-basic__cell table-basic__cell--to-right\">{faktura.P_14_2.ToString("C")}</td>" +
@@ -177,9 +177,9 @@ namespace KSeF.Models
                 table.AppendChild(newPosition);
             }
             if (faktura.P_13_3 > 0) {
-                itterator++;
+                rowNumber++;
                 HtmlNode newPosition = HtmlNode.CreateNode("<tr>" +
-                                                            $"<td class=\"table-basic__cell\">{itterator}</td>" +
+                                                            $"<td class=\"table-basic__cell\">{rowNumber}</td>" +
                                                             $"<td class=\"table-basic__cell\">5%</td>" +
                                                             $"<td class=\"table-basic__cell table-basic__cell--to-right\">{faktura.P_13_3.ToString("C")}</td>" +
                                                             $"<td class=\"table-basic__cell table-basic__cell--to-right\">{faktura.P_14_3.ToString("C")}</td>" +
@@ -188,9 +188,9 @@ namespace KSeF.Models
                 table.AppendChild(newPosition);
             }
             if (faktura.P_13_4 > 0) {
-                itterator++;
+                rowNumber++;
                 HtmlNode newPosition = HtmlNode.CreateNode("<tr>" +
-                                                            $"<td class=\"table-basic__cell\">{itterator}</td>" +
+                                                            $"<td class=\"table-basic__cell\">{rowNumber}</td>" +
                                                             $"<td class=\"table-basic__cell\">4% lub 3%</td>" +
                                                             $"<td class=\"table-basic__cell table-basic__cell--to-right\">{faktura.P_13_4.ToString("C")}</td>" +
                                                             $"<td class=\"table-basic__cell table-basic__cell--to-right\">{faktura.P_14_4.ToString("C")}</td>" +
@@ -200,9 +200,9 @@ namespace KSeF.Models
             }
             if (faktura.P_13_11 > 0)
             {
-                itterator++;
+                rowNumber++;
                 HtmlNode newPosition = HtmlNode.CreateNode($"<tr>" +
-                                                            $"<td class=\"table-basic__cell\">{itterator}</td>" +
+                                                            $"<td class=\"table-basic__cell\">{rowNumber}</td>" +
                                                             $"<td class=\"table-basic__cell\">marża</td>" +
                                                             $"<td class=\"table-basic__cell table-basic__cell--to-right\">{faktura.P_13_11.ToString("C")}</td>" +
                                                             $"<td class=\"table-basic__cell table-basic__cell--to-right\"></td>" +
@@ -214,14 +214,14 @@ namespace KSeF.Models
 
         private void CreateSummPos(HtmlNode table, Faktura_FA faktura)
         {
-            int itterator = 0;
+            int rowNumber = 0;
             // One row per VAT entry, with amounts in their default ToString rather than the
             // currency format used elsewhere.
             foreach (var item in faktura.Zapisy)
             {
-                itterator++;
+                rowNumber++;
                 HtmlNode newPosition = HtmlNode.CreateNode("<tr>" +
-                                                             $"<td class=\"table-basic__cell\">{itterator}</td>" +
+                                                             $"<td class=\"table-basic__cell\">{rowNumber}</td>" +
                                                              $"<td class=\"table-basic__cell\">" + Encode(item.StawkaDesc) + "</td>" +
                                                              $"<td class=\"table-basic__cell table-basic__cell--to-right\">{item.Netto}</td>" +
                                                              $"<td class=\"table-basic__cell table-basic__cell--to-right\">{item.Vat}</td>" +
