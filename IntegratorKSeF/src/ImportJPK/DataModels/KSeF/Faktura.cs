@@ -355,10 +355,10 @@ namespace ImportJPK.DataModels.KSeF {
                     // including one with a decimal part, leaves the rate at 0, so that line adds
                     // no VAT and its Brutto equals P_11.
                     var vatstr = w.P_12?.Substring(0, w.P_12.Length - 1);
-                    int.TryParse(vatstr, out int Vat);
+                    int.TryParse(vatstr, out int vatRate);
                     // Example: P_11 = 100 and a parsed rate of 23 give Vat 23.00 and Brutto
                     // 123.00.
-                    w.Vat = Calculation.TwoDecimal((w.P_11 * Vat / 100));
+                    w.Vat = Calculation.TwoDecimal((w.P_11 * vatRate / 100));
                     w.Brutto = w.Vat + w.P_11;
                     vat += w.Vat;
                 }
@@ -390,11 +390,11 @@ namespace ImportJPK.DataModels.KSeF {
             double vat = 0;
             for (int o = 0; o / 2 < (this.Fa.FaWiersz.Count / 2); o += 2) {
                 var vatstr = Fa.FaWiersz[o].P_12?.Substring(0, Fa.FaWiersz[o].P_12.Length - 1);
-                int.TryParse(vatstr, out int Vat);
+                int.TryParse(vatstr, out int vatRate);
                 // Each pair adds (first P_11 minus second P_11) times rate / 100, rounded by
                 // Calculation.TwoDecimal per pair before summing. Example: P_11 of 100 and 80 at a
                 // parsed rate of 23 add 4.60.
-                vat += Calculation.TwoDecimal(((Fa.FaWiersz[o].P_11 - Fa.FaWiersz[o + 1].P_11) * Vat / 100));
+                vat += Calculation.TwoDecimal(((Fa.FaWiersz[o].P_11 - Fa.FaWiersz[o + 1].P_11) * vatRate / 100));
             }
             return vat;
         }
