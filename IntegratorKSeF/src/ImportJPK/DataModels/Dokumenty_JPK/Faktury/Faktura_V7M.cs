@@ -88,9 +88,9 @@ namespace ImportJPK.DataModels.Dokumenty_JPK.Faktury
             }
         }
         /// <summary>
-        /// isShow sluzy jako wskaznik do wyswietlenia informacji ze ta faktura powinna byc wykazana w kolejnym deklaracji
+        /// IsShown sluzy jako wskaznik do wyswietlenia informacji ze ta faktura powinna byc wykazana w kolejnym deklaracji
         /// </summary>
-        public bool IsShowm { get; set; } = false;
+        public bool IsShown { get; set; } = false;
         public Faktura_V7M(string kod, string waluta, List<Zapis> zapisy, DateTime? dataWyst, DateTime? dataOp, DateTime? TerminPlat, Kontrahent kontrahent, int lp, Operation operation, string fp, string tp, string ksefNr) : base(kod, waluta, zapisy, operation, JPKType.V7, dataWyst, dataOp, TerminPlat, kontrahent)
         {
             LP = lp;
