@@ -55,8 +55,7 @@ namespace ImportJPK.DataModels.Fakturownia
             {
                 // Descriptions are joined with a space, so a match cannot be formed from the end
                 // of one description and the start of the next. The test ignores case.
-                string separator = " ";
-                if (string.Join(separator, positions?.Select(a => a.description)).ToLower().Contains("transport")) return true;
+                if (string.Join(" ", positions?.Select(a => a.description)).ToLower().Contains("transport")) return true;
                 return false;
             }
             set => isGTU = value;
@@ -66,8 +65,7 @@ namespace ImportJPK.DataModels.Fakturownia
         {
             get
             {
-                string separator = " ";
-                if (string.Join(separator, positions?.Select(a => a.description)).ToLower().Contains("usługa")) return true;
+                if (string.Join(" ", positions?.Select(a => a.description)).ToLower().Contains("usługa")) return true;
                 return false;
             }
             set => isUsluga = value;
@@ -311,7 +309,7 @@ namespace ImportJPK.DataModels.Fakturownia
             {
                 // Reset for each position so that a match on an earlier position does not carry
                 // over.
-                var defaultSchema = schemas.FirstOrDefault(s => s.IsDefault && s.Operation == Operation);
+                var positionSchema = schemas.FirstOrDefault(s => s.IsDefault && s.Operation == Operation);
                 var name = position.name;
                 // Every matching schema overwrites the previous one, so the last match in list
                 // order wins. Empty phrases are skipped.
@@ -319,19 +317,19 @@ namespace ImportJPK.DataModels.Fakturownia
                 {
                     if(schema.Phrase1 != "" && schema.Phrase2 != "" && (name.Match(schema.Phrase1) || name.Match(schema.Phrase2)))
                     {
-                        defaultSchema = schema;
+                        positionSchema = schema;
                     }
                     else if (schema.Phrase1 != "" && name.Match(schema.Phrase1))
                     {
-                        defaultSchema = schema;
+                        positionSchema = schema;
                     }
                     else if(schema.Phrase2 != "" && name.Match(schema.Phrase2))
                     {
-                        defaultSchema = schema;
+                        positionSchema = schema;
                     }
                 }
                 // Each position gets its own instance, unlike ApplySchema.
-                position.Dekret = new Dekretacja(defaultSchema, Kontrahent.CheckZagr());
+                position.Dekret = new Dekretacja(positionSchema, Kontrahent.CheckZagr());
             }
         }
 
