@@ -114,7 +114,7 @@ namespace ImportJPK.DataModels.Fakturownia
            SetDocType(definitions, rejestry, docSchemas);
         }
         private void ApplySettings
-            (string description, string koretkaDescription, bool ujemneJakoKorekta, XMLDataModels.OkresVatWg okres, XMLDataModels.ExportWg exportWg, bool AddCountryToNIP)
+            (string description, string korektaDescription, bool ujemneJakoKorekta, XMLDataModels.OkresVatWg okres, XMLDataModels.ExportWg exportWg, bool AddCountryToNIP)
         {
             foreach (FakturowniaFaktura faktura in Faktury)
             {
@@ -139,7 +139,7 @@ namespace ImportJPK.DataModels.Fakturownia
                     }
                     else
                     {
-                        faktura.Description = koretkaDescription;
+                        faktura.Description = korektaDescription;
                     }
                 }
                 else
@@ -231,7 +231,7 @@ namespace ImportJPK.DataModels.Fakturownia
             var result = new List<FakturowniaFaktura>();
             foreach (var row in Faktury)
             {
-                if (Convert.ToString(row.number).ToLower()?.Contains(phrase) == true
+                if (row.number.ToLower()?.Contains(phrase) == true
                     || row.Definition?.Shortcut?.ToLower().Contains(phrase) == true
                     || row.Rejestr?.Name?.ToLower().Contains(phrase) == true
                     || row.currency?.ToLower().Contains(phrase) == true
@@ -329,7 +329,7 @@ namespace ImportJPK.DataModels.Fakturownia
         /// </summary>
         public Pozycja ToPozycja(double rate)
         {
-            Pozycja poz = new Pozycja()
+            return new Pozycja()
             {
                 Cena = total_price_net,
                 Ilosc = quantity,
@@ -344,7 +344,6 @@ namespace ImportJPK.DataModels.Fakturownia
                     VatPLN = Calculation.TwoDecimal(total_price_tax_double * rate)
                 }
             };
-            return poz;
         }
     }
 }
