@@ -421,7 +421,7 @@ namespace ImportJPK.DataModels.Dokumenty_JPK.Dokumenty
         /// <summary>
         /// Fills description, NIP prefix and VAT period for each invoice in the current view.
         /// </summary>
-        private void ApplySettings(string description, string koretkaDescription, bool ujemneJakoKorekta, OkresVatWg okres, ExportWg exportWg, bool AddCountryToNIP)
+        private void ApplySettings(string description, string korektaDescription, bool ujemneJakoKorekta, OkresVatWg okres, ExportWg exportWg, bool AddCountryToNIP)
         {
             foreach(Faktura_FA faktura in FakturyPrzefiltrowane)
             {
@@ -449,7 +449,7 @@ namespace ImportJPK.DataModels.Dokumenty_JPK.Dokumenty
                     }
                     else
                     {
-                        faktura.Description = koretkaDescription;
+                        faktura.Description = korektaDescription;
                     }
                 }
                 else

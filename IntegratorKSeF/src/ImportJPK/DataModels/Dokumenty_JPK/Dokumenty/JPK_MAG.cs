@@ -95,8 +95,8 @@ namespace ImportJPK.DataModels.Dokumenty_JPK.Dokumenty
          /// </summary>
          public void Check(bool value, List<Magazyn> mags)
         {
-            var finded = Zapisy.FindAll(m => mags.Contains(m));
-            foreach(Magazyn mag in finded)
+            var found = Zapisy.FindAll(m => mags.Contains(m));
+            foreach(Magazyn mag in found)
             {
                 mag.IsChecked = value;
             }
@@ -140,9 +140,9 @@ namespace ImportJPK.DataModels.Dokumenty_JPK.Dokumenty
         public decimal GetSummary(List<Magazyn> mags)
         {
             decimal summary = 0;
-            var finded = Zapisy.FindAll(m => mags.Contains(m));
+            var found = Zapisy.FindAll(m => mags.Contains(m));
 
-            foreach(Magazyn mag in finded)
+            foreach(Magazyn mag in found)
             {
                 summary += (decimal)mag.Value;
             }

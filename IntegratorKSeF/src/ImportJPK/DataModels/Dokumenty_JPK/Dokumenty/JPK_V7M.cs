@@ -318,8 +318,8 @@ namespace ImportJPK.DataModels.Dokumenty_JPK.Dokumenty
         /// </summary>
         public void Check(bool value, List<Faktura_V7M> faktury)
         {
-            var finded = FakturyPrzefiltrowane.FindAll(f => faktury.Contains(f));
-            foreach(Faktura_V7M fak in finded)
+            var found = FakturyPrzefiltrowane.FindAll(f => faktury.Contains(f));
+            foreach(Faktura_V7M fak in found)
             {
                 fak.IsChecked = value;
             }
@@ -339,8 +339,8 @@ namespace ImportJPK.DataModels.Dokumenty_JPK.Dokumenty
         public Summary GetSummary(List<Faktura_V7M> faktury)
         {
             Summary summary = new Summary();
-            var finded = FakturyPrzefiltrowane.FindAll(f => faktury.Contains(f));
-            foreach (Faktura_V7M fak in finded)
+            var found = FakturyPrzefiltrowane.FindAll(f => faktury.Contains(f));
+            foreach (Faktura_V7M fak in found)
             {
                 summary.Add(fak.Netto, fak.Brutto, fak.VatPLN);
             }

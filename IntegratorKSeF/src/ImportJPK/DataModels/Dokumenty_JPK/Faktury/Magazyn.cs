@@ -147,7 +147,7 @@ namespace ImportJPK.DataModels.Dokumenty_JPK.Faktury
             {
                 MAGSchema schema = schemas.FirstOrDefault(s => s.IsDefault);
 
-                string nameTovar = pos.NazwaTowaru;
+                string nazwaTowaru = pos.NazwaTowaru;
 
                 // There is no break, so when several schemas match, the last one in list order
                 // wins. A position matching none keeps the default schema.
@@ -158,15 +158,15 @@ namespace ImportJPK.DataModels.Dokumenty_JPK.Faktury
 
                     // An empty phrase means that phrase is not tested. A schema with both phrases
                     // set is chosen when either of them matches.
-                    if (hasPhrase1 && hasPhrase2 && (Calculation.Match(nameTovar, toCheck.Phrase1) || Calculation.Match(nameTovar, toCheck.Phrase2)))
+                    if (hasPhrase1 && hasPhrase2 && (Calculation.Match(nazwaTowaru, toCheck.Phrase1) || Calculation.Match(nazwaTowaru, toCheck.Phrase2)))
                     {
                         schema = toCheck;
                     }
-                    else if (hasPhrase1 && Calculation.Match(nameTovar, toCheck.Phrase1))
+                    else if (hasPhrase1 && Calculation.Match(nazwaTowaru, toCheck.Phrase1))
                     {
                         schema = toCheck;
                     }
-                    else if (hasPhrase2 && Calculation.Match(nameTovar, toCheck.Phrase2))
+                    else if (hasPhrase2 && Calculation.Match(nazwaTowaru, toCheck.Phrase2))
                     {
                         schema = toCheck;
                     }
