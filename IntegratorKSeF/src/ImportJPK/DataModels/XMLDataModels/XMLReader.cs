@@ -469,8 +469,7 @@ namespace ImportJPK.DataModels.XMLDataModels
             var schemas = new List<FASchema>();
             foreach (XElement node in GetChildren("formulas").Where(n => n.Name == "formulaFA"))
             {
-                var schema = FASchema.FromXElement(node);
-                schemas.Add(schema);
+                schemas.Add(FASchema.FromXElement(node));
             }
             return schemas;
         }
@@ -480,8 +479,7 @@ namespace ImportJPK.DataModels.XMLDataModels
             var schemas = new List<MAGSchema>();
             foreach (XElement node in GetChildren("formulas").Where(n => n.Name == "formulaMAG"))
             {
-                var schema = MAGSchema.FromXElement(node);
-                schemas.Add(schema);
+                schemas.Add(MAGSchema.FromXElement(node));
             }
             return schemas;
         }
@@ -495,8 +493,7 @@ namespace ImportJPK.DataModels.XMLDataModels
 
                 foreach (XElement node in doc.Root.Elements())
                 {
-                    var contractor = Kontrahent.FromXElement(node);
-                    contractors.Add(contractor);
+                    contractors.Add(Kontrahent.FromXElement(node));
                 }
                 return contractors;
             }
@@ -563,9 +560,7 @@ namespace ImportJPK.DataModels.XMLDataModels
             var serverKsefString = ksefSettings?.Attribute("Selected")?.Value;
             // A missing section or attribute reads as 0, cast to SerwerKsefType. A non-numeric
             // value throws.
-            var serverKsef = int.Parse(serverKsefString ?? "0");
-
-            return (SerwerKsefType)serverKsef;
+            return (SerwerKsefType)int.Parse(serverKsefString ?? Constants.DefaultKSefServerSelection.ToString());
         }
 
         public KSeFAuthorizationType GetKsefAuthTypeFromFile()
@@ -575,8 +570,7 @@ namespace ImportJPK.DataModels.XMLDataModels
             // Falls back to Constants.DefaultKSeFConfigSelection when the attribute or the section
             // is absent.
             var authType = ksefSettings?.Attribute("Config")?.Value ?? Constants.DefaultKSeFConfigSelection.ToString();
-            var ksefAuthType = int.Parse(authType);
-            return (KSeFAuthorizationType)ksefAuthType;
+            return (KSeFAuthorizationType)int.Parse(authType);
         }
 
         public KSeFApiSettings GetKSeFApiSettings(SerwerKsefType ksefType)
@@ -611,9 +605,9 @@ namespace ImportJPK.DataModels.XMLDataModels
             return KontrahentBezNipSettings.FromXElement(node);
         }
 
-        public ExportSettings GetExportSettings(FType JPKType)
+        public ExportSettings GetExportSettings(FType type)
         {
-            return ExportSettings.FromXElement(GetChildren("exportSettings").First(e => e.Name == "export" && e.Attribute("type").Value == JPKType.ToString("f")));
+            return ExportSettings.FromXElement(GetChildren("exportSettings").First(e => e.Name == "export" && e.Attribute("type").Value == type.ToString("f")));
         }
 
         public List<ApiExportSettings> GetExportSettings()
