@@ -78,7 +78,7 @@ namespace ImportJPK.DataModels.XMLDataModels.AccSchemas
                 (string)node.Attribute("ma"), 
                 (string)node.Attribute("vat"), 
                 (Operation)Enum.Parse(typeof(Operation), (string)node.Attribute("operation")), 
-                (bool)node.Attribute("divVAT") && (bool)node.Attribute("divVAT"),
+                (bool)node.Attribute("divVAT"),
                 parallelAcc
             );
         }

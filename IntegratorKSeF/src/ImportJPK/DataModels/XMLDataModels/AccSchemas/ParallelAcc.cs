@@ -20,14 +20,13 @@ namespace ImportJPK.DataModels.XMLDataModels.AccSchemas
         {
             if (node.HasAttributes)
             {
-                var parallelAcc = new ParallelAcc
+                return new ParallelAcc
                 {
                     Strona0 = node.Attribute("strona0").Value,
                     Strona1 = node.Attribute("strona1").Value,
                     NewTransaction0 = Convert.ToBoolean(node.Attribute("trans0").Value),
                     NewTransaction1 = Convert.ToBoolean(node.Attribute("trans1").Value)
                 };
-                return parallelAcc;
             }
             else
             {

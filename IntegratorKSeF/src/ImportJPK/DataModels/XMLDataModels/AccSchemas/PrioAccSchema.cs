@@ -22,7 +22,7 @@ namespace ImportJPK.DataModels.XMLDataModels.AccSchemas
         public string Phrase1 { get; set; }
         public string Phrase2 { get; set; }
         /// <summary>
-        /// No constructor sets this, and the shown XML methods neither write nor read it, so a
+        /// No constructor sets this, and the schemas' XML methods neither write nor read it, so a
         /// loaded schema always has "lub".
         /// </summary>
         public string Conjunction { get; set; } = "lub";
