@@ -2189,11 +2189,11 @@ namespace ImportJPK.DataModels.Others
         public static FieldSettings FromXElement(XElement node)
         {
             List<FieldDef> fields = new List<FieldDef>();
-            foreach (XElement holder in node.Elements())
+            foreach (XElement element in node.Elements())
             {
                 // Entries parsed here are used only for matching and their Value. Unknown or stale
                 // ones are discarded by the constructor.
-                fields.Add(FieldDef.FromXElement(holder));
+                fields.Add(FieldDef.FromXElement(element));
             }
             // Merging onto the defaults means a file saved before a field existed still loads; the
             // new field just keeps its default Value.
