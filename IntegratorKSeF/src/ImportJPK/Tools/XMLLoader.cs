@@ -37,9 +37,9 @@ namespace ImportJPK.Tools
         {
             // Matching is on local name only, so the namespace prefix is ignored; the root itself
             // is never matched.
-            var element = Document.Root.Descendants().Where(segment => segment.Name.LocalName == name);
+            var matches = Document.Root.Descendants().Where(segment => segment.Name.LocalName == name);
             // The first match in document order wins when several elements share the name.
-            if (element.Any()) return element.First();
+            if (matches.Any()) return matches.First();
             return null;
 
 
@@ -55,9 +55,9 @@ namespace ImportJPK.Tools
         {
             // The search covers all descendants, not just direct children, and returns the
             // concatenated text of the first match.
-            var element1 = element.Descendants().Where(segment => segment.Name.LocalName == name);
-            if (element1.Any())
-                return element1.First().Value;
+            var matches = element.Descendants().Where(segment => segment.Name.LocalName == name);
+            if (matches.Any())
+                return matches.First().Value;
             // Returned only when no matching element exists; a present but empty element yields an
             // empty string instead.
             return notfound;
