@@ -42,7 +42,7 @@ namespace ImportJPK.Tools
         /// <returns>List of databases</returns>
         public static List<string> GetDatabases(string server, SQLAuthorization autho)
         {
-            List<string> temp = new();
+            List<string> databases = new();
             var connectionStringbuilder = new SqlConnectionStringBuilder
             {
                 DataSource = server,
@@ -66,9 +66,9 @@ namespace ImportJPK.Tools
                 DataTable dataTable = sqlConnection.GetSchema("Databases");
                 sqlConnection.Close();
 
-                foreach (DataRow r1 in dataTable.Rows)
+                foreach (DataRow row in dataTable.Rows)
                 {
-                    temp.Add(r1["database_name"].ToString());
+                    databases.Add(row["database_name"].ToString());
                 }
             }
             catch
@@ -78,7 +78,7 @@ namespace ImportJPK.Tools
                 return null;
             }
 
-            return temp;
+            return databases;
         }
         /// <summary>
         /// Gets company name from selected database
@@ -169,7 +169,7 @@ namespace ImportJPK.Tools
         public static List<string> GetUsers(string server, string database, SQLAuthorization autho)
         {
             
-            List<string> temp = new();
+            List<string> users = new();
             var connectionStringbuilder = new SqlConnectionStringBuilder
             {
                 DataSource = server,
@@ -200,12 +200,12 @@ namespace ImportJPK.Tools
                 // loses nothing.
                 sqlConnection.Close();
                 
-                foreach (DataRow r1 in data.Rows)
+                foreach (DataRow row in data.Rows)
                 {
-                    temp.Add(r1[0].ToString());
+                    users.Add(row[0].ToString());
                 }
                 
-                return temp;
+                return users;
 
             }
             catch
