@@ -17,7 +17,7 @@ namespace ImportJPK.Tools
                 // The position is read back as text and parsed; int.Parse throws if it is not a
                 // whole number.
                 string pozycja = Syncro.Value["pozycja"].ToString();
-                Kontrahent kontrahent = new Kontrahent()
+                return new Kontrahent()
                 {
                     Pozycja = int.Parse(pozycja),
                     Kod = Syncro.Value["skrot"],
@@ -29,7 +29,6 @@ namespace ImportJPK.Tools
                     Kraj = Syncro.Value["kodKraju"]
 
                 };
-                return kontrahent;
             }
             else
                 return new Kontrahent();
