@@ -111,7 +111,7 @@ namespace ImportJPK.Views
 
                 ChangeExportButton(true);
                 NameOfOperation.Content = "Wysyłanie dokumentów";
-                (int, int, int, IEnumerable<Faktura_FA>) exportResult = await ExporKSeFDocument(doc, result.Definition, result.Rejestr, exporter);
+                (int, int, int, IEnumerable<Faktura_FA>) exportResult = await ExportKSeFDocument(doc, result.Definition, result.Rejestr, exporter);
 
                 ExportResult res = new ExportResult();
                 res.Failed = exportResult.Item1;

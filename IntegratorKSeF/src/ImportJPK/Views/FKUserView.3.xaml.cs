@@ -58,7 +58,7 @@ namespace ImportJPK.Views
             ExportLocked = locked;
         }
 
-        private async Task<(int, int, int, IEnumerable<Faktura_FA>)> ExporKSeFDocument(KSeFFa2 doc, DefinicjaDokumentu def, Rejestr rej, JPKExporter exporter)
+        private async Task<(int, int, int, IEnumerable<Faktura_FA>)> ExportKSeFDocument(KSeFFa2 doc, DefinicjaDokumentu def, Rejestr rej, JPKExporter exporter)
         {
             List<Faktura_FA> faktury = (GetExportSettings().CheckedOnly ? doc.GetChecked() : doc.Faktury).Cast<Faktura_FA>().ToList();
             var wynik = await ExportDocuments(faktury, f => f.Kod, f => exporter.KSeFExport((Faktura_KSeF)SetDefinition(f, def, rej)));

@@ -632,21 +632,21 @@ namespace ImportJPK.Views
             // Convert.ToString of a null date gives an empty string. A value is cut to its first
             // 10 characters, which is the date part only in cultures that write the date in 10
             // characters.
-            string frakdate = Convert.ToString(startDate);
+            string fromText = Convert.ToString(startDate);
             if (startDate.HasValue)
             {
-                frakdate = "od " + frakdate.Substring(0, 10);
+                fromText = "od " + fromText.Substring(0, 10);
             }
 
-            string tdakdate = Convert.ToString(endDate);
+            string toText = Convert.ToString(endDate);
             if (endDate.HasValue)
             {
-                tdakdate = "do " + tdakdate.Substring(0, 10);
+                toText = "do " + toText.Substring(0, 10);
             }
 
             TabItem xmlfile = new TabItem
             {
-                Header = "KSeF " + frakdate + " " + tdakdate,
+                Header = "KSeF " + fromText + " " + toText,
                 IsSelected = true,
                 Content = new FileLoadingView()
             };
@@ -697,21 +697,21 @@ namespace ImportJPK.Views
         }
         public async void KSeFApiGetFaktury2(DateTime? startDate, DateTime? endDate, List<Faktura_KSeF> factureList, AccSchemas.Operation operation)
         {
-            string frakdate = Convert.ToString(startDate);
+            string fromText = Convert.ToString(startDate);
             if (startDate.HasValue)
             {
-                frakdate = "od " + frakdate.Substring(0, 10);
+                fromText = "od " + fromText.Substring(0, 10);
             }
 
-            string tdakdate = Convert.ToString(endDate);
+            string toText = Convert.ToString(endDate);
             if (endDate.HasValue)
             {
-                tdakdate = "do " + tdakdate.Substring(0, 10);
+                toText = "do " + toText.Substring(0, 10);
             }
 
             TabItem xmlfile = new TabItem
             {
-                Header = "KSeF 2.0 " + frakdate + " " + tdakdate,
+                Header = "KSeF 2.0 " + fromText + " " + toText,
                 IsSelected = true,
                 Content = new FileLoadingView()
             };
@@ -720,9 +720,7 @@ namespace ImportJPK.Views
             {
                 XMLFileTC.Items.Add(xmlfile);
 
-                KSeFFa2 doc = null;
-
-                doc = new KSeFFa2(new JPKHeader(), factureList);
+                KSeFFa2 doc = new KSeFFa2(new JPKHeader(), factureList);
                 var exportRej = Reader.GetAkceptujfakturySettings();
 
                 FakturyKSeFView2 viewFa = new FakturyKSeFView2(doc, Licence, operation, Reader, User, CurrentYear, Owner);
@@ -759,7 +757,7 @@ namespace ImportJPK.Views
 
         public async void FakturowniaApiGetFaktury(string _apiKey, string _businessName, DateTime? _startDate, DateTime? _endDate)
         {
-            string url = $"https://" + _businessName + ".fakturownia.pl/invoices.json?include_positions=true&api_token=" + _apiKey;
+            string url = "https://" + _businessName + ".fakturownia.pl/invoices.json?include_positions=true&api_token=" + _apiKey;
             if (_startDate != null && _endDate != null)
             {
                 // The dates go in through their default string form, so the format the service
@@ -779,21 +777,21 @@ namespace ImportJPK.Views
                 url += "&period=all";
             }
 
-            string frakdate = Convert.ToString(_startDate);
+            string fromText = Convert.ToString(_startDate);
             if (_startDate != null)
             {
-                frakdate = "od " + frakdate.Substring(0, 10);
+                fromText = "od " + fromText.Substring(0, 10);
             }
 
-            string tdakdate = Convert.ToString(_endDate);
+            string toText = Convert.ToString(_endDate);
             if (_endDate != null)
             {
-                tdakdate = "do " + tdakdate.Substring(0, 10);
+                toText = "do " + toText.Substring(0, 10);
             }
 
             TabItem xmlfile = new TabItem
             {
-                Header = "fakturownia.pl " + frakdate + " " + tdakdate + " ",
+                Header = "fakturownia.pl " + fromText + " " + toText + " ",
                 IsSelected = true,
                 Content = new FileLoadingView()
             };
