@@ -36,12 +36,12 @@ namespace ImportJPK.Views
         {
             InitializeComponent();
             Document = new KSeFFa(factures);
-            System.Xml.XmlDocument node = new System.Xml.XmlDocument();
+            System.Xml.XmlDocument xml = new System.Xml.XmlDocument();
             // Only the first invoice's XML is read. The constructor therefore needs a non-empty
             // list, and its header attributes stand for the whole batch. A missing attribute
             // throws here.
-            node.LoadXml(factures[0].Xml);
-            System.Xml.XmlNode xmlNode = node.DocumentElement.FirstChild.FirstChild;
+            xml.LoadXml(factures[0].Xml);
+            System.Xml.XmlNode xmlNode = xml.DocumentElement.FirstChild.FirstChild;
             Document.Header.SystemCode = xmlNode.Attributes["kodSystemowy"].Value;
             Document.Header.SchemaVersion = xmlNode.Attributes["wersjaSchemy"].Value;
             Document.Header.Path = "Krajowy System e-Faktur";
@@ -271,8 +271,7 @@ namespace ImportJPK.Views
             // document's own list is returned directly rather than as a copy.
             if (FactureList.Items.SortDescriptions.Count > 0)
             {
-                var temp = FactureList.Items.Cast<Faktura>();
-                foreach (var item in temp)
+                foreach (var item in FactureList.Items.Cast<Faktura>())
                     sortedFactures.Add(item);
                 return sortedFactures;
             }
@@ -337,9 +336,9 @@ namespace ImportJPK.Views
         public void UzgodnijRecznie(object o, RoutedEventArgs ea)
         {
 
-            Uzgadniator up = new Uzgadniator(owner, nip);
+            Uzgadniator uzgadniator = new Uzgadniator(owner, nip);
             Kontrahent contractor = ((Faktura)((FrameworkElement)o).DataContext).Kontrahent;
-            int position = up.Uzgodnij(contractor);
+            int position = uzgadniator.Uzgodnij(contractor);
             // A zero position means the user made no match, so the invoices are left as they were.
             if (position != 0)
             {
@@ -397,9 +396,9 @@ namespace ImportJPK.Views
                         StackPanel stackPanel = e.DetailsElement as StackPanel;
                         // The last DataGrid child wins. If the details template ever holds no
                         // DataGrid, Settlement stays null and the column access below throws.
-                        foreach (var row in stackPanel.Children)
-                            if (row is DataGrid)
-                                Settlement = row as DataGrid;
+                        foreach (var child in stackPanel.Children)
+                            if (child is DataGrid)
+                                Settlement = child as DataGrid;
 
                         // Indices refer to the detail grid's column order: 8 "Wn", 9 "Ma", 10
                         // "Konto Wn", 11 "Konto Ma". For purchases the plain Wn/Ma columns are
