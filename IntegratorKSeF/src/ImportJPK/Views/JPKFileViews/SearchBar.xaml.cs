@@ -27,24 +27,24 @@ namespace ImportJPK.Views.JPKFileViews
         {
             // The same instance held in the combo's DataContext is updated and returned on every
             // call, so callers share one object.
-            var ret = OptionsCB.DataContext as Dokumenty.SearchOptions;
+            var options = OptionsCB.DataContext as Dokumenty.SearchOptions;
             // IsChecked is bool?, so this cast throws if a checkbox is ever indeterminate.
-            ret.bezNIP = (bool)bezNIP.IsChecked;
-            ret.zNIP = (bool)zNIP.IsChecked;
-            ret.Phrase = PhraseTB.Text;
-            return ret;
+            options.bezNIP = (bool)bezNIP.IsChecked;
+            options.zNIP = (bool)zNIP.IsChecked;
+            options.Phrase = PhraseTB.Text;
+            return options;
         }
         private void FontAwesome_MouseDown( object sender, System.Windows.Input.MouseButtonEventArgs e )
         {
-            FontAwesome.WPF.FontAwesome fa = sender as FontAwesome.WPF.FontAwesome;
+            FontAwesome.WPF.FontAwesome icon = sender as FontAwesome.WPF.FontAwesome;
 
             // The event reports the tag as read before the toggle, so clicking "ShowErrors"
             // reports "ShowErrors" and then arms the icon to report "HideErrors" next time.
-            string tag = fa.Tag.ToString();
+            string tag = icon.Tag.ToString();
             // Any click other than "ShowErrors", including Search, Refresh or "HideErrors", resets
             // the error icon to "ShowErrors".
             if( tag == "ShowErrors" )
-                fa.Tag = "HideErrors";
+                icon.Tag = "HideErrors";
             else
                 ErrorIcon.Tag = "ShowErrors";
 
