@@ -29,8 +29,7 @@ namespace LandaTro.Views
 
         public ExportSettings GetExportSettings()
         {
-            ExportSettings settings = DocType.DataContext as ExportSettings;
-            return settings;
+            return DocType.DataContext as ExportSettings;
         }
     }
 }

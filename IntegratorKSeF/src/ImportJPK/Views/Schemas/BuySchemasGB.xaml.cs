@@ -22,8 +22,7 @@ namespace ImportJPK.Views.Schemas
         {
             // Returns the object given to SetContent, or null when the DataContext is not an
             // AccSchema.
-            AccSchema schema = SchemaGrid.DataContext as AccSchema;
-            return schema;
+            return SchemaGrid.DataContext as AccSchema;
         }
 
         public void SetContent(AccSchema schema)

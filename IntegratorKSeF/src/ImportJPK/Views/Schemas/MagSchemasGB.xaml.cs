@@ -19,8 +19,7 @@ namespace ImportJPK.Views.Schemas
         public AccSchema GetSchema()
         {
             // Yields null when the grid's DataContext is unset or not an AccSchema.
-            AccSchema newAccSchema = SchemaGrid.DataContext as AccSchema;
-            return newAccSchema;
+            return SchemaGrid.DataContext as AccSchema;
         }
         public void SetContent(AccSchema schema)
         {
