@@ -89,10 +89,10 @@ namespace IntegratorKSeF.Views
         {
             // The host window must implement ICertificateAccasability, otherwise the cast gives
             // null and this line throws outside the try block.
-            var testConnect2 = new KSeFAuthorizationv2(tokenKSeF.Password, nip.Text, (Window.GetWindow(this) as ICertificateAccasability).GetSelectedServer());
+            var authorization = new KSeFAuthorizationv2(tokenKSeF.Password, nip.Text, (Window.GetWindow(this) as ICertificateAccasability).GetSelectedServer());
             try
             {
-                bool connected = await testConnect2.TestConnection();
+                bool connected = await authorization.TestConnection();
 
                 if (connected) MessageBox.Show("Test Krajowego Systemu e-Faktur przebiegł poprawnie.");
                 else MessageBox.Show("Połączenie nie powiodło się. Sprawdź dane ksef, wybrany serwer, połączenie z internetem");

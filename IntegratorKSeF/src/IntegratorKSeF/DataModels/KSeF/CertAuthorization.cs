@@ -44,8 +44,7 @@ namespace IntegratorKSeF.DataModels.KSeF
         public X509Certificate2 GetCertificate()
         {
             CertificateLoader certificateLoader = new CertificateLoader();
-            X509Certificate2 certificate = certificateLoader.LoadCertificateWithPkcs8(certPath, keyPath, keyPassword);
-            return certificate;
+            return certificateLoader.LoadCertificateWithPkcs8(certPath, keyPath, keyPassword);
         }
         private string CreateCertXmlRequest()
         {
@@ -61,9 +60,7 @@ namespace IntegratorKSeF.DataModels.KSeF
                     .WithIdentifierType(AuthenticationTokenSubjectIdentifierTypeEnum.CertificateSubject);
                 AuthenticationTokenRequest request = builder.Build();
 
-                string xmlString = AuthenticationTokenRequestSerializer.SerializeToXmlString(request);
-
-                return xmlString;
+                return AuthenticationTokenRequestSerializer.SerializeToXmlString(request);
             }
             catch (Exception e)
             {

@@ -109,7 +109,7 @@ namespace IntegratorKSeF.DataModels.KSeF
 
             var content = Converter.ConvertObjectToJson(authByToken);
 
-            var asd = await content.ReadAsStringAsync();
+            var requestJson = await content.ReadAsStringAsync();
             HttpRequest.Create(Endpointsv2.InitTokenEndpoint, "application/json", "", "", "");
 
 
@@ -189,8 +189,7 @@ namespace IntegratorKSeF.DataModels.KSeF
                     return null;
                 }
                 stringResponse = resp.Item2;
-                ChallengeData result = JsonConvert.DeserializeObject<ChallengeData>(stringResponse);
-                return result;
+                return JsonConvert.DeserializeObject<ChallengeData>(stringResponse);
             }
             catch (Exception e)
             {
@@ -221,8 +220,7 @@ namespace IntegratorKSeF.DataModels.KSeF
                     MessageWindow.Show(resp.Item2);
                     return null;
                 }
-                List<CertificateResponse> result = JsonConvert.DeserializeObject<List<CertificateResponse>>(resp.Item2);
-                return result;
+                return JsonConvert.DeserializeObject<List<CertificateResponse>>(resp.Item2);
             }
             catch (Exception e)
             {
@@ -252,8 +250,7 @@ namespace IntegratorKSeF.DataModels.KSeF
 
                 stringResponse = resp.Item2;
 
-                AuthOperationStatusResponse result = JsonConvert.DeserializeObject<AuthOperationStatusResponse>(stringResponse);
-                return result;
+                return JsonConvert.DeserializeObject<AuthOperationStatusResponse>(stringResponse);
             }
             catch (Exception e)
             {
