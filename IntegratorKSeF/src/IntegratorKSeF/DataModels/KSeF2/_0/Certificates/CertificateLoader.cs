@@ -22,7 +22,7 @@ namespace IntegratorKSeF.DataModels.KSeF2._0.Certificates
                 throw new System.IO.FileNotFoundException($"Brak klucza: {keyPath}");
 
             // Certyfikat bez klucza prywatnego
-            var pfx = new X509Certificate2(certPath);
+            var certificate = new X509Certificate2(certPath);
 
             // Załaduj klucz prywatny przez BouncyCastle
             AsymmetricKeyParameter privateKey;
@@ -49,7 +49,7 @@ namespace IntegratorKSeF.DataModels.KSeF2._0.Certificates
 
                 // CopyWithPrivateKey throws if the key does not match the certificate's public
                 // key.
-                return pfx.CopyWithPrivateKey(rsa);
+                return certificate.CopyWithPrivateKey(rsa);
             }
             else if (privateKey is ECPrivateKeyParameters ecKey)
             {
@@ -71,7 +71,7 @@ namespace IntegratorKSeF.DataModels.KSeF2._0.Certificates
                 };
 
                 var ecdsa = ECDsa.Create(parameters);
-                return pfx.CopyWithPrivateKey(ecdsa);
+                return certificate.CopyWithPrivateKey(ecdsa);
             }
             else
                 throw new NotSupportedException("Nieobsługiwany typ klucza prywatnego");
