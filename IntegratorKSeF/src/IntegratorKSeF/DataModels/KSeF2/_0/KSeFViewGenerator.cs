@@ -73,16 +73,16 @@ namespace IntegratorKSeF.DataModels.KSeF2._0
             }
 
             var xsltLine = xmlDocument.CreateProcessingInstruction("xml-stylesheet", "type=\"text/xsl\" href=\"./" + XslFileName + "\"");
-            XmlNode vsc = xmlDocument.FirstChild;
+            XmlNode firstNode = xmlDocument.FirstChild;
 
             // An XML declaration has to stay the first node, so the instruction goes after it.
-            if (vsc is XmlDeclaration)
+            if (firstNode is XmlDeclaration)
             {
-                xmlDocument.InsertAfter(xsltLine, vsc);
+                xmlDocument.InsertAfter(xsltLine, firstNode);
             }
             else
             {
-                xmlDocument.InsertBefore(xsltLine, vsc);
+                xmlDocument.InsertBefore(xsltLine, firstNode);
             }
 
             xmlDocument.Save(xmlPath);
