@@ -36,14 +36,13 @@ namespace IntegratorKSeF.DataModels.XMLDataModels
             // encrypted are decrypted.
             string Password = node.Attribute("password")?.Value ?? string.Empty;
             if (cryptoService.IsEncrypted(Password)) Password = cryptoService.Decrypt(Password);
-            var syst = new AkceptujfakturySettings()
+            return new AkceptujfakturySettings()
             {
                 Password = Password,
                 Login = node.Attribute("login").Value,
                 FtpDomain = node.Attribute("domain").Value,
                 FtpNip = node.Attribute("ftpNip")?.Value ?? "0000000001"
             };
-            return syst;
         }
 
         /// <summary>

@@ -38,7 +38,7 @@ namespace IntegratorKSeF.DataModels.XMLDataModels
             TokenCryptoService cryptoService = new TokenCryptoService(Constants.ksefCryptoKey);
             string Password = node.Attribute("certPassword")?.Value ?? string.Empty;
             if (cryptoService.IsEncrypted(Password)) Password = cryptoService.Decrypt(Password);
-            var syst = new CertificateSettings()
+            return new CertificateSettings()
             {
                 Nip = node.Attribute("nip")?.Value.Replace("-", "") ?? string.Empty,
                 CertPath = node.Attribute("certPath")?.Value ?? string.Empty,
@@ -46,7 +46,6 @@ namespace IntegratorKSeF.DataModels.XMLDataModels
                 Password = Password,
                 IsSaved = bool.TryParse(node.Attribute("isSaved")?.Value, out bool savedResult) ? savedResult : false // Użycie bool.TryParse dla IsSaved
             };
-            return syst;
         }
     }
 }
