@@ -100,13 +100,13 @@ namespace IntegratorKSeF.Views
         public List<Control> Validate()
         {
             List<Control> controls = new List<Control>();
-            if (DefDocCB.Text.ToString() == "")
+            if (DefDocCB.Text == "")
                 controls.Add(DefDocCB);
-            if (RejVatCB.Text.ToString() == "")
+            if (RejVatCB.Text == "")
                 controls.Add(RejVatCB);
-            if(OkresCB.Text.ToString() =="")
+            if(OkresCB.Text =="")
                 controls.Add(OkresCB);
-            if (TrescTB.Text.ToString() == "")
+            if (TrescTB.Text == "")
                 controls.Add(TrescTB);
 
             return controls;
@@ -143,7 +143,7 @@ namespace IntegratorKSeF.Views
         /// </summary>
         public bool IsValid()
         {
-            return DefDocCB.Text.ToString() != "" && RejVatCB.Text.ToString() != "" && OkresCB.Text.ToString() != ""
+            return DefDocCB.Text != "" && RejVatCB.Text != "" && OkresCB.Text != ""
                 && TrescTB.Text != "";
         }
     }
