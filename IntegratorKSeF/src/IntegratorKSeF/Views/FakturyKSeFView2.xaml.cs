@@ -83,8 +83,7 @@ namespace IntegratorKSeF.Views
             List<DocumentRecord> ftpResponse = new List<DocumentRecord>();
             string path = nip + "/" + Operation.ToDescription().RemovePolishDiacritics();
             LoadingViewText.Text = $"Trwa aktualizacja {_fakturyView.Cast<Faktura_KSeF>().Count()} statusów";
-            var respo = await docService.GetAllStatusesAsync(path, _fakturyView.Cast<Faktura_KSeF>().ToList());
-            ftpResponse = respo.ToList();
+            ftpResponse = (await docService.GetAllStatusesAsync(path, _fakturyView.Cast<Faktura_KSeF>().ToList())).ToList();
             try
             {
                 int succCount = 0;

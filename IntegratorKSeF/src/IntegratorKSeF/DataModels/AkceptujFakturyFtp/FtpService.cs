@@ -56,8 +56,7 @@ namespace IntegratorKSeF.DataModels.AkceptujFakturyFtp
                     if (!_client.IsConnected)
                         _client.Connect();
                     _client.DownloadStream(stream, remotePath);
-                    string content = Encoding.UTF8.GetString(stream.ToArray());
-                    return content;
+                    return Encoding.UTF8.GetString(stream.ToArray());
                 }
             }
             catch (Exception ex)
@@ -110,8 +109,7 @@ namespace IntegratorKSeF.DataModels.AkceptujFakturyFtp
                                 {
                                     client.Connect();
                                     client.DownloadStream(memStream, item.FullName);
-                                    var content = Encoding.UTF8.GetString(memStream.ToArray());
-                                    result[item.FullName] = content;
+                                    result[item.FullName] = Encoding.UTF8.GetString(memStream.ToArray());
                                     client.Disconnect();
                                 }
                             });
@@ -129,8 +127,7 @@ namespace IntegratorKSeF.DataModels.AkceptujFakturyFtp
                             {
                                 // Back-off grows linearly: 500 ms after the first failure, 1000 ms
                                 // after the second.
-                                int delay = 500 * attempt;
-                                await Task.Delay(delay);
+                                await Task.Delay(500 * attempt);
                             }
                         }
                     }
