@@ -19,13 +19,13 @@ namespace IntegratorKSeF.DataModels.KSeF2._0.Cryptography
         /// </summary>
         public EncryptionData GetEncryptionData(string cert)
         {
-            // 1. Losowy 256-bit klucz AES
+            // Losowy 256-bit klucz AES
             byte[] cipherKey = GenerateRandom256BitsKey();
                         
-            // 3. Losowy IV 16 bajtów
+            // Losowy IV 16 bajtów
             byte[] cipherIv = GenerateRandom16BytesIv();
             
-            // 4. Zaszyfruj klucz AES certem RSA OAEP SHA256 (Base64)
+            // Zaszyfruj klucz AES certem RSA OAEP SHA256 (Base64)
             byte[] encryptedKeyBytes = EncryptWithCertificate(
                 cert, // base64 certyfikat publiczny
                 cipherKey,
