@@ -118,7 +118,7 @@ namespace IntegratorKSeF.DataModels.KSeF2._0.Cryptography
                         // failure here leaves it empty or partial.
                         cryptoStream.CopyTo(outputStream);
                         cryptoStream.Close();
-                        // Dispose: decryptor, memory, CryptoStream, FileStream (using блок)
+                        // Dispose: decryptor, memory, CryptoStream, FileStream (using block)
                     }
                 }
             }
