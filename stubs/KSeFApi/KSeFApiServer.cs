@@ -111,7 +111,7 @@ namespace KSeFApi
             lock (invoices) invoices.Add((ksefNumber, xml));
         }
 
-        /// <summary>Adds one export part, served by the older API's fetch path (FactureInitalizer.FetchAsyncFacture).</summary>
+        /// <summary>Adds one export part, served by the older API's fetch path (FactureInitializer.FetchAsyncFacture).</summary>
         public void AddPart(string partReferenceNumber, byte[] data)
         {
             parts[partReferenceNumber] = data;

@@ -101,7 +101,7 @@ namespace IntegratorKSeF.Tests
             CertificateResponse cert = (await KSeFAuthorizationv2.GetCerts()).FirstOrDefault(a => a.usage.Contains("SymmetricKeyEncryption"));
             MyCryptoService cryptoService = new MyCryptoService();
             EncryptionData encryptionData = cryptoService.GetEncryptionData(cert.certificate);
-            FactureInitalizer initalizer = new FactureInitalizer(sessionToken, new DateTime(2025, 7, 1), new DateTime(2025, 7, 16));
+            FactureInitializer initalizer = new FactureInitializer(sessionToken, new DateTime(2025, 7, 1), new DateTime(2025, 7, 16));
             ExportInvoiceQuery query = initalizer.GetQueryElementRefNum2(Operation.Buy, encryptionData);
             ExportInvoicesResponse export = await initalizer.ExportInvoiceAsync(new InvoiceExportRequest { Encryption = encryptionData.EncryptionInfo, Filters = query.Filters });
             InvoiceExportStatusResponse status = await initalizer.GetInvoiceExportStatusAsync(export.ReferenceNumber);
@@ -133,7 +133,7 @@ namespace IntegratorKSeF.Tests
             HttpRequest.baseUrl = server.Url;
             string zipPath = Path.Combine(folder, "Faktury.zip.aes");
 
-            await new FactureInitalizer("sesja", null, null).DownloadZip(zipPath, "eksport", new List<PartList> { new PartList { partReferenceNumber = "czesc-1" }, new PartList { partReferenceNumber = "czesc-2" } });
+            await new FactureInitializer("sesja", null, null).DownloadZip(zipPath, "eksport", new List<PartList> { new PartList { partReferenceNumber = "czesc-1" }, new PartList { partReferenceNumber = "czesc-2" } });
 
             Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(zipPath));
         }

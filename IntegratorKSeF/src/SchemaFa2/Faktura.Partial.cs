@@ -10,7 +10,7 @@ using System.Linq;
 namespace SchemaFa2
 {
     /// <summary>
-    /// Faktura FA (2) z KSeF jako dokument księgowy: MapTobaseInvoice wypełnia te same pola, co
+    /// Faktura FA (2) z KSeF jako dokument księgowy: MapToBaseInvoice wypełnia te same pola, co
     /// Faktura_KSeF.Map dla FA (3), ale z typów FA (2). Pole bazowe Faktura (FA (3)) zostaje puste.
     /// </summary>
     public partial class Faktura : Faktura_KSeF, IInvoiceMapper
@@ -18,7 +18,7 @@ namespace SchemaFa2
         /// <summary>
         /// Kolejność jak w Map: nagłówek tworzy Rate, pozycje są przed grupami VAT.
         /// </summary>
-        public void MapTobaseInvoice()
+        public void MapToBaseInvoice()
         {
             MapHeader(); MapDates();
             MapRate(); MapPositions();

@@ -29,7 +29,7 @@ namespace ImportJPK.DataModels
 
         public static bool ProcessLocaldata { get; set; } = false;
         public static bool ProcessLocalfiles { get; set; } = false;
-        public static int requestBathCount = 0;
+        public static int requestBatchCount = 0;
         public static int requestStatusCount = 0;
 
         // SerwerKsefType: Produkcja = 0; KSeFAuthorizationType: Token = 0.

@@ -115,7 +115,7 @@ namespace ImportJPK.Views
 
                 ExportResult res = new ExportResult();
                 res.Failed = exportResult.Item1;
-                res.Succeded = exportResult.Item2;
+                res.Succeeded = exportResult.Item2;
                 res.Duplicates = exportResult.Item3;
                 res.Faktury = exportResult.Item4;
                 // Every invoice with no error list that is not a duplicate gets a generic hint
@@ -256,7 +256,7 @@ namespace ImportJPK.Views
 
                 ExportResult res = new ExportResult();
                 res.Failed = exportResult.Item1;
-                res.Succeded = exportResult.Item2;
+                res.Succeeded = exportResult.Item2;
                 res.Duplicates = exportResult.Item3;
                 res.Faktury = exportResult.Item4;
                 foreach (dynamic v in res.Faktury)

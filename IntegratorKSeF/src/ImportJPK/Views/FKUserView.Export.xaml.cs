@@ -176,7 +176,7 @@ namespace ImportJPK.Views
                     res.Faktury = dokumenty;
                     break;
             }
-            (res.Failed, res.Succeded, res.Duplicates) = wynik;
+            (res.Failed, res.Succeeded, res.Duplicates) = wynik;
 
             ImportProgressBar.Value = 0;
             RemainFacturesCounter.Text = "0";
@@ -189,7 +189,7 @@ namespace ImportJPK.Views
             {
                 MessageWindow.Show("Wysyłanie zostało przerwane.");
             }
-            if (res.Failed + res.Succeded + res.Duplicates != 0)
+            if (res.Failed + res.Succeeded + res.Duplicates != 0)
             {
                 JPKFAExportDetailsWindow ExportDetailsWindow = new JPKFAExportDetailsWindow(res, doc is JPK_MAG);
                 ExportDetailsWindow.Show();

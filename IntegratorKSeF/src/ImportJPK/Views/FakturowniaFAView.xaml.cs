@@ -34,7 +34,7 @@ namespace ImportJPK.Views
         /// </summary>
         private void SearchClick(object sender, RoutedEventArgs e)
         {
-            FactureList.ItemsSource = Document.GetSearchResult(SearchPrhaseTextBox.Text.ToLower());
+            FactureList.ItemsSource = Document.GetSearchResult(SearchPhraseTextBox.Text.ToLower());
         }
 
         private void SearchPrhaseTextBox_KeyDown(object sender, KeyEventArgs e)

@@ -120,7 +120,7 @@ namespace ImportJPK.Views
         /// Both expander handlers toggle rather than set visibility. They stay in step only while
         /// the expander and the row details change together.
         /// </summary>
-        private void Expander_Expended(object sender, RoutedEventArgs e)
+        private void Expander_Expanded(object sender, RoutedEventArgs e)
         {
 
             Visual visual = sender as Visual;
@@ -159,7 +159,7 @@ namespace ImportJPK.Views
 
         private void SearchClick(object obj, EventArgs ea)
         {
-            string phrase = SearchPrhaseTextBox.Text;
+            string phrase = SearchPhraseTextBox.Text;
             this.FactureList.ItemsSource = Document.Faktury.FilterByPhrase(phrase);
         }
 
@@ -349,7 +349,7 @@ namespace ImportJPK.Views
         #endregion
 
         #region error window
-        private void ShowErrorWindw(object sender, RoutedEventArgs e)
+        private void ShowErrorWindow(object sender, RoutedEventArgs e)
         {
             var item = (Faktura)((FrameworkElement)sender).DataContext;
             // The details window only opens when there are export errors. A throwaway Faktura_FA
@@ -372,7 +372,7 @@ namespace ImportJPK.Views
                 // Exactly one counter is set to 1. Any status other than Success or Failed is
                 // counted as a duplicate.
                 if (item.ExportStatus == FakturaStatus.Success)
-                    er.Succeded = 1;
+                    er.Succeeded = 1;
                 else if (item.ExportStatus == FakturaStatus.Failed)
                     er.Failed = 1;
                 else

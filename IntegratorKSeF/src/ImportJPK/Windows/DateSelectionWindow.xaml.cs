@@ -39,7 +39,7 @@ namespace ImportJPK.Windows
                 SumaBruttoFaktur += fak.Brutto;
             }
             SumWartoscBrutto.DataContext = this;
-            FKImportDateFilters.IsFirsFiltration = true;
+            FKImportDateFilters.IsFirstFiltration = true;
         }
         public DateSelectionWindow(string path, JPK_V7M v7)
         {
@@ -59,7 +59,7 @@ namespace ImportJPK.Windows
                 SumaBruttoFaktur += fak.Brutto;
             }
             SumWartoscBrutto.DataContext = this;
-            FKImportDateFilters.IsFirsFiltration = true;
+            FKImportDateFilters.IsFirstFiltration = true;
         }
 
         /// <summary>

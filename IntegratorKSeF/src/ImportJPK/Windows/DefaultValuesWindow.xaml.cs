@@ -24,7 +24,7 @@ namespace ImportJPK.Windows
     /// <summary>
     /// Ustawienia firmy: serwer KSeF i sposób uwierzytelniania (token albo certyfikat).
     /// </summary>
-    public partial class DefaultValuesWindow : Window, ICertificateAccasability
+    public partial class DefaultValuesWindow : Window, ICertificateAccessibility
     {
         private readonly TokenConfiguration TokenConfiguration;
         private readonly CertificateConfiguration CertificateConfiguration;
@@ -401,7 +401,7 @@ namespace ImportJPK.Windows
         /// <summary>
         /// Ustawienia certyfikatu można zapisać dopiero po jego zweryfikowaniu.
         /// </summary>
-        public void HandleAccasability(bool isSaved)
+        public void HandleAccessibility(bool isSaved)
         {
             SaveButton.IsEnabled = SelectedAuthType != KSeFAuthorizationType.Certificate || isSaved;
         }
@@ -419,7 +419,7 @@ namespace ImportJPK.Windows
             bool certificate = SelectedAuthType == KSeFAuthorizationType.Certificate;
             TokenCC.Visibility = certificate ? Visibility.Collapsed : Visibility.Visible;
             CertificateCC.Visibility = certificate ? Visibility.Visible : Visibility.Collapsed;
-            HandleAccasability(CertificateConfiguration.IsSaved);
+            HandleAccessibility(CertificateConfiguration.IsSaved);
         }
 
         private void SaveButton_Click(object sender, RoutedEventArgs e)

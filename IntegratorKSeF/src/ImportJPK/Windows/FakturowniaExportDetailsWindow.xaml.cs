@@ -11,7 +11,7 @@ namespace ImportJPK.Windows
         public FakturowniaExportDetailsWindow(ExportResult result)
         {
             InitializeComponent();
-            PodsumowanieTB.Text = $"Wysłano: {result.Succeded}, błędów: {result.Failed}, duplikatów: {result.Duplicates}";
+            PodsumowanieTB.Text = $"Wysłano: {result.Succeeded}, błędów: {result.Failed}, duplikatów: {result.Duplicates}";
             DokumentyDG.ItemsSource = result.Faktury;
         }
     }

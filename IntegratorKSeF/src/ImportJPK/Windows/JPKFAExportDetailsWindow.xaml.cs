@@ -12,7 +12,7 @@ namespace ImportJPK.Windows
         public JPKFAExportDetailsWindow(ExportResult result, bool magazyn)
         {
             InitializeComponent();
-            PodsumowanieTB.Text = $"Wysłano: {result.Succeded}, błędów: {result.Failed}, duplikatów: {result.Duplicates}";
+            PodsumowanieTB.Text = $"Wysłano: {result.Succeeded}, błędów: {result.Failed}, duplikatów: {result.Duplicates}";
             if (magazyn) KontrahentColumn.Binding = new System.Windows.Data.Binding("Kontrahent");
             DokumentyDG.ItemsSource = result.Faktury;
         }

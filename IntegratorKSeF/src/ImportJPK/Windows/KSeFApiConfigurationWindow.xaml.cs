@@ -29,7 +29,7 @@ namespace ImportJPK.Windows
         /// Authorisation stores it here and copies it to MainWindow.SessionToken.
         /// </summary>
         private static string SessionToken { get; set; }
-        private FactureInitalizer FactureInitalizer { get; set; }
+        private FactureInitializer FactureInitializer { get; set; }
         private KSeFAuthorizationv2 authorization { get; set; }
         private KSeFAuthorization authorizationv1 { get; set; }
         public string ElementReferenceNumber { get; set; }
@@ -112,14 +112,14 @@ namespace ImportJPK.Windows
         private async void AuthoriseButton_Click(object obj, RoutedEventArgs e)
         {
             StatusLab.Content = "Trwa autoryzacja";
-            ProggresBar.IsIndeterminate = true;
+            ProgressBar.IsIndeterminate = true;
             StatusLogAuth.BorderBrush = new SolidColorBrush(Colors.Yellow);
             if (!string.IsNullOrEmpty(SessionToken))
             {
                 MainWindow.SessionToken = SessionToken;
                 StatusLab.Content = "Udało się zautoryzować";
                 StatusLogAuth.BorderBrush = new SolidColorBrush(Colors.Green);
-                ProggresBar.IsIndeterminate = false;
+                ProgressBar.IsIndeterminate = false;
             }
         }
 
@@ -132,7 +132,7 @@ namespace ImportJPK.Windows
             DateTime? startDate = StartDate.SelectedDate;
             DateTime? endDate = EndDate.SelectedDate;
             // The initializer takes the session token and date range as they are at click time.
-            FactureInitalizer = new FactureInitalizer(SessionToken, startDate, endDate);
+            FactureInitializer = new FactureInitializer(SessionToken, startDate, endDate);
             newKsefInvoices = await LoadFactures2(token);
             if (newKsefInvoices.Count > 0 || oldKsefInvoices.Count > 0)
             {
@@ -166,21 +166,21 @@ namespace ImportJPK.Windows
                     MyCryptoService cryptoService = new MyCryptoService();
                     EncryptionData encryptionData = cryptoService.GetEncryptionData(cert.certificate);  
 
-                    ProggresBar.IsIndeterminate = true;
+                    ProgressBar.IsIndeterminate = true;
                     CancelOperationButt.Visibility = Visibility.Visible;
 
                     StatusLab.Content = "Operacja pobrania faktur rozpoczęła się";
 
-                    ExportInvoiceQuery = FactureInitalizer.GetQueryElementRefNum2(Operation, encryptionData);
-                    ProggresBar.Value = 20;
+                    ExportInvoiceQuery = FactureInitializer.GetQueryElementRefNum2(Operation, encryptionData);
+                    ProgressBar.Value = 20;
                     InvoiceExportRequest req = new InvoiceExportRequest
                     {
                         Encryption = encryptionData.EncryptionInfo,
                         Filters = ExportInvoiceQuery.Filters
                     };
-                    Constants.requestBathCount++;
+                    Constants.requestBatchCount++;
 
-                    ExportInvoicesResponse response = await FactureInitalizer.ExportInvoiceAsync(req);
+                    ExportInvoicesResponse response = await FactureInitializer.ExportInvoiceAsync(req);
 
                     // Polls on a worker thread every 5 seconds while the status is 100 (in progress),
                     // until cancellation is seen. Cancellation is checked only after a status call,
@@ -191,7 +191,7 @@ namespace ImportJPK.Windows
                             
                             Task.Delay(5000).Wait();
 
-                            InvoiceExportStatusResponse =  FactureInitalizer.GetInvoiceExportStatusAsync(response.ReferenceNumber).Result;
+                            InvoiceExportStatusResponse =  FactureInitializer.GetInvoiceExportStatusAsync(response.ReferenceNumber).Result;
                             if (InvoiceExportStatusResponse.Status.code == 200)
                             {
                                 break;
@@ -207,11 +207,11 @@ namespace ImportJPK.Windows
                         while (InvoiceExportStatusResponse.Status.code == 100);
                      });
 
-                    ProggresBar.Value = 100;
+                    ProgressBar.Value = 100;
 
                     CancelOperationButt.IsEnabled = true;
                     ExitButton.IsEnabled = true;
-                    ProggresBar.IsIndeterminate = false;
+                    ProgressBar.IsIndeterminate = false;
                     CancelOperationButt.Visibility = Visibility.Hidden;
 
                     // A cancelled wait leaves the status short of 200, so this path returns an
@@ -241,7 +241,7 @@ namespace ImportJPK.Windows
                         }
                         cryptoService.DecryptAesFile(zipPath, invoicesOutputPath, encryptionData.CipherKey, encryptionData.CipherIv);
                         StatusLab.Content = "Pobrano faktury z systemu KSeF, trwa synchronizacja danych ...";
-                        ProggresBar.IsIndeterminate = true;
+                        ProgressBar.IsIndeterminate = true;
                     }
                     else
                         return new List<Faktura_KSeF>();
@@ -271,7 +271,7 @@ namespace ImportJPK.Windows
             }
             catch (Exception e)
             {
-                ProggresBar.IsIndeterminate = false;
+                ProgressBar.IsIndeterminate = false;
                 MessageWindow.Show("Wystąpił problem z autoryzacją. Błąd: " + e.Message);
                 Close();
             }
@@ -285,7 +285,7 @@ namespace ImportJPK.Windows
             CancellationToken token = _tokenSource.Token;
             CancelOperationButt.Visibility = Visibility.Visible;
             StatusLab.Content = "Trwa autoryzacja";
-            ProggresBar.IsIndeterminate = true;
+            ProgressBar.IsIndeterminate = true;
             GetFactureButt.IsEnabled = false;
 
             // An existing session is reused only while the service still reports it active.
@@ -303,7 +303,7 @@ namespace ImportJPK.Windows
             StatusLab.Content = "Udało się zautoryzować";
             GetFactureButt.IsEnabled = true;
             StatusLogAuth.BorderBrush = new SolidColorBrush(Colors.Green);
-            ProggresBar.IsIndeterminate = false;
+            ProgressBar.IsIndeterminate = false;
             CancelOperationButt.Visibility = Visibility.Hidden;
         }
 

@@ -9,7 +9,7 @@ using IntegratorKSeF.Views.Options.KSeFConfiguration;
 using CertAuthorization = IntegratorKSeF.DataModels.KSeF.CertAuthorization;
 using CertificateSettings = IntegratorKSeF.DataModels.XMLDataModels.CertificateSettings;
 using CertificateInfoViewModel = IntegratorKSeF.DataModels.KSeF2._0.Certificates.CertificateInfoViewModel;
-using ICertificateAccasability = IntegratorKSeF.DataModels.KSeF2._0.Certificates.ICertificateAccasability;
+using ICertificateAccessibility = IntegratorKSeF.DataModels.KSeF2._0.Certificates.ICertificateAccessibility;
 using XMLReader = ImportJPK.DataModels.XMLDataModels.XMLReader;
 using SerwerKsefType = ImportJPK.DataModels.SerwerKsefType;
 using KSeFAuthorizationType = ImportJPK.DataModels.KSeFAuthorizationType;
@@ -41,7 +41,7 @@ namespace IntegratorKSeF.Views
             {
                 isSaved = value;
                 OnPropertyChanged("IsSaved");
-                (Window.GetWindow(this) as ICertificateAccasability)?.HandleAccasability(value);
+                (Window.GetWindow(this) as ICertificateAccessibility)?.HandleAccessibility(value);
                 // Every assignment switches the view, even when the value is unchanged. Setting
                 // true also rebuilds CertificateInfo from whatever the pickers hold at that
                 // moment.
@@ -92,9 +92,9 @@ namespace IntegratorKSeF.Views
 
         private SerwerKsefType GetSelectedServer()
         {
-            // The hosting window must implement ICertificateAccasability. With any other window,
+            // The hosting window must implement ICertificateAccessibility. With any other window,
             // or none, the "as" cast yields null and this call throws.
-            return (Window.GetWindow(this) as ICertificateAccasability).GetSelectedServer();
+            return (Window.GetWindow(this) as ICertificateAccessibility).GetSelectedServer();
         }
 
         private void OnSavedView()

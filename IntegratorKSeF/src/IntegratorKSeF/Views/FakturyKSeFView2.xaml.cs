@@ -303,11 +303,11 @@ namespace IntegratorKSeF.Views
 
         private void SearchClick(object obj, EventArgs ea)
         {
-            string phrase = SearchPrhaseTextBox.Text;
+            string phrase = SearchPhraseTextBox.Text;
             // Replaces the current filter with a phrase match; while "Pokaż wszystkie" is unticked,
             // invoices already in FK stay hidden. The phrase is the one captured at the moment of
             // the click.
-            bool showAll = ShowUniqesButton.IsChecked == true;
+            bool showAll = ShowUniquesButton.IsChecked == true;
             this._fakturyView.Filter = item =>
             {
                 Faktura faktura = item as Faktura;
@@ -479,7 +479,7 @@ namespace IntegratorKSeF.Views
             }
         }
 
-        private void ShowErrorWindw(object sender, RoutedEventArgs e)
+        private void ShowErrorWindow(object sender, RoutedEventArgs e)
         {
             Faktura_FA faktura = (sender as FrameworkElement).DataContext as Faktura_FA;
             // The window opens only when there are errors. Any export status other than Success or
@@ -490,7 +490,7 @@ namespace IntegratorKSeF.Views
                 result.Faktury = new List<Faktura_FA> { faktura };
 
                 if (faktura.ExportStatus == FakturaStatus.Success)
-                    result.Succeded = 1;
+                    result.Succeeded = 1;
                 else if (faktura.ExportStatus == FakturaStatus.Failed)
                     result.Failed = 1;
                 else

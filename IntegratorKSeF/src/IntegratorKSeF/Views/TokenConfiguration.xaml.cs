@@ -87,9 +87,9 @@ namespace IntegratorKSeF.Views
         /// </summary>
         public async void TestToken(object sender, RoutedEventArgs e)
         {
-            // The host window must implement ICertificateAccasability, otherwise the cast gives
+            // The host window must implement ICertificateAccessibility, otherwise the cast gives
             // null and this line throws outside the try block.
-            var authorization = new KSeFAuthorizationv2(tokenKSeF.Password, nip.Text, (Window.GetWindow(this) as ICertificateAccasability).GetSelectedServer());
+            var authorization = new KSeFAuthorizationv2(tokenKSeF.Password, nip.Text, (Window.GetWindow(this) as ICertificateAccessibility).GetSelectedServer());
             try
             {
                 bool connected = await authorization.TestConnection();

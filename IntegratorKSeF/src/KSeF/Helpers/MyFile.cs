@@ -294,7 +294,7 @@ namespace KSeF.Helpers
                                     fa.KSeFNr = Path.GetFileNameWithoutExtension(entry.FullName);
                                     fa.Xml = xml;
                                     fa.Operation = operation;
-                                    fa.MapTobaseInvoice();
+                                    fa.MapToBaseInvoice();
                                     result.Add(fa);
                                 }
                                 else unsupportedFiles.Add(entry.Name);

@@ -92,7 +92,7 @@ namespace ImportJPK.DataModels.KSeF
     /// <summary>
     /// Challenge body; it serializes as {"contextIdentifier":{"type":...,"identifier":...}}.
     /// </summary>
-    class YourRequestClass
+    class ChallengeRequest
     {
         public ContextIdentifier contextIdentifier { get; set; }
     }

@@ -49,7 +49,7 @@ namespace ImportJPK.DataModels.KSeF
         }
         public async Task<ChallengeData> GenerateChallenge()
         {
-            var requestContent = new YourRequestClass
+            var requestContent = new ChallengeRequest
             {
                 contextIdentifier = new ContextIdentifier
                 {

@@ -18,7 +18,7 @@ namespace ImportJPK.DataModels.Others
         public static string GetFakturaDateBy { get; set; } = "DataOperacji";
         public static bool Anuluj { get; set; } = false;
 
-        public static bool IsFirsFiltration { get; set; } = true;
+        public static bool IsFirstFiltration { get; set; } = true;
 
     }
 }

@@ -172,7 +172,7 @@ namespace IntegratorKSeF.DataModels.KSeF
         /// </summary>
         public async Task<ChallengeData> GenerateChallenge()
         {
-            YourRequestClass requestContent = new YourRequestClass { contextIdentifier = new ContextIdentifier { type = "Nip", identifier = Constants.ProcessLocaldata ? Constants.NorvanorNip : nip } };
+            ChallengeRequest requestContent = new ChallengeRequest { contextIdentifier = new ContextIdentifier { type = "Nip", identifier = Constants.ProcessLocaldata ? Constants.NorvanorNip : nip } };
             var content = Converter.ConvertObjectToJson(requestContent);
             HttpRequest.Create(Endpointsv2.ChallengeEndpoint, "application/json", "", "", "");
 

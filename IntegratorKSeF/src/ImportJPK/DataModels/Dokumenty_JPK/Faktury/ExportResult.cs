@@ -7,7 +7,7 @@ namespace ImportJPK.DataModels.Dokumenty_JPK.Faktury
     /// </summary>
     public class ExportResult
     {
-        public int Succeded { get; set; }
+        public int Succeeded { get; set; }
         public int Failed { get; set; }
         public int Duplicates { get; set; }
         public IEnumerable<dynamic> Faktury { get; set; }

@@ -6,6 +6,6 @@ namespace IntegratorKSeF.DataModels.KSeF2._0.Invoices
         /// Maps this object onto the base invoice model. It returns nothing, so results are stored
         /// on the implementer.
         /// </summary>
-        void MapTobaseInvoice();
+        void MapToBaseInvoice();
     }
 }

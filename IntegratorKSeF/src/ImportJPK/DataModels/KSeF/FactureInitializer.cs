@@ -16,13 +16,13 @@ using AccSchemas = ImportJPK.DataModels.XMLDataModels.AccSchemas;
 namespace ImportJPK.DataModels.KSeF
 {
     //bulk download and getting status of batch files
-    internal class FactureInitalizer
+    internal class FactureInitializer
     {
         private DateTime? StartDate { get; set; }
         private DateTime? EndDate { get; set; }
         private string SessionToken { get; set; }
 
-        public FactureInitalizer(string sessionToken, DateTime? startDate, DateTime? endDate)
+        public FactureInitializer(string sessionToken, DateTime? startDate, DateTime? endDate)
         {
             StartDate = startDate;
             EndDate = endDate;

@@ -13,7 +13,7 @@ namespace IntegratorKSeF.DataModels.KSeF2._0
     /// Maps an acceptance status string to its background and foreground brushes; unknown statuses
     /// fall back to the style's default.
     /// </summary>
-    public class AccpetStatusConverter : IValueConverter
+    public class AcceptStatusConverter : IValueConverter
     {
         /// <summary>
         /// Keys are matched exactly and case-sensitively, so the stored status must use these

@@ -5,9 +5,9 @@ namespace IntegratorKSeF.DataModels.KSeF2._0.Certificates
     /// <summary>
     /// Reports certificate save state and supplies the server chosen by the user.
     /// </summary>
-    internal interface ICertificateAccasability
+    internal interface ICertificateAccessibility
     {
-        void HandleAccasability(bool isSaved);
+        void HandleAccessibility(bool isSaved);
         SerwerKsefType GetSelectedServer();
     }
 }
