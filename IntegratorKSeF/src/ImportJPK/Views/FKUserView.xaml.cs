@@ -744,7 +744,7 @@ namespace ImportJPK.Views
                 viewFa.ApplyDefDocSettings();
                 // The default document settings and the unique-invoice filter state are applied
                 // only after the view is placed in the tab.
-                viewFa.ShowUniqesButton_Unchecked(null, null);
+                viewFa.ShowUniquesButton_Unchecked(null, null);
             }
             catch (Exception err)
             {

@@ -37,7 +37,7 @@ namespace ImportJPK.Views
             FactureList.ItemsSource = Document.GetSearchResult(SearchPhraseTextBox.Text.ToLower());
         }
 
-        private void SearchPrhaseTextBox_KeyDown(object sender, KeyEventArgs e)
+        private void SearchPhraseTextBox_KeyDown(object sender, KeyEventArgs e)
         {
             if (e.Key == Key.Return)
                 SearchClick(sender, e);

@@ -734,7 +734,7 @@ namespace IntegratorKSeF.Views
         /// Ticked: shows every invoice by removing the filter. Ticks are cleared first, then the
         /// totals are taken again so they match the new view.
         /// </summary>
-        private void ShowUniqesButton_Checked(object sender, RoutedEventArgs e)
+        private void ShowUniquesButton_Checked(object sender, RoutedEventArgs e)
         {
             this.CheckAll(false);
             this._fakturyView.Filter = null;
@@ -742,7 +742,7 @@ namespace IntegratorKSeF.Views
             this.SumUp(false);
         }
 
-        public void ShowUniqesButton_Unchecked(object sender, RoutedEventArgs e)
+        public void ShowUniquesButton_Unchecked(object sender, RoutedEventArgs e)
         {
             this.CheckAll(false);
             // Unticked: shows only invoices with InFK false, which are not yet in the FK system.
@@ -755,7 +755,7 @@ namespace IntegratorKSeF.Views
             this.SumUp(false);
         }
 
-        private void SearchPrhaseTextBox_KeyDown(object sender, KeyEventArgs e)
+        private void SearchPhraseTextBox_KeyDown(object sender, KeyEventArgs e)
         {
             // Return runs the search and is marked handled so the key goes no further.
             if (e.Key == Key.Return)
