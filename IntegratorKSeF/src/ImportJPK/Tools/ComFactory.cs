@@ -6,9 +6,9 @@ using System.Runtime.InteropServices;
 namespace ImportJPK.Tools
 {
     /// <summary>
-    /// Creates the accounting system's COM components by ProgID or CLSID. When the system has no
-    /// COM registration for them (e.g. Mono), it falls back to a loaded class carrying the same
-    /// ProgId/Guid attribute (the stand-in); with none, the COM error is rethrown.
+    /// Creates the accounting system's COM components by ProgID or CLSID. A loaded class carrying the
+    /// same ProgId/Guid attribute (the stand-in, e.g. under Mono) is used first; only when there is
+    /// none is the registered COM component created, and an unregistered one throws as before.
     /// </summary>
     public static class ComFactory
     {
@@ -20,18 +20,10 @@ namespace ImportJPK.Tools
 
         private static object Create(Func<Type> comType, Func<Type, bool> standIn)
         {
-            try
-            {
-                return Activator.CreateInstance(comType());
-            }
-            catch (Exception)
-            {
-                Type type = AppDomain.CurrentDomain.GetAssemblies()
-                    .SelectMany(a => { try { return a.GetTypes().Where(standIn).ToArray(); } catch (Exception) { return Type.EmptyTypes; } })
-                    .FirstOrDefault();
-                if (type == null) throw;
-                return Activator.CreateInstance(type);
-            }
+            Type type = AppDomain.CurrentDomain.GetAssemblies()
+                .SelectMany(a => { try { return a.GetTypes().Where(standIn).ToArray(); } catch (Exception) { return Type.EmptyTypes; } })
+                .FirstOrDefault();
+            return Activator.CreateInstance(type ?? comType());
         }
     }
 }
